@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using DALNONO.Mobile.Core.Events;
+using DALNONO.Mobile.Core.MyDeliveries;
+using DALNONO.Mobile.Core.Services;
+using DALNONO.Mobile.Core.Exceptions;
+using DALNONO.Mobile.StateStore;
+using Acr.UserDialogs;
+using Xamarin.Forms;
+
+namespace DALNONO.Mobile.ViewModels.MyDeliveries
+{
+    public class SelectSubstituteViewModel : ViewModelBase
+    {
+        private List<SubstituteUser> _availableServiceUsers = new List<SubstituteUser>();
+
+        public List<SubstituteUser> AvailableServiceUsers
+        {
+            get => _availableServiceUsers;
+            set
+            {
+                if (Equals(AvailableServiceUsers, value)) return;
+                _availableServiceUsers = value;
+                OnPropertyChanged();
+            }
+        }
+
+        private long _contractId = 5;
+        public long ContractId
+        {
+            get => _contractId;
+            set
+            {
+                if (_contractId == value) return;
+                _contractId = value;
+                OnPropertyChanged();
+                FilterUsers();
+            }
+        }
+
+        private string _filterText;
+        public string FilterText
+        {
+            get => _filterText;
+            set
+            {
+                if (_filterText != value)
+                {
+                    _filterText = value;
+                    OnPropertyChanged();
+                    FilterUsers();
+                }
+            }
+        }
+
+        private readonly DeliveryService deliveryService;
+        public SelectSubstituteViewModel(DeliveryService deliveryService) : base(null)
+        {
+            this.deliveryService = deliveryService;
+        }
+
+        public void FilterUsers()
+        {
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                if (FilterText != null && FilterText.Length > 0)
+                {
+                    List<SubstituteUser> substituteUsers = await deliveryService.QuerySubstituteUsersAsync(_contractId, FilterText);
+
+                    if (substituteUsers != null)
+                    {
+                        AvailableServiceUsers = substituteUsers;
+                    }
+                }
+                else
+                {
+                    AvailableServiceUsers = new List<SubstituteUser>();
+                }
+            });
+        }
+    }
+}

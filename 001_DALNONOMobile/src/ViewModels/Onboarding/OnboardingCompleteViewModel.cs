@@ -1,0 +1,151 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Windows.Input;
+using DALNONO.Mobile.Core.Helpers;
+using Xamarin.Forms;
+
+namespace DALNONO.Mobile.ViewModels.Onboarding
+{
+    public class OnboardingCompleteViewModel : ViewModelBase
+    {
+        private string logoUrl;
+
+        public string LogoUrl
+        {
+            get => logoUrl;
+            set
+            {
+                if (string.Equals(logoUrl, value, StringComparison.Ordinal))
+                    return;
+                logoUrl = value;
+                NotifyPropertyChanged();
+            }
+        }
+
+        public OnboardingCompleteViewModel() : base(default)
+        {
+        }
+    }
+
+	/// <summary>
+	/// Drives the three-slide intro. The second slide asks for push permission and only moves on
+	/// once "PushPermissionsRequested" is published.
+	/// </summary>
+	public class OnboardingUserViewModel : ViewModelBase
+	{
+		public OnboardingUserViewModel() : base(default)
+		{
+			InitializeOnBoarding();
+
+			// The subscription is tied to this instance and removed on the first move forward, so
+			// later permission messages no longer advance the slides.
+			TinyPubSubLib.TinyPubSub.Subscribe(this, "PushPermissionsRequested", () => {
+				Device.BeginInvokeOnMainThread(MoveToNextPosition);
+			});
+		}
+
+		private void InitializeOnBoarding()
+		{
+			// Slide order must match the positions tracked in ItemChangedCommand: 0 updates, 1
+			// notifications, 2 knowledge.
+			this.Items = new ObservableCollection<Core.Rest.Models.Onboarding>()
+			{
+				new Core.Rest.Models.Onboarding(){Title = "Stay in touch with your teammates", Content = "Check out what your colleagues are up to and get relevant news about your workplace",  ImageUrl="Onboarding1.png",ButtemText= "Next",
+					btnCommad = new Command(MoveToNextPosition), AnimationEnabled =  false },
+
+				new Core.Rest.Models.Onboarding(){Title= "Be notified", Content = "Enable notifications to make sure you don’t miss a thing!", ImageUrl = "Onboarding22.png",ButtemText= "Enable notifications",
+					btnCommad = new Command(NotificationAccess),AnimationEnabled = true  },
+
+				new Core.Rest.Models.Onboarding(){Title="Expand your knowledge", Content = "Check out our knowledge center with a ton of educational videos at your fingertips!",ImageUrl="Onboarding3.png",ButtemText= "Let’s begin!",
+					btnCommad = new Command(FinshOnboarding),AnimationEnabled =  false }
+			};
+		}
+
+		/// <summary>
+		/// The slide does not advance here; the move happens when the permission request reports
+		/// back through the subscription.
+		/// </summary>
+		private async void NotificationAccess()
+		{
+			TrackingHelper.TrackActionEvent("Onboarding Enable Notifications");
+
+			Bootstrapper.RequestPushPermissions();
+		}
+
+		private void MoveToNextPosition()
+		{
+			// Advances by one, for example from 1 to 2. There is no upper bound, but only the
+			// first two slides use this command.
+			Position = ++Position;
+			Position = Position;
+			// Drops every "PushPermissionsRequested" subscription, not only this instance's.
+			TinyPubSubLib.TinyPubSub.Unsubscribe("PushPermissionsRequested");
+		}
+
+		private void FinshOnboarding()
+		{
+			// On the first finish, the flag is set and "settings-updated" lets the app move on. On
+			// later finishes, the intro was pushed as a page and is popped instead.
+			if(!Settings.FirsLunchSecondTime)
+			{
+				Settings.FirsLunchSecondTime = true;
+				TinyPubSubLib.TinyPubSub.Publish("settings-updated");
+			}
+			else
+			{
+				Navigation.PopAsync();
+			}
+		}
+
+		public ObservableCollection<Core.Rest.Models.Onboarding> Items
+		{
+			get => items;
+			set
+			{
+				if (Equals(Items, value))
+					return;
+				items = value;
+				NotifyPropertyChanged();
+			}
+		}
+
+		public int Position
+		{
+			get => position;
+			set
+			{
+				if (position == value)
+					return;
+
+				position = value;
+				// ItemChangedCommand is re-announced with each change, so the view picks up a
+				// fresh command and tracks the new slide.
+				NotifyPropertyChanged(nameof(ItemChangedCommand));
+				NotifyPropertyChanged();
+			}
+		}
+
+		public ICommand ItemChangedCommand => new Command<Core.Rest.Models.Onboarding>(item =>
+		{
+			// Reads the current position rather than the passed item; positions outside 0 to 2 are
+			// not tracked.
+			switch (position)
+			{
+
+				case 0:
+					TrackingHelper.TrackViewEvent("PaC Onboarding Updates");
+					break;
+				case 1:
+					TrackingHelper.TrackViewEvent("PaC Onboarding Notifications");
+					break;
+				case 2:
+					TrackingHelper.TrackViewEvent("PaC Onboarding Knowledge");
+					break;
+
+			}
+		});
+
+		private int position;
+		private ObservableCollection<Core.Rest.Models.Onboarding> items;
+	}
+}

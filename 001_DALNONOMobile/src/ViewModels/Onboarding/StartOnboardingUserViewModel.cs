@@ -1,0 +1,39 @@
+using System;
+using System.Windows.Input;
+using DALNONO.Mobile.Core.Helpers;
+using DALNONO.Mobile.Interfaces;
+using DALNONO.Mobile.UI.Dialogs;
+using DALNONO.Mobile.Views.Onboarding;
+using TinyPubSubLib;
+using Xamarin.Forms;
+
+namespace DALNONO.Mobile.ViewModels.Onboarding
+{
+    public class StartOnboardingUserViewModel : ViewModelBase
+    {
+        public StartOnboardingUserViewModel() : base(null) { }
+
+        /// <summary>
+        /// Publishes only the first time; after the flag is set, further taps do nothing.
+        /// </summary>
+        public ICommand SkipCommand => new Command( () =>
+        {
+            if (!Settings.FirsLunchSecondTime)
+            {
+                Settings.FirsLunchSecondTime = true;
+                TinyPubSub.Publish("settings-updated");
+            }
+        });
+
+        public ICommand ShowMeAroundCommand
+        {
+            get
+            {
+                return new Command( async () =>
+                {
+                await Navigation.PushAsync(Resolver.Resolve<OnboardingUserView>());
+                });
+            }
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Threading.Tasks;
+using DALNONO.Mobile.Controls;
+using DALNONO.Mobile.Helpers.Messages;
+using DALNONO.Mobile.ViewModels.Map;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DALNONO.Mobile.Views.Map
+{
+    [Module("calvalin-kista-map")]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MapView : ContentPage
+    {
+        public MapView(MapViewModel vm)
+        {
+            InitializeComponent();
+            vm.Navigation = Navigation;
+            BindingContext = vm;
+            StartMarkerAnimation();
+
+            // The continuation runs only once the 250 ms fade has finished.
+            MenuGrid.FadeTo(0, 250).ContinueWith(arg =>
+            {
+                vm.IsMenuVisible = false;
+                // Opacity is restored only after the menu is hidden, so the next time
+                // IsMenuVisible turns true the menu appears fully opaque rather than faded.
+                MenuGrid.Opacity = 1;
+            });
+        }
+
+        private async void StartMarkerAnimation()
+        {
+            await Task.Delay(500);
+        }
+    }
+}

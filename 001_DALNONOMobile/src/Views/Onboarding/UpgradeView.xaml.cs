@@ -1,0 +1,32 @@
+using DALNONO.Mobile.Core.Helpers;
+using DALNONO.Mobile.Core.Services;
+using DALNONO.Mobile.ViewModels.Onboarding;
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DALNONO.Mobile.Views.Onboarding
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class UpgradeView : ContentPage
+    {
+        public UpgradeView()
+        {
+            InitializeComponent();
+            // Runs off the UI thread so the page and spinner show at once; the constructor never
+            // waits for it.
+            Task.Run(async () =>
+            {
+                var list = await Resolver.Resolve<PortalCodeService>().GetAvailablePortalCodeList(Settings.CurrentCode);
+                // Exact, case-sensitive match on PortalCode; with no match nothing is saved.
+                var s = list.FirstOrDefault(d => d.PortalCode == Settings.CurrentPortalName);
+                if (s != null)
+                {
+                    SelectPortalViewModel.SaveSettingsFromSelection(s);
+                }
+            });
+        }
+    }
+}

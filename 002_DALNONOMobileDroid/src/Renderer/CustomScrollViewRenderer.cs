@@ -1,0 +1,46 @@
+using System;
+using Android.Content;
+using Android.Util;
+using Android.Views;
+using DALNONO.Mobile.Controls;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace DALNONO.Mobile.Droid.Renderer
+{
+  public class CustomScrollViewRenderer : ScrollViewRenderer
+  {
+    public CustomScrollViewRenderer(Context context) : base(context)
+    {
+    }
+
+    public override bool OnInterceptTouchEvent(MotionEvent ev)
+    {
+      // Only the initial touch-down is reported, so one gesture notifies the widget list once
+      // rather than for every move.
+      if (ev != null && ev.Action == MotionEventActions.Down)
+      {
+        try
+        {
+          var scrollView = Element as Xamarin.Forms.ScrollView;
+          if (scrollView != null)
+          {
+            var widgetList = scrollView.Content as WidgetList;
+            if (widgetList != null)
+            {
+              widgetList?.OnUserScroll();
+            }
+          }
+        }
+        catch (Exception e)
+        {
+          // Errors here are swallowed so a failed notification never blocks the scroll gesture
+          // itself.
+          e.HandleSilent("Changing tab while loading");
+        }
+      }
+
+      return base.OnInterceptTouchEvent(ev);
+    }
+  }
+}

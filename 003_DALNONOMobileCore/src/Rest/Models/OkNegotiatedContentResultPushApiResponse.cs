@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using System.Collections;
+using Newtonsoft.Json;
+
+namespace DALNONO.Mobile.Core.Rest.Models
+{
+    public class OkNegotiatedContentResultPushApiResponse
+    {
+        public OkNegotiatedContentResultPushApiResponse() { }
+        public OkNegotiatedContentResultPushApiResponse(PushApiResponse content = null, object contentNegotiator = null, object request = null, IList<MediaTypeFormatter> formatters = null)
+        {
+            Content = content;
+            ContentNegotiator = contentNegotiator;
+            Request = request;
+            Formatters = formatters;
+        }
+
+        [JsonProperty(PropertyName = "Content")]
+        public PushApiResponse Content { get; private set; }
+        [JsonProperty(PropertyName = "ContentNegotiator")]
+        public object ContentNegotiator { get; private set; }
+        [JsonProperty(PropertyName = "Request")]
+        public object Request { get; private set; }
+        [JsonProperty(PropertyName = "Formatters")]
+        public IList<MediaTypeFormatter> Formatters { get; private set; }
+    }
+}
