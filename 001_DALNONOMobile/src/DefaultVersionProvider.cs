@@ -14,7 +14,7 @@ namespace DALNONO.Mobile
     /// Implementers fill themselves from an untyped metadata object, so each one must check the
     /// runtime type it receives.
     /// </summary>
-    internal interface ITakesMetadata
+    public interface ITakesMetadata
     {
         void LoadFromMetadata(object data);
     }

@@ -32,7 +32,7 @@ public static class ExceptionHelper
     /// Fire-and-forget: the returned task is not awaited, so the caller never sees a failure from
     /// the handler.
     /// </summary>
-    public static void HandleSilent(Exception e, string message)
+    public static void HandleSilent(this Exception e, string message)
     {
         Handler.HandleSilentAsync(e, message, true).ConfigureAwait(false);
     }

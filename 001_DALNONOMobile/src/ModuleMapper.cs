@@ -32,10 +32,8 @@ public static class ModuleMapper
             .Where(d => d != null && d.Name.EndsWith("View", StringComparison.InvariantCulture));
         foreach (Type item in exportedTypes)
         {
-            // GetCustomAttribute with a single result throws if a type carries more than one
-            // ModuleAttribute.
-            var attr = item.GetTypeInfo().GetCustomAttribute<ModuleAttribute>();
-            if (attr != null)
+            // A type may carry several ModuleAttributes; each id maps to it.
+            foreach (var attr in item.GetTypeInfo().GetCustomAttributes<ModuleAttribute>())
             {
                 // The first registration for an id wins; later duplicates, including ids already
                 // in the built-in table, are ignored.

@@ -63,6 +63,7 @@ public class NavigationHelper
                 if (!string.IsNullOrEmpty(Settings.CurrentPortalName))
                 {
                     PopAndChangeRoot(mainView);
+                    Settings.OnboardingComplete = true;
                     actions.StartLoading(Settings.CurrentPortalName, () => { });
                 }
                 else
@@ -327,5 +328,6 @@ public class NavigationHelper
         TinyPubSub.Subscribe(this, "show-onboarding", () => { Device.BeginInvokeOnMainThread(Logout); });
         TinyPubSub.Subscribe(this, "logout", () => { Device.BeginInvokeOnMainThread(Logout); });
         TinyPubSub.Subscribe(this, "settings-updated", () => { Device.BeginInvokeOnMainThread(ShowMainApplication); });
+        TinyPubSub.Subscribe(this, Topics.SHOW_WELCOME, () => { Device.BeginInvokeOnMainThread(ShowMainApplication); });
     }
 }

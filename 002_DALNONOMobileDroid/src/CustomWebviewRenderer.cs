@@ -1,3 +1,5 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(DALNONO.Mobile.Controls.ExtendedWebView), typeof(DALNONO.Mobile.Droid.CustomWebviewRenderer))]
+
 namespace DALNONO.Mobile.Droid
 {
     using System;
@@ -5,6 +7,7 @@ namespace DALNONO.Mobile.Droid
     using Android.Webkit;
     using Xamarin.Forms;
     using Xamarin.Forms.Platform.Android;
+    using WebView = Xamarin.Forms.WebView;
 
     public class CustomWebviewRenderer : ErrorHandlingWebviewRenderer
     {

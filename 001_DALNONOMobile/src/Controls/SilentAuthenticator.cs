@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using DALNONO.Mobile.Core.Constants;
 using DALNONO.Mobile.Core.Helpers;
 using IdentityModel.OidcClient;
 using TinyPubSubLib;
@@ -89,6 +88,7 @@ namespace DALNONO.Mobile.Controls
 
         internal void Logout()
         {
+            IsSignoutSession = true;
             LoginView.Source = authenticator.GetLogoutUrl();
         }
 
@@ -241,6 +241,7 @@ namespace DALNONO.Mobile.Controls
             }
             else
             {
+                TinyPubSub.Unsubscribe(this);
                 OnCompleted?.Invoke(LoginResults);
             }
         }

@@ -1,3 +1,4 @@
+using DALNONO.Mobile.Core.DependencyInjection;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,7 +20,6 @@ using DALNONO.Mobile.Views.Controls;
 using DALNONO.Mobile.Views.MyDeliveries;
 using Acr.UserDialogs;
 using Microsoft.AppCenter.Crashes;
-using TinyCache;
 using TinyXamarinFirebase.Forms;
 using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Essentials;
@@ -758,7 +758,7 @@ namespace DALNONO.Mobile.StateStore
             if (siteConfig == null || siteConfig.Modules == null)
             {
                 await UserDialogs.Instance.AlertAsync("No portal configuration found, please try again later");
-                App.MainNavigator.ShowLogin();
+                Device.BeginInvokeOnMainThread(App.MainNavigator.ShowLogin);
                 return;
             }
 

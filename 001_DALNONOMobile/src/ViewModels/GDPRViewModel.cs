@@ -4,7 +4,7 @@ namespace DALNONO.Mobile.ViewModels
     using System.Windows.Input;
     using DALNONO.Mobile.Core.Services;
     using DALNONO.Mobile.UI.Dialogs;
-    using DALNONO.Mobile.DefaultData;
+    using DefaultData;
     using DALNONO.Mobile.Views;
     using Xamarin.Forms;
     using System;

@@ -20,6 +20,22 @@ namespace DALNONO.Mobile.ViewModels
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(property));
         }
+
+        public void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            TriggerChanged(propertyName);
+        }
+
+        public void RaisePropertyChanged(string propertyName)
+        {
+            TriggerChanged(propertyName);
+        }
+
+        public void NotifyPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            TriggerChanged(propertyName);
+        }
+
         private INavigation _navigation;
         private IProgressDialog loadingPorgress;
 
@@ -30,11 +46,6 @@ namespace DALNONO.Mobile.ViewModels
             loadingPorgress = dialogBuilder == null
                 ? new DialogBuilder().CreateLoadingDialog()
                 : dialogBuilder.CreateLoadingDialog();
-        }
-        public ViewModelBase(Store store)
-        {
-            CanHardwareNavigateBackwards = true;
-            loadingPorgress = UserDialogs.Instance.Loading("Loading", null, null, false, MaskType.None);
         }
 
         public virtual void Disappearing()

@@ -6,7 +6,6 @@ using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
 
 using DALNONO.Mobile.Core.Helpers;
-using DALNONO.Mobile.Core.Logger;
 using DALNONO.Mobile.Core.Rest.Models;
 using DALNONO.Mobile.ViewModels;
 using DALNONO.Mobile.StateStore;
@@ -15,7 +14,6 @@ using DALNONO.Mobile.Views.Settings;
 using TinyPubSubLib;
 
 namespace DALNONO.Mobile.Views {
-    [XamlFilePath("Views/MainView.xaml")]
     public partial class MainView : Xamarin.Forms.TabbedPage {
 
 

@@ -16,6 +16,8 @@ using Marker = Android.Gms.Maps.Model.Marker;
 using Polygon = DALNONO.Mobile.Controls.Polygon;
 using PolygonOptions = Android.Gms.Maps.Model.PolygonOptions;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(DALNONO.Mobile.Controls.CustomMap), typeof(DALNONO.Mobile.Droid.Renderer.CustomMapRenderer))]
+
 namespace DALNONO.Mobile.Droid.Renderer
 {
   /// <summary>

@@ -6,6 +6,8 @@ using DALNONO.Mobile.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.ScrollView), typeof(DALNONO.Mobile.Droid.Renderer.CustomScrollViewRenderer))]
+
 namespace DALNONO.Mobile.Droid.Renderer
 {
   public class CustomScrollViewRenderer : ScrollViewRenderer

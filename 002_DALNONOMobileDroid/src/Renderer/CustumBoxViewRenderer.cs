@@ -3,6 +3,8 @@ using Android.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.BoxView), typeof(DALNONO.Mobile.Droid.Renderer.CustumBoxViewRenderer))]
+
 namespace DALNONO.Mobile.Droid.Renderer
 {
   public class CustumBoxViewRenderer : BoxRenderer

@@ -8,6 +8,8 @@ using Xamarin.Forms.Platform.Android;
 using Color = Android.Graphics.Color;
 using View = Android.Views.View;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(DALNONO.Mobile.Controls.GradientColorStack), typeof(DALNONO.Mobile.Droid.Renderer.GradientColorStackRenderer))]
+
 namespace DALNONO.Mobile.Droid.Renderer
 {
   public class GradientColorStackRenderer : VisualElementRenderer<StackLayout>

@@ -7,6 +7,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(DALNONO.Mobile.Controls.MyEditor), typeof(DALNONO.Mobile.Droid.Renderer.MyEditorRenderer))]
+
 namespace DALNONO.Mobile.Droid.Renderer
 {
   public class MyEditorRenderer : EditorRenderer

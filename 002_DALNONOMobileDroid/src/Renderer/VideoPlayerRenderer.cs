@@ -20,6 +20,8 @@ using ViewGroup = Android.Views.ViewGroup;
 using RelativeLayout = Android.Widget.RelativeLayout;
 using ImageButton = Android.Widget.ImageButton;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(DALNONO.Mobile.Controls.FormsVideoLibrary.VideoPlayer), typeof(DALNONO.Mobile.Droid.Renderer.VideoPlayerRenderer))]
+
 namespace DALNONO.Mobile.Droid.Renderer
 {
   /// <summary>

@@ -1,14 +1,15 @@
 using System;
+using DALNONO.Mobile.Core.Helpers;
 
 namespace DALNONO.Mobile.Core.ConstDefinitions
 {
     public class ConstDefinition
     {
-        public static Uri BackendUri = new Uri("https://workplaceapi.example/");
+        public static Uri BackendUri = new Uri(BackendAddress.Resolve("https://workplaceapi.example/"));
 
         public static string ServicePortalAPIKey = "YOUR_SERVICE_PORTAL_API_KEY";
 
-        public static Uri ServicePortalUri = new Uri("https://serviceportal.example/api/service-portal/");
+        public static Uri ServicePortalUri = new Uri(BackendAddress.Resolve("https://serviceportal.example/api/service-portal/"));
 
         /// <summary>
         /// url for GraphQL

@@ -23,9 +23,9 @@ namespace DALNONO.Mobile.Core.Helpers
             // Fresh cache: the cached data is returned and a refresh starts in the background.
             if (!Barrel.Current.IsExpired(storeKye))
             {
-                // The awaited Task.Run delays by 5 seconds and then fetches, so the caller waits
-                // for the refresh but still receives the value read from the cache afterwards.
-                await Task.Run(async () =>
+                // The Task.Run is not awaited: it delays by 5 seconds and then fetches, while the
+                // caller gets the cached value at once.
+                _ = Task.Run(async () =>
                 {
                     await Task.Delay(5000);
                     await GetDateAsync<T>(storeKye, cachaDay, action);
@@ -50,7 +50,9 @@ namespace DALNONO.Mobile.Core.Helpers
                 Barrel.Current.Add(storeKye, response, TimeSpan.FromDays(cachaDay));
                 return response;
             }
-            return (T)Activator.CreateInstance(typeof(T));
+            // An interface such as IList<X> gets a List<X>.
+            var type = typeof(T).IsInterface && typeof(T).IsGenericType ? typeof(System.Collections.Generic.List<>).MakeGenericType(typeof(T).GetGenericArguments()) : typeof(T);
+            return (T)Activator.CreateInstance(type);
         }
         public T GetCachedDate<T>(string storeKye)
         {

@@ -183,7 +183,7 @@ namespace DALNONO.Mobile.Core.Rest
             UserSettings = new UserSetting(this);
             // This is the default endpoint when no baseUri is passed. Because BaseUri has a public
             // setter, it can still be changed after the client is built.
-            BaseUri = new System.Uri("http://workplace-portal.example:80");
+            BaseUri = new System.Uri(Helpers.BackendAddress.Resolve("http://workplace-portal.example:80"));
             // Outgoing JSON is indented, writes dates in ISO format as UTC, and leaves out null
             // properties. ReadOnlyJsonContractResolver keeps read-only properties out of request
             // bodies.

@@ -15,7 +15,7 @@ namespace DALNONO.Mobile.Core.Services
         /// <summary>
         /// In prod
         /// </summary>
-        string _serviceBaseUrl = "https://www.cykelservice.nu/cs/capi/";
+        string _serviceBaseUrl = BackendAddress.Resolve("https://www.cykelservice.nu/cs/capi/");
 
         /// <summary>
         /// In prod

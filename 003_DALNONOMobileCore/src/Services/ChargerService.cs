@@ -516,7 +516,7 @@ namespace DALNONO.Mobile.Core.Services
         /// Trailing slash is required: a charger id or "site/{id}" is appended directly to this
         /// base.
         /// </summary>
-        private const string API_ENDPOINTURL = "http://chargehub.example/chargehubapi/api/v1/charger/";
+        private static readonly string API_ENDPOINTURL = Helpers.BackendAddress.Resolve("http://chargehub.example/chargehubapi/api/v1/charger/");
         /// <summary>
         /// One HttpClient per service instance, reused across calls rather than created per
         /// request.

@@ -14,7 +14,7 @@ namespace DALNONO.Mobile.Core.Services
     /// </summary>
     public class DeliveryService : GraphQLBase
     {
-        private const string GRAPH_QL_URL = "https://graphapi.example/graph";
+        private static readonly string GRAPH_QL_URL = BackendAddress.Resolve("https://graphapi.example/graph");
         /// <summary>
         /// Notification list query, capped at the first 50 items. The text is pasted raw into a
         /// JSON string by MakeQuery, so it must never contain a double quote or backslash.

@@ -1,5 +1,4 @@
 using DALNONO.Mobile.Core.Helpers;
-using DALNONO.Mobile.Core.ProgramHelper;
 using DALNONO.Mobile.Core.Rest;
 using DALNONO.Mobile.Core.Rest.Models;
 using System;

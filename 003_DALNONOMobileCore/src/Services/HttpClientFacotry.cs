@@ -11,7 +11,7 @@ namespace DALNONO.Mobile.Core.Services
     {
         public HttpClient CreateSecureClient(HttpclientType clientType = HttpclientType.ApiManagment)
         {
-            var client = new HttpClient();
+            var client = new HttpClient(new BackendAddressHandler());
 
             if (clientType == HttpclientType.PeopleAtObterex)
             {

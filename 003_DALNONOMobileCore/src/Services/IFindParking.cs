@@ -8,6 +8,6 @@ namespace DALNONO.Mobile.Core.Services
         /// <summary>
         /// Results arrive as an IEnumerable, so enumerating them again may repeat work.
         /// </summary>
-        Task<IEnumerable<ParkingSpot>> List(string id);
+        Task<IEnumerable<ParkingSpot>> List(string id = null);
     }
 }

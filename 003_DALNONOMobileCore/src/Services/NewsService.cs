@@ -4,7 +4,6 @@ using DALNONO.Mobile.Core.Rest;
 using DALNONO.Mobile.Core.Rest.Models;
 using System.Threading.Tasks;
 using System.Collections.Generic;
-using DALNONO.Mobile.Core.ProgramHelper;
 using DALNONO.Mobile.Core.ConstDefinitions;
 using System.Collections.Concurrent;
 

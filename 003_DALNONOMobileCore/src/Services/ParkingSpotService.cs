@@ -15,7 +15,7 @@ namespace DALNONO.Mobile.Core.Services
         {
             this.httpClientFactory = httpClientFactory;
         }
-        public async Task<IEnumerable<ParkingSpot>> List(string id)
+        public async Task<IEnumerable<ParkingSpot>> List(string id = null)
         {
             // The client is disposed after each call; a non-success status makes GetStringAsync
             // throw.

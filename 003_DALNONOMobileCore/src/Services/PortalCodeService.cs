@@ -24,9 +24,8 @@ namespace DALNONO.Mobile.Core.Services
 
         public async Task<IList<PortalCodeObjItem>> GetAvailablePortalCodeList(string onboardginCode)
         {
-            // The key ignores onboardginCode, so the first code's result is served for every code
-            // until the cache expires.
-            string cacheKey = "sites2_";
+            // One cache entry per onboarding code.
+            string cacheKey = "sites2_" + onboardginCode;
             var codeList = await cacheStorageHelper.CacheAndGetData(cacheKey, 7,
                 async () => await _obterexAPIGatewayRestService.GetOnboardingCodeAsync(
                     true,

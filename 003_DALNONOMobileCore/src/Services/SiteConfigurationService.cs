@@ -1,6 +1,5 @@
 using DALNONO.Mobile.Core.ConstDefinitions;
 using DALNONO.Mobile.Core.Helpers;
-using DALNONO.Mobile.Core.Interfaces;
 using DALNONO.Mobile.Core.Rest.Models;
 using Newtonsoft.Json;
 using System;

@@ -27,7 +27,7 @@ namespace DALNONO.Mobile.Core.Services
                 string result = string.Empty;
                 try
                 {
-                    using (HttpResponseMessage httpResoult = await httpClient.GetAsync(ConstDefinition.ApiManagementService + $"/translate/{apiString}/{objectId}/" + Settings.DeviceLanguage))
+                    using (HttpResponseMessage httpResoult = await httpClient.GetAsync(BackendAddress.Resolve(ConstDefinition.ApiManagementService + $"/translate/{apiString}/{objectId}/" + Settings.DeviceLanguage)))
                     {
                         result = await httpResoult.Content.ReadAsStringAsync();
                         // The response status is not checked, so any body is parsed. A null result

@@ -114,7 +114,7 @@ namespace DALNONO.Mobile.Core.Services
 
     public class UserService
     {
-        private const string USER_SERVICE_URL = "https://api-gateway.example/users";
+        private static readonly string USER_SERVICE_URL = BackendAddress.Resolve("https://api-gateway.example/users");
         ICacheStorageHelper cacheStorageHelper;
         HttpClient httpClient;
 

@@ -259,7 +259,7 @@ namespace ViewModels.BikeService
 						if (bookedService != null)
 						{
 							var result = await this._bikeService.CancelBookingAsync(bookedService.BookingId);
-							if (result == CancelSlotBookingResult.TooLateToCancel)
+							if (result == CancelSlotBookingResult.ToLateToCancel)
 								UserDialogs.Instance.Alert("It's to late to cancel the reservation");
 						}
 						

@@ -379,14 +379,23 @@ namespace DALNONO.Mobile.ViewModels.Conference
                     title = "Booked from app";
                 }
 
-                var result = await _pronestorService.BookRoomAsync(new BookingRequest
+                string result = null;
+                try
                 {
-                    SiteId = Settings.CurrentPortalName.ToLower(),
-                    RoomId = this.RoomId,
-                    StartDate = this.StartTime,
-                    EndDate = endTime,
-                    Title = title,
-                });
+                    result = await _pronestorService.BookRoomAsync(new BookingRequest
+                    {
+                        SiteId = Settings.CurrentPortalName.ToLower(),
+                        RoomId = this.RoomId,
+                        StartDate = this.StartTime,
+                        EndDate = endTime,
+                        Title = title,
+                    });
+                }
+                catch (Exception e)
+                {
+                    // A refused booking ends on the status page as unsuccessful.
+                    ExceptionHelper.HandleSilent(e, "Booking refused");
+                }
 
                 var roomView = Resolver.Resolve<BookRoomStatusView>();
                 var viewModel = roomView.BindingContext as BookRoomStatusViewModel;

@@ -11,6 +11,8 @@ using Xamarin.Forms;
 
 namespace DALNONO.Mobile.ViewModels.FoodByObterex
 {
+    using Settings = DALNONO.Mobile.Core.Helpers.Settings;
+
     /// <summary>
     /// Screen model for today's lunch menus; data loads on first appearance and again whenever the
     /// menu language changes.
@@ -21,7 +23,7 @@ namespace DALNONO.Mobile.ViewModels.FoodByObterex
 
         private ObservableCollection<LunchEntity> _restaurants = new ObservableCollection<LunchEntity>();
 
-        public FoodByObterexViewModel(FoodByObterexService foodByObterexService) : base(null)
+        public FoodByObterexViewModel(FoodByObterexService foodByObterexService) : base()
         {
             _foodByObterexService = foodByObterexService;
         }
@@ -202,7 +204,7 @@ namespace DALNONO.Mobile.ViewModels.FoodByObterex
     }
     public class FoodWeeklyByObterexViewModel : ViewModelBase
     {
-        public FoodWeeklyByObterexViewModel() : base(null)
+        public FoodWeeklyByObterexViewModel() : base()
         {
         }
     }

@@ -1,17 +1,13 @@
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using DALNONO.Mobile.Core.Events;
 using System.Windows.Input;
 using System.Threading.Tasks;
 using System.Net.Http;
 using Newtonsoft.Json;
-using DALNONO.Mobile.Core.Exceptions;
 using Acr.UserDialogs;
 using DALNONO.Mobile.Core.Services;
-using DALNONO.Mobile.Core.Interfaces;
 using DALNONO.Mobile.StateStore;
-using DALNONO.Mobile.Core.Tracking;
 using DALNONO.Mobile.Core.Helpers;
 using DALNONO.Mobile.Interfaces;
 using DALNONO.Mobile.Controls;
@@ -21,6 +17,8 @@ using System.Net.Http.Headers;
 
 namespace DALNONO.Mobile.ViewModels.Knowledge
 {
+    using Settings = DALNONO.Mobile.Core.Helpers.Settings;
+
     public class PacKnowledgeViewModel : ViewModelBase
     {
         IProgressDialog progressDialog;
@@ -28,7 +26,7 @@ namespace DALNONO.Mobile.ViewModels.Knowledge
         private readonly ThirdPartyIdentityService thirdPartyIdentityService;
         private Label label;
         
-        public PacKnowledgeViewModel(ThirdPartyIdentityService thirdPartyIdentityService): base(null)
+        public PacKnowledgeViewModel(ThirdPartyIdentityService thirdPartyIdentityService): base()
         {
             this.thirdPartyIdentityService = thirdPartyIdentityService;
         }

@@ -3,9 +3,7 @@ using System.Drawing;
 using System.Net.Http;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
-using DALNONO.Mobile.Core.Utilities;
 using DALNONO.Mobile.UI.Dialogs;
-using DALNONO.Mobile.Core.Exceptions;
 using System.Windows.Input;
 using DALNONO.Mobile.Helpers;
 using Xamarin.Essentials;
@@ -153,7 +151,7 @@ namespace DALNONO.Mobile.ViewModels.Map {
         }
         #endregion               
 
-        public MapViewModel() : base(null)
+        public MapViewModel() : base()
         {
 
         }
@@ -170,7 +168,7 @@ namespace DALNONO.Mobile.ViewModels.Map {
         private bool _isMenuVisible = true;
 
         private bool VerifyGpsCoordIsInMap(PointF pointF) {
-            return pointF.X <= _assignedWidth && pointF.Y <= AssignedHeight;                
+            return pointF.X >= 0 && pointF.Y >= 0 && pointF.X <= _assignedWidth && pointF.Y <= AssignedHeight;                
         }
 
         public PointF Pixel_from_gps(Vec2 in_coord, float imageWidthPixels, float imageHeightPixels)

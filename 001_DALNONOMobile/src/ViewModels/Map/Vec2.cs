@@ -1,8 +1,5 @@
-using DALNONO.Mobile.Core.Events;
 using DALNONO.Mobile.Core.Helpers;
-using DALNONO.Mobile.Core.PubSub.Handler;
 using DALNONO.Mobile.Core.Services;
-using DALNONO.Mobile.Core.Tracking;
 using DALNONO.Mobile.StateStore;
 using Xamarin.Forms;
 

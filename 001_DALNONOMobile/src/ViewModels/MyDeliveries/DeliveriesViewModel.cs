@@ -12,6 +12,8 @@ using Xamarin.Forms;
 
 namespace DALNONO.Mobile.ViewModels.MyDeliveries
 {
+    using Settings = DALNONO.Mobile.Core.Helpers.Settings;
+
     /// <summary>
     /// Shows deliveries from the store, split into an inbox (segment 0) and an archive (segment 1).
     /// </summary>
@@ -20,7 +22,7 @@ namespace DALNONO.Mobile.ViewModels.MyDeliveries
         private int _segmentSelection;
         private readonly Actions actions;
 
-        public DeliveriesViewModel(Store store, Actions actions): base(null)
+        public DeliveriesViewModel(Store store, Actions actions): base()
         {
             // Every store update replaces the full list, re-applies the segment filter, and ends
             // the pull-to-refresh spinner.

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using DALNONO.Mobile.Core.Events;
 using DALNONO.Mobile.Core.MyDeliveries;
 using DALNONO.Mobile.Core.Services;
-using DALNONO.Mobile.Core.Exceptions;
 using DALNONO.Mobile.StateStore;
 using Acr.UserDialogs;
 using Xamarin.Forms;
@@ -53,7 +51,7 @@ namespace DALNONO.Mobile.ViewModels.MyDeliveries
         }
 
         private readonly DeliveryService deliveryService;
-        public SelectSubstituteViewModel(DeliveryService deliveryService) : base(null)
+        public SelectSubstituteViewModel(DeliveryService deliveryService) : base()
         {
             this.deliveryService = deliveryService;
         }

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using DALNONO.Mobile.Core.Events;
 using DALNONO.Mobile.Core.MyDeliveries;
-using DALNONO.Mobile.Core.Exceptions;
 using DALNONO.Mobile.Core.Services;
 using DALNONO.Mobile.StateStore;
 using Acr.UserDialogs;
@@ -21,7 +19,7 @@ namespace DALNONO.Mobile.ViewModels.MyDeliveries
         };
 
         public SingleDeliveryViewModel() : this(Resolver.Resolve<Store>()) { }
-        public SingleDeliveryViewModel(Store store) : base(null)
+        public SingleDeliveryViewModel(Store store) : base()
         {
             store.Subscribe(arg => arg.Deliveries, deliveries => {
                 AllConsignments = deliveries;

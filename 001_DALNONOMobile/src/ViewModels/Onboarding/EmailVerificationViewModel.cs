@@ -16,6 +16,8 @@ using Xamarin.Forms;
 
 namespace DALNONO.Mobile.ViewModels.Onboarding
 {
+    using Settings = DALNONO.Mobile.Core.Helpers.Settings;
+
     /// <summary>
     /// Checks whether the signed-in user's e-mail is verified and resends the verification mail
     /// with a 59-second lockout between sends.

@@ -1,3 +1,4 @@
+using DALNONO.Mobile.Core.DependencyInjection;
 using System.Windows.Input;
 using Acr.UserDialogs;
 using DALNONO.Mobile.Core;
@@ -19,6 +20,8 @@ using Xamarin.Forms;
 
 namespace DALNONO.Mobile.ViewModels.Onboarding
 {
+    using Settings = DALNONO.Mobile.Core.Helpers.Settings;
+
     /// <summary>
     /// Drives the onboarding sign-in screen: either an access code is checked against the portal
     /// service, or company sign-on results are turned into stored tokens, user data and a chosen

@@ -1,3 +1,4 @@
+using DALNONO.Mobile.Core.DependencyInjection;
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
@@ -6,6 +7,8 @@ using Xamarin.Forms;
 
 namespace DALNONO.Mobile.ViewModels.Onboarding
 {
+    using Settings = DALNONO.Mobile.Core.Helpers.Settings;
+
     public class OnboardingCompleteViewModel : ViewModelBase
     {
         private string logoUrl;
@@ -48,15 +51,15 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
 		{
 			// Slide order must match the positions tracked in ItemChangedCommand: 0 updates, 1
 			// notifications, 2 knowledge.
-			this.Items = new ObservableCollection<Core.Rest.Models.Onboarding>()
+			this.Items = new ObservableCollection<Onboarding>()
 			{
-				new Core.Rest.Models.Onboarding(){Title = "Stay in touch with your teammates", Content = "Check out what your colleagues are up to and get relevant news about your workplace",  ImageUrl="Onboarding1.png",ButtemText= "Next",
+				new Onboarding(){Title = "Stay in touch with your teammates", Content = "Check out what your colleagues are up to and get relevant news about your workplace",  ImageUrl="Onboarding1.png",ButtemText= "Next",
 					btnCommad = new Command(MoveToNextPosition), AnimationEnabled =  false },
 
-				new Core.Rest.Models.Onboarding(){Title= "Be notified", Content = "Enable notifications to make sure you don’t miss a thing!", ImageUrl = "Onboarding22.png",ButtemText= "Enable notifications",
+				new Onboarding(){Title= "Be notified", Content = "Enable notifications to make sure you don’t miss a thing!", ImageUrl = "Onboarding22.png",ButtemText= "Enable notifications",
 					btnCommad = new Command(NotificationAccess),AnimationEnabled = true  },
 
-				new Core.Rest.Models.Onboarding(){Title="Expand your knowledge", Content = "Check out our knowledge center with a ton of educational videos at your fingertips!",ImageUrl="Onboarding3.png",ButtemText= "Let’s begin!",
+				new Onboarding(){Title="Expand your knowledge", Content = "Check out our knowledge center with a ton of educational videos at your fingertips!",ImageUrl="Onboarding3.png",ButtemText= "Let’s begin!",
 					btnCommad = new Command(FinshOnboarding),AnimationEnabled =  false }
 			};
 		}
@@ -97,7 +100,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
 			}
 		}
 
-		public ObservableCollection<Core.Rest.Models.Onboarding> Items
+		public ObservableCollection<Onboarding> Items
 		{
 			get => items;
 			set
@@ -125,7 +128,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
 			}
 		}
 
-		public ICommand ItemChangedCommand => new Command<Core.Rest.Models.Onboarding>(item =>
+		public ICommand ItemChangedCommand => new Command<Onboarding>(item =>
 		{
 			// Reads the current position rather than the passed item; positions outside 0 to 2 are
 			// not tracked.
@@ -146,6 +149,6 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
 		});
 
 		private int position;
-		private ObservableCollection<Core.Rest.Models.Onboarding> items;
+		private ObservableCollection<Onboarding> items;
 	}
 }

@@ -18,6 +18,8 @@ using XFPermissions = Xamarin.Essentials.Permissions;
 
 namespace DALNONO.Mobile.ViewModels.Onboarding
 {
+    using Settings = DALNONO.Mobile.Core.Helpers.Settings;
+
     /// <summary>
     /// Lists the sites the user may choose, sorted by distance once a location is known, and saves
     /// the chosen one locally and on the server.

@@ -9,6 +9,8 @@ using Xamarin.Forms;
 
 namespace DALNONO.Mobile.ViewModels.Onboarding
 {
+    using Settings = DALNONO.Mobile.Core.Helpers.Settings;
+
     public class StartOnboardingUserViewModel : ViewModelBase
     {
         public StartOnboardingUserViewModel() : base(null) { }

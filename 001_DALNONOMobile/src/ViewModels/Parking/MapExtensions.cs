@@ -13,9 +13,9 @@ namespace DALNONO.Mobile.ViewModels.Parking
         /// <summary>
         /// Green when a charger is available, red otherwise.
         /// </summary>
-        public static Controls.Polygon ToPolygon(this SiteSectionChargerStatus that)
+        public static DALNONO.Mobile.Controls.Polygon ToPolygon(this SiteSectionChargerStatus that)
         {
-            return new Controls.Polygon()
+            return new DALNONO.Mobile.Controls.Polygon()
             {
                 Color = that.HasAvailabelCharger ? Color.FromHex("#C2E791") : Color.FromHex("#E05E59"),
                 StrokeColor = Color.White,
@@ -40,12 +40,12 @@ namespace DALNONO.Mobile.ViewModels.Parking
             return pin;
         }
 
-        public static Controls.Polygon ToPolygon(this ParkingSpot parkingSpot, ChargerService chargerService)
+        public static DALNONO.Mobile.Controls.Polygon ToPolygon(this ParkingSpot parkingSpot, ChargerService chargerService)
         {
             // The outline comes from the charger section found at the spot's coordinates. The
             // status shows Capacity minus Value, which is negative when Value exceeds Capacity.
             var chargerSection = chargerService.GetSection(double.Parse(parkingSpot.Latitude, CultureInfo.InvariantCulture.NumberFormat), double.Parse(parkingSpot.Longitude, CultureInfo.InvariantCulture.NumberFormat));
-            return new Controls.Polygon()
+            return new DALNONO.Mobile.Controls.Polygon()
             {
                 Color = parkingSpot.Value < parkingSpot.Capacity ? Color.FromHex("#C2E791") : Color.FromHex("#E05E59"),
                 StrokeColor = Color.White,

@@ -37,7 +37,7 @@ namespace DALNONO.Mobile.ViewModels.Parking
         private float zoom = 16.0f;
         private ICommand listViewCommand;
 
-        public ParkingAndChargingViewModel(ChargerService chargerService, IFindParking findParking) : base(null)
+        public ParkingAndChargingViewModel(ChargerService chargerService, IFindParking findParking) : base()
         {
             this.chargerService = chargerService;
             this.findParking = findParking;

@@ -25,7 +25,7 @@ namespace DALNONO.Mobile.ViewModels.Parking
             }
         }
 
-        public ParkingInformationViewModel(TextService textService) : base(null)
+        public ParkingInformationViewModel(TextService textService) : base()
         {
             _textService = textService;
 

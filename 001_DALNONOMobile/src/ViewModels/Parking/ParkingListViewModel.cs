@@ -9,7 +9,7 @@ namespace DALNONO.Mobile.ViewModels.Parking
     {
         private string title = "BLARB";
         private ObservableCollection<ParkingSpotGroup> parkingSpotGroups = new ObservableCollection<ParkingSpotGroup>();
-        public ParkingListViewModel() : base(null) { }
+        public ParkingListViewModel() : base() { }
 
         public string Title
         {

@@ -35,5 +35,16 @@ namespace DALNONO.Mobile.ViewModels.Parking
         /// Never null, so a group with no name binds as an empty string.
         /// </summary>
         public string Label => Name ?? "";
+
+        /// <summary>
+        /// Appends the spots in their order.
+        /// </summary>
+        public void AddRange(System.Collections.Generic.IEnumerable<ParkingSpot> spots)
+        {
+            foreach (var spot in spots)
+            {
+                Add(spot);
+            }
+        }
     }
 }

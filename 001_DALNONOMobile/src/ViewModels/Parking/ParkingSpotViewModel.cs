@@ -27,7 +27,7 @@ namespace DALNONO.Mobile.ViewModels.Parking
         private List<Pin> pins = new List<Pin>();
         private float zoom = 16.0f;
 
-        public ParkingSpotViewModel(IFindParking findParking, ChargerService chargerService) : base(null)
+        public ParkingSpotViewModel(IFindParking findParking, ChargerService chargerService) : base()
         {
             this.findParking = findParking;
             this.chargerService = chargerService;

@@ -20,7 +20,7 @@ namespace DALNONO.Mobile.ViewModels.Settings
     /// second section, plus site change, logout and an optional external-browser link taken from
     /// metadata.
     /// </summary>
-    public class MoreViewModel : ViewModelBase, Contracts.ITakesMetadata
+    public class MoreViewModel : ViewModelBase, ITakesMetadata
     {
         private PortalObjModulesItem _currentPage;
         string logo;

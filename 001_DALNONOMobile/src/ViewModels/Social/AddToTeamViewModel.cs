@@ -307,6 +307,11 @@ namespace DALNONO.Mobile.ViewModels.Social
 
         public void OnAppear()
         {
+            // Children arrive after the names, so the list is narrowed again here.
+            if (Users != null)
+            {
+                UserFilter();
+            }
         }
 
 
@@ -320,7 +325,7 @@ namespace DALNONO.Mobile.ViewModels.Social
 
             // Replaces Users with a new dictionary, which always raises the change notification.
             Users = Users
-                    .Where(k => !Children.Any(c => c.IdStoreId == k.Key))
+                    .Where(k => Children == null || !Children.Any(c => c.IdStoreId == k.Key))
                     .Where(p => p.Key != UserId)
                     .ToDictionary(i => i.Key, i => i.Value);
 

@@ -64,7 +64,7 @@ namespace DALNONO.Mobile.ViewModels.Social
             {
                 // Only the first FirebaseUser emission is applied; later user updates leave these
                 // fields as they were for the life of this view model.
-                if (!hasSetState)
+                if (!hasSetState && user != null)
                 {
                     hasSetState = true;
                     this.UserId = user.IdStoreObjectId;
@@ -128,6 +128,7 @@ namespace DALNONO.Mobile.ViewModels.Social
                 TriggerChanged(nameof(SharingWithAmount));
                 TriggerChanged(nameof(OkRecipientsViewCommnad));
                 TriggerChanged(nameof(IsEnabledToPublish));
+                TriggerChanged(nameof(SubmitUpdate));
                 OnPropertyChanged();
             }
         }
@@ -208,6 +209,7 @@ namespace DALNONO.Mobile.ViewModels.Social
                 selectedImage = value;
                 TriggerChanged(nameof(ImageOrVideoIsTaken));
                 TriggerChanged(nameof(IsEnabledToPublish));
+                TriggerChanged(nameof(SubmitUpdate));
                 OnPropertyChanged();
             }
         }
@@ -240,6 +242,7 @@ namespace DALNONO.Mobile.ViewModels.Social
                 TriggerChanged(nameof(ShowVideoPlayer));
                 TriggerChanged(nameof(ImageOrVideoIsTaken));
                 TriggerChanged(nameof(IsEnabledToPublish));
+                TriggerChanged(nameof(SubmitUpdate));
                 OnPropertyChanged();
             }
         }
@@ -250,8 +253,9 @@ namespace DALNONO.Mobile.ViewModels.Social
         /// The &amp;&amp; binds tighter than ||, so this reads as "has recipients, and has either
         /// non-whitespace text or media". With no recipients it is always false, however much text
         /// or media there is.
+        /// An edited update keeps its recipients, so it needs none chosen.
         /// </summary>
-        public bool IsEnabledToPublish => !string.IsNullOrWhiteSpace(UpdateMainText) && ShareToUserList.Any() || (ImageOrVideoIsTaken && ShareToUserList.Any());
+        public bool IsEnabledToPublish => !string.IsNullOrWhiteSpace(UpdateMainText) && (ShareToUserList.Any() || CurrentUpdate != null) || (ImageOrVideoIsTaken && (ShareToUserList.Any() || CurrentUpdate != null));
 
         public bool ImageOrVideoIsTaken
         {
@@ -515,7 +519,7 @@ namespace DALNONO.Mobile.ViewModels.Social
                 // The file name is the current tick count, so uploads made at different moments
                 // get distinct names. Whether the result is stored as an image or a video below
                 // depends on isVideo, not on convertedAsVideo.
-                Actions.UploadUserFile(filePath, DateTime.Now.Ticks.ToString(), convertedAsVideo, result =>
+                Actions.UploadUserFile(outputFile, DateTime.Now.Ticks.ToString(), convertedAsVideo, result =>
                 {
                     TriggerChanged(nameof(IsEnabledToPublish));
 

@@ -93,7 +93,7 @@ namespace DALNONO.Mobile.ViewModels.Social
                                 (dashed) =>
                                 {
                                     // An empty list of team members does not trigger a reload.
-                                    if (!string.IsNullOrEmpty(this.UserId) && dashed.Any())
+                                    if (!string.IsNullOrEmpty(this.UserId) && dashed?.Any() == true)
                                     {
                                         StartLoading();
                                     }
@@ -140,6 +140,7 @@ namespace DALNONO.Mobile.ViewModels.Social
                 this.userFirebaseSub.Active = true;
             }
 
+            StartLoading();
             base.Appearing();
         }
 
@@ -491,6 +492,10 @@ namespace DALNONO.Mobile.ViewModels.Social
                                 // The removal is dispatched without being awaited. The reload that
                                 // follows reads the team again through MergeDashed.
                                 Resolver.Resolve<Actions>().RemoveDashedUser(item.IdStoreId);
+                                // The local copy drops the member at once, so the reload below
+                                // does not add it back before the store reports the removal.
+                                var dashed = Resolver.Resolve<AppState>().FirebaseUser?.DashedTeamMembers;
+                                dashed?.Where(d => d.Value.IdStoreId == item.IdStoreId).ToList().ForEach(d => dashed.Remove(d.Key));
                                 this.CurrentState = LayoutState.Loading;
                                 this.IsVisibleStateViewsContent = false;
                                 PopulateUserData(this.UserId);
@@ -628,7 +633,7 @@ namespace DALNONO.Mobile.ViewModels.Social
                         this.CurrentState = LayoutState.None;
                         this.IsVisibleStateViewsContent = true;
                         ShowUserBirthdayFromNotification?.Invoke();
-                        Acr.UserDialogs.UserDialogs.Instance.Alert("Please try later.", "At this moment our servers don't respond please try after a while.", "Ok");
+                        Acr.UserDialogs.UserDialogs.Instance.Alert("At this moment our servers don't respond please try after a while.", "Please try later.", "Ok");
                     }
                 });
             }
@@ -638,7 +643,7 @@ namespace DALNONO.Mobile.ViewModels.Social
         {
             // The groups are rebuilt only when there are direct reports and the list is not
             // already showing. The flag below is set either way.
-            if (this.Children.Any() && !this.UserBirthdayListViewIsIsVisible)
+            if (this.Children?.Any() == true && !this.UserBirthdayListViewIsIsVisible)
             {
                 this.UserBirthdayGroups = new List<UserBirthdayGroup>();
                 var userBirthdayGroup = new List<UserBirthdayGroup>();

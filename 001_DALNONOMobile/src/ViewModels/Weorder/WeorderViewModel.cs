@@ -9,6 +9,8 @@ using static Xamarin.Essentials.Permissions;
 
 namespace DALNONO.Mobile.ViewModels.Weorder
 {
+    using Settings = DALNONO.Mobile.Core.Helpers.Settings;
+
     /// <summary>
     /// Picks one of three time-of-day prompts for the ordering screen and opens the ordering site
     /// in the browser.
@@ -130,7 +132,7 @@ namespace DALNONO.Mobile.ViewModels.Weorder
 
             // Checked in order: after 15:00 gives dinner (2), after 10:30 gives lunch (1),
             // otherwise breakfast (0). For example, 12:00 gives 1 and 16:00 gives 2.
-            if (current > new TimeSpan(22, 00, 00) && current < new TimeSpan( 05, 00, 00))
+            if (current > new TimeSpan(22, 00, 00) || current < new TimeSpan( 05, 00, 00))
             {
                  // Random.Next excludes its upper bound, so with three items this yields 0 or 1.
                  choice = new Random().Next(0, UiObjectList.Count-1);

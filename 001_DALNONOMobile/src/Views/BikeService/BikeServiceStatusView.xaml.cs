@@ -6,7 +6,6 @@ using ViewModels.BikeService;
 namespace Views.BikeService
 {
     [Module("calvalin-kista-bikeservice")]
-    [XamlFilePath("Views/BikeService/BikeServiceStatusView.xaml")]
     public partial class BikeServiceStatusView : ContentPage
     {
         public BikeServiceStatusView()

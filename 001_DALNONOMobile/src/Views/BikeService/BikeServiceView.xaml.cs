@@ -1,11 +1,14 @@
+using DALNONO.Mobile;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using ViewModels;
 using ViewModels.BikeService;
 using DALNONO.Mobile.ViewModels;
 using XamForms.Controls;
 
 namespace Views.BikeService
 {
+    [Module("bike-service")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BikeServiceView : ContentPage
     {

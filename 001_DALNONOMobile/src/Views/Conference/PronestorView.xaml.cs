@@ -1,7 +1,5 @@
-using DALNONO.Mobile.Controls.DependencyServices;
 using DALNONO.Mobile.ViewModels;
 using DALNONO.Mobile.ViewModels.Conference;
-using DALNONO.Mobile.Views.Base;
 using Xamarin.Forms;
 
 namespace DALNONO.Mobile.Views.Conference

@@ -3,8 +3,6 @@ using Xamarin.Forms;
 namespace DALNONO.Mobile.Views.Contact {
     
     
-    [Module("contacts")]
-    [Xamarin.Forms.Xaml.XamlFilePathAttribute("Views/Contact/ContactView.xaml")]
     public partial class ContactView : Xamarin.Forms.ContentPage {
         
     private Xamarin.Forms.StackLayout stack;
@@ -23,6 +21,9 @@ namespace DALNONO.Mobile.Views.Contact {
 
         private sealed partial class ContactTemplateLoader
         {
+            internal object[] parentValues;
+            internal ContactView root;
+
             /// <summary>
             /// Builds one contact entry as a three-row grid: header (name and title) in row 0,
             /// details in row 1, divider in row 2. The title label's row setting has no effect

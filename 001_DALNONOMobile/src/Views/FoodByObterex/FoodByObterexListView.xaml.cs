@@ -1,19 +1,14 @@
 using System;
 using DALNONO.Mobile.Helpers;
-using DALNONO.Mobile.Resources.Localization;
 using DALNONO.Mobile.ViewModels;
 using DALNONO.Mobile.ViewModels.FoodByObterex;
-using DALNONO.Mobile.ViewModels.TempOpenerUrl;
-using DALNONO.Mobile.Views.FindFoodView;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 using Xamarin.Forms.Xaml;
-using DALNONO.Mobile.Core.Rest.FindFood;
 using System.Net.Http;
 using FFImageLoading.Transformations;
 using DALNONO.Mobile.Core.Rest.Models;
 using DALNONO.Mobile.Core.Helpers;
-using DALNONO.Mobile.Core.Rest.AllergenMenu;
 
 namespace DALNONO.Mobile.Views.FoodByObterex
 {

@@ -1,11 +1,9 @@
-using DALNONO.Mobile.Business;
 using DALNONO.Mobile.Core.Helpers;
 using DALNONO.Mobile.Core.Rest.Models;
 using DALNONO.Mobile.Core.Services;
 using DALNONO.Mobile.Helpers;
 using DALNONO.Mobile.StateStore;
 using DALNONO.Mobile.ViewModels.FoodByObterex;
-using DALNONO.Mobile.ViewModels.RewardsCalendar;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using System;
@@ -14,16 +12,14 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using TinyCache;
-using TinyCache.FileStorage;
 using Xamarin.Forms;
-using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Shapes;
 using Xamarin.Forms.Xaml;
 
 namespace DALNONO.Mobile.Views.FoodByObterex
 {
-	[XamlFilePath("Views/FoodByObterex/FoodWeeklyByObterexView.xaml")]
+    using Settings = DALNONO.Mobile.Core.Helpers.Settings;
+
 	[Module("kista-foodbycoor")]
 	public partial class FoodWeeklyByObterexView : Naxam.Controls.Forms.TopTabbedPage
 	{

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using DALNONO.Mobile.Controls;
-using DALNONO.Mobile.Helpers.Messages;
 using DALNONO.Mobile.ViewModels.Map;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -9,6 +8,7 @@ using Xamarin.Forms.Xaml;
 namespace DALNONO.Mobile.Views.Map
 {
     [Module("calvalin-kista-map")]
+    [Module("ericsson-kista-map")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MapView : ContentPage
     {
@@ -32,6 +32,22 @@ namespace DALNONO.Mobile.Views.Map
         private async void StartMarkerAnimation()
         {
             await Task.Delay(500);
+            PulseMarkerContainer();
+        }
+
+        /// <summary>
+        /// Async void: runs until the page dies, and callers cannot await it or catch its
+        /// exceptions.
+        /// </summary>
+        private async void PulseMarkerContainer()
+        {
+            while (true)
+            {
+                // One cycle is 3 seconds: 1s fade to 0.6, 1s back to 1, 1s hold.
+                await mapMarkerContainer.FadeTo(0.6d, 1000);
+                await mapMarkerContainer.FadeTo(1, 1000);
+                await Task.Delay(1000);
+            }
         }
     }
 }

@@ -1,6 +1,5 @@
 using DALNONO.Mobile.Controls;
 using DALNONO.Mobile.Interfaces;
-using DALNONO.Mobile.Models.response;
 using DALNONO.Mobile.ViewModels.MyDeliveries;
 using System;
 using Xamarin.Forms;

@@ -9,6 +9,8 @@ using Xamarin.Forms.Xaml;
 
 namespace DALNONO.Mobile.Views.Onboarding
 {
+    using Settings = DALNONO.Mobile.Core.Helpers.Settings;
+
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UpgradeView : ContentPage
     {

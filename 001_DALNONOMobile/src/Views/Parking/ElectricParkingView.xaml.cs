@@ -4,11 +4,8 @@ using DALNONO.Mobile.ViewModels;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DALNONO.Mobile.Helpers.Forms;
 using Xamarin.Forms.Maps;
-using DALNONO.Mobile.Core.Auth;
 using DALNONO.Mobile.Controls;
-using DALNONO.Mobile.Helpers.Resources;
 
 namespace DALNONO.Mobile.Views.Parking
 {

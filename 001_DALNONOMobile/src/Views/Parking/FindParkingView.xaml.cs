@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 namespace DALNONO.Mobile.Views.Parking
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views/Parking/FindParkingView.xaml")]
     public partial class FindParkingView : ContentPage
     {
         public FindParkingView() : this(Resolver.Resolve<ParkingSpotViewModel>())

@@ -3,6 +3,8 @@ namespace DALNONO.Mobile.Views.ServiceRequest {
 
     public partial class ServiceRequestDetailView : Xamarin.Forms.ContentPage {
         private sealed partial class dt {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one comment row as a two-column grid: a fixed 70-unit column for the initials
             /// badge and a star column for the name, date and text. Each call returns a new tree,

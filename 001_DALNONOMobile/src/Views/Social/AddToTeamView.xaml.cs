@@ -1,4 +1,3 @@
-using DALNONO.Mobile.Constants;
 using DALNONO.Mobile.Core.Services;
 using DALNONO.Mobile.ViewModels;
 using DALNONO.Mobile.ViewModels.Social;

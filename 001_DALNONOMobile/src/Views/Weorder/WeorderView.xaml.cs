@@ -1,5 +1,3 @@
-using DALNONO.Mobile.Services.Authentication;
-using DALNONO.Mobile.Services.Settings;
 using DALNONO.Mobile.ViewModels;
 using DALNONO.Mobile.ViewModels.Weorder;
 using Xamarin.Forms;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections;
 using Newtonsoft.Json;
+using System.Net.Http.Formatting;
 
 namespace DALNONO.Mobile.Core.Rest.Models
 {

@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using DALNONO.Mobile.Core.ViewModels;
 using DALNONO.Mobile.Core.Helpers;
 
 namespace DALNONO.Mobile.Core.Rest.Models

@@ -1,8 +1,0 @@
-using Xamarin.Forms;
-
-namespace DALNONO.Mobile.Views.Social
-{
-    public partial class CreateAndEditUpdateView : ContentPage
-    {
-    }
-}

@@ -1,0 +1,15 @@
+namespace DALNONO.Mobile.Core.Rest
+{
+    /// <summary>
+    /// Operation group of DALNONOWeb that the app calls no operation of.
+    /// </summary>
+    public class Onboarding : IOnboarding
+    {
+        public Onboarding(DALNONOWeb client)
+        {
+            Client = client;
+        }
+
+        public DALNONOWeb Client { get; private set; }
+    }
+}

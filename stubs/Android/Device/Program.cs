@@ -1,0 +1,94 @@
+// The device stand-in's program: starts the app on the stand-in phone, prints each new screen, and reads the
+// touch screen from standard input: tap <text> | type <field> <text> | type "<field words>" <text> | back | quit.
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using Android;
+
+var name = args.Length > 0 ? args[0] : "DALNONO.Mobile.Droid";
+var app = File.Exists(name) ? Assembly.LoadFrom(Path.GetFullPath(name)) : Assembly.Load(name);
+var ended = new ManualResetEventSlim();
+var output = new object();
+string shown = null;
+void Print(string text)
+{
+    lock (output)
+    {
+        Console.WriteLine(text);
+        Console.WriteLine();
+    }
+}
+
+void Show(string screen)
+{
+    lock (output)
+    {
+        if (screen != shown)
+        {
+            shown = screen;
+            Print(screen);
+        }
+    }
+}
+
+Phone.OpenedSomething += what => Print("(opened " + what + ")");
+var phone = Phone.Start(app);
+phone.Changed += Show;
+phone.Closed += ended.Set;
+new Thread(() =>
+{
+    string line;
+    while (!ended.IsSet && (line = Console.ReadLine()) != null)
+    {
+        var words = line.Trim().Split(' ', 2);
+        var rest = words.Length > 1 ? words[1].Trim() : "";
+        try
+        {
+            switch (words[0])
+            {
+                case "tap":
+                    Print("(tapped " + phone.Tap(rest) + ")");
+                    break;
+                case "type":
+                    var quoted = rest.StartsWith("\"") && rest.IndexOf('"', 1) > 0;
+                    var field = quoted ? rest.Substring(1, rest.IndexOf('"', 1) - 1) : rest.Split(' ', 2)[0];
+                    var text = rest.Substring(Math.Min(rest.Length, field.Length + (quoted ? 2 : 0))).Trim();
+                    phone.Type(field, text);
+                    break;
+                case "back":
+                    phone.Back();
+                    break;
+                case "screen":
+                    Print(shown = phone.Screen);
+                    break;
+                case "quit":
+                    phone.Quit();
+                    break;
+                case "":
+                    break;
+                default:
+                    Print("(tap <text> | type <field> <text> | back | screen | quit)");
+                    break;
+            }
+        }
+        catch (Exception e)
+        {
+            Print("(" + e.Message + ")");
+        }
+
+        Thread.Sleep(300);
+        if (phone.IsRunning)
+        {
+            Show(phone.Screen);
+        }
+    }
+
+    if (phone.IsRunning)
+    {
+        phone.Quit();
+    }
+
+    ended.Set();
+}) { IsBackground = true }.Start();
+ended.Wait();

@@ -1,0 +1,73 @@
+// Stands in for Xamarin.CommunityToolkit's EventToCommandBehavior: the named event of the view runs
+// Command with CommandParameter (or the event args when no parameter is set).
+using System;
+using System.Reflection;
+using System.Windows.Input;
+using Xamarin.Forms;
+
+namespace Xamarin.CommunityToolkit.Behaviors
+{
+    /// <summary>
+    /// Runs a command when an event of the attached view fires; binds against the view's context.
+    /// </summary>
+    public class EventToCommandBehavior : Behavior<VisualElement>
+    {
+        public static readonly BindableProperty EventNameProperty = BindableProperty.Create(nameof(EventName), typeof(string), typeof(EventToCommandBehavior));
+
+        public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(EventToCommandBehavior));
+
+        public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(EventToCommandBehavior));
+
+        private static readonly MethodInfo OnEventMethod = typeof(EventToCommandBehavior).GetMethod(nameof(OnEvent), BindingFlags.NonPublic | BindingFlags.Instance);
+
+        private EventInfo eventInfo;
+
+        private Delegate handler;
+
+        public string EventName
+        {
+            get => (string)GetValue(EventNameProperty);
+            set => SetValue(EventNameProperty, value);
+        }
+
+        public ICommand Command
+        {
+            get => (ICommand)GetValue(CommandProperty);
+            set => SetValue(CommandProperty, value);
+        }
+
+        public object CommandParameter
+        {
+            get => GetValue(CommandParameterProperty);
+            set => SetValue(CommandParameterProperty, value);
+        }
+
+        protected override void OnAttachedTo(VisualElement bindable)
+        {
+            base.OnAttachedTo(bindable);
+            BindingContext = bindable.BindingContext;
+            bindable.BindingContextChanged += OnBindingContextChanged;
+            eventInfo = bindable.GetType().GetRuntimeEvent(EventName) ?? throw new ArgumentException($"No event {EventName} on {bindable.GetType().Name}");
+            handler = OnEventMethod.CreateDelegate(eventInfo.EventHandlerType, this);
+            eventInfo.AddEventHandler(bindable, handler);
+        }
+
+        protected override void OnDetachingFrom(VisualElement bindable)
+        {
+            eventInfo?.RemoveEventHandler(bindable, handler);
+            bindable.BindingContextChanged -= OnBindingContextChanged;
+            base.OnDetachingFrom(bindable);
+        }
+
+        private void OnBindingContextChanged(object sender, EventArgs e) => BindingContext = ((BindableObject)sender).BindingContext;
+
+        private void OnEvent(object sender, EventArgs e)
+        {
+            var parameter = CommandParameter ?? e;
+            if (Command?.CanExecute(parameter) == true)
+            {
+                Command.Execute(parameter);
+            }
+        }
+    }
+}
