@@ -89,6 +89,7 @@ namespace DALNONO.Mobile.Droid
             Com.Instabug.Library.Instabug.SetWelcomeMessageState(Com.Instabug.Library.UI.Onboarding.WelcomeMessage.State.Disabled);
             Com.Instabug.Library.Instabug.PrimaryColor = Android.Graphics.Color.ParseColor("#DD8633");
             var builder = new ContainerBuilder();
+            builder.RegisterAssemblyTypes(typeof(MainActivity).Assembly).InNamespace("DALNONO.Mobile.Droid.Services").AsImplementedInterfaces().SingleInstance();
             // Registrations go into this builder with the Firebase app available, before Forms or
             // any page starts.
             Bootstrapper.Initialize(app, builder);

@@ -5,12 +5,22 @@ namespace DALNONO.Mobile.Droid
     using Android.Runtime;
     using AndroidX.Core.App;
 
+    using DALNONO.Mobile.Core.DependencyInjection;
     using Firebase.Messaging;
 
     [Service]
     [IntentFilter(new[] { "com.google.firebase.MESSAGING_EVENT" })]
     public class PacFirebaseMessageService : FirebaseMessagingService
     {
+        /// <summary>
+        /// Keeps the device's new push token; the app registers it with the backend when a portal loads.
+        /// </summary>
+        public override void OnNewToken(string token)
+        {
+            base.OnNewToken(token);
+            Bootstrapper.PushToken = token;
+        }
+
         public override void OnMessageReceived(RemoteMessage message)
         {
             base.OnMessageReceived(message);

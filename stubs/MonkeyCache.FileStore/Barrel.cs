@@ -16,23 +16,26 @@ namespace MonkeyCache.FileStore
     {
         private static readonly Lazy<Barrel> current = new Lazy<Barrel>(() => new Barrel());
         private readonly object gate = new object();
-        private readonly string folder;
 
         /// <summary>
         /// The cache of the app.
         /// </summary>
         public static Barrel Current => current.Value;
 
-        private Barrel()
+        /// <summary>
+        /// The cache folder in the app's data folder, as the Essentials stand-in uses it: DALNONO_APPDATA when set.
+        /// </summary>
+        private static string Folder
         {
-            // The app's data folder, as the Essentials stand-in uses it: DALNONO_APPDATA when set.
-            var appData = Environment.GetEnvironmentVariable("DALNONO_APPDATA");
-            if (string.IsNullOrEmpty(appData))
+            get
             {
-                appData = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DALNONO.Mobile");
+                var appData = Environment.GetEnvironmentVariable("DALNONO_APPDATA");
+                if (string.IsNullOrEmpty(appData))
+                {
+                    appData = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DALNONO.Mobile");
+                }
+                return Directory.CreateDirectory(Path.Combine(appData, "MonkeyCache")).FullName;
             }
-            folder = Path.Combine(appData, "MonkeyCache");
-            Directory.CreateDirectory(folder);
         }
 
         /// <summary>
@@ -83,7 +86,7 @@ namespace MonkeyCache.FileStore
             using (var sha = SHA256.Create())
             {
                 var hash = sha.ComputeHash(Encoding.UTF8.GetBytes(key));
-                return Path.Combine(folder, BitConverter.ToString(hash).Replace("-", string.Empty));
+                return Path.Combine(Folder, BitConverter.ToString(hash).Replace("-", string.Empty));
             }
         }
     }

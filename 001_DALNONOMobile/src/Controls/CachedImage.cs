@@ -11,7 +11,6 @@ namespace DALNONO.Mobile.Controls
         {
             // Hidden until a binding sets it visible, so empty sources show nothing.
             IsVisible = false; //only show when set
-            SetDefaultImages();
             LoadingPlaceholder = Xamarin.Forms.ImageSource.FromFile("defaultuserimage.png");
             ErrorPlaceholder = Xamarin.Forms.ImageSource.FromFile("defaultuserimage.png");
             CacheDuration = System.TimeSpan.FromDays(31);

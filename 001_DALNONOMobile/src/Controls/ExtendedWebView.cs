@@ -40,7 +40,7 @@ namespace DALNONO.Mobile.Controls
                 }
 
                 this._stopBrowser = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged(nameof(StopBrowser));
             }
         }
 
@@ -56,7 +56,7 @@ namespace DALNONO.Mobile.Controls
                 }
 
                 SetValue(PageTitleProperty, value);
-                this.OnPropertyChanged();
+                this.OnPropertyChanged(nameof(PageTitle));
             }
         }
 
@@ -72,7 +72,7 @@ namespace DALNONO.Mobile.Controls
                 }
 
                 SetValue(BarerTokenProperty, value);
-                this.OnPropertyChanged();
+                this.OnPropertyChanged(nameof(BarerToken));
             }
         }
 
@@ -90,7 +90,7 @@ namespace DALNONO.Mobile.Controls
                 }
 
                 customCanGoBack = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged(nameof(CustomCanGoBack));
             }
         }
     }

@@ -16,12 +16,12 @@ namespace DALNONO.Mobile.Controls
                 var repeater = (RepeaterView)bindable;
                 if (oldValue is INotifyCollectionChanged oldCollection)
                 {
-                    oldCollection.CollectionChanged -= repeater.OnCollectionChanged;
+                    oldCollection.CollectionChanged -= repeater.ItemsChanged;
                 }
 
                 if (newValue is INotifyCollectionChanged newCollection)
                 {
-                    newCollection.CollectionChanged += repeater.OnCollectionChanged;
+                    newCollection.CollectionChanged += repeater.ItemsChanged;
                 }
 
                 repeater.Populate();
@@ -53,7 +53,7 @@ namespace DALNONO.Mobile.Controls
             set => SetValue(AnimatedProperty, value);
         }
 
-        private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        private void ItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             Device.BeginInvokeOnMainThread(Populate);
         }

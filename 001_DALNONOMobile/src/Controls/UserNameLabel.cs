@@ -2,7 +2,6 @@ using System.Linq;
 
 using Xamarin.Forms;
 
-using DALNONO.Mobile.Utility;
 using DALNONO.Mobile.Core.Helpers;
 using DALNONO.Mobile.StateStore;
 using System;

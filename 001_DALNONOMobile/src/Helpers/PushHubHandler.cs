@@ -2,13 +2,13 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
-using DALNONO.Mobile.Core.Helpers;
 using Newtonsoft.Json;
 
 namespace DALNONO.Mobile.Helpers
 {
     /// <summary>
-    /// Registers the device's push token with the backend's push hub for the current portal.
+    /// Registers the device's push token with the backend's push hub for the current portal. The
+    /// base address comes already pointed at the configured backend (ConstDefinition.BackendUri).
     /// </summary>
     public class PushHubHandler
     {
@@ -26,7 +26,7 @@ namespace DALNONO.Mobile.Helpers
         public async Task<string> RegisterForPushAsync(string handle, string platform, string portalCode, string accessToken)
         {
             using (var client = new HttpClient())
-            using (var request = new HttpRequestMessage(HttpMethod.Post, BackendAddress.Resolve(baseUrl.TrimEnd('/') + "/api/push/register")))
+            using (var request = new HttpRequestMessage(HttpMethod.Post, baseUrl.TrimEnd('/') + "/api/push/register"))
             {
                 request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
                 var body = JsonConvert.SerializeObject(new { handle, platform, tags = new[] { portalCode } });

@@ -21,7 +21,6 @@ using DALNONO.Mobile.Views.MyDeliveries;
 using Acr.UserDialogs;
 using Microsoft.AppCenter.Crashes;
 using TinyXamarinFirebase.Forms;
-using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using User = DALNONO.Mobile.Core.Social.Models.User;

@@ -16,9 +16,24 @@ namespace DALNONO.Mobile.ViewModels
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public void TriggerChanged(string property)
+        public void TriggerChanged([CallerMemberName] string property = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(property));
+        }
+
+        /// <summary>
+        /// Stores the value and raises PropertyChanged when it differs from the field.
+        /// </summary>
+        protected bool Set<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        {
+            if (System.Collections.Generic.EqualityComparer<T>.Default.Equals(field, value))
+            {
+                return false;
+            }
+
+            field = value;
+            TriggerChanged(propertyName);
+            return true;
         }
 
         public void OnPropertyChanged([CallerMemberName] string propertyName = null)

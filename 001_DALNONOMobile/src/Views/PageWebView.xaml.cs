@@ -3,6 +3,7 @@ using DALNONO.Mobile.Helpers;
 using DALNONO.Mobile.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
 
@@ -281,7 +282,7 @@ namespace DALNONO.Mobile.Views
             };
             webView.PropertyChanged += (sender, e) => {
                 if (e.PropertyName == "PageTitle") {
-                    var vv = sender as Controls.ExtendedWebView;
+                    var vv = sender as DALNONO.Mobile.Controls.ExtendedWebView;
                     if (vv != null) {
                         Device.BeginInvokeOnMainThread(() => {
                                 // The response title is used when the flag allows it or when no

@@ -21,6 +21,8 @@ namespace Android.App
     {
         public static Application Current { get; } = new Application();
 
+        public static Context Context => Current;
+
         public override Context ApplicationContext => this;
     }
 

@@ -17,7 +17,11 @@ namespace Android.Content
     {
         public const string NotificationService = "notification";
 
+        public const string VibratorService = "vibrator";
+
         static readonly App.NotificationManager Notifications = new App.NotificationManager();
+
+        static readonly OS.Vibrator Vibrator = new OS.Vibrator();
 
         public AssetManager Assets { get; } = new AssetManager();
 
@@ -33,7 +37,8 @@ namespace Android.Content
 
         public Graphics.Drawables.Drawable GetDrawable(int id) => new Graphics.Drawables.Drawable { Name = Resources.GetName(id) };
 
-        public Java.Lang.Object GetSystemService(string name) => name == NotificationService ? Notifications : null;
+        public Java.Lang.Object GetSystemService(string name) =>
+            name == NotificationService ? Notifications : name == VibratorService ? Vibrator : (Java.Lang.Object)null;
 
         public virtual void StartActivity(Intent intent) => App.Activity.Launch?.Invoke(intent);
     }

@@ -1,5 +1,7 @@
 // Stands in for the Instabug Android binding (Com.Instabug.Library): it keeps the settings, user and events it
 // is given and reports nothing.
+using System.Collections.Generic;
+
 namespace Com.Instabug.Library
 {
     public static class Instabug
@@ -11,6 +13,32 @@ namespace Com.Instabug.Library
         public static UI.Onboarding.WelcomeMessage.State WelcomeMessageState { get; private set; }
 
         public static void SetWelcomeMessageState(UI.Onboarding.WelcomeMessage.State state) => WelcomeMessageState = state;
+
+        public static string UserName { get; private set; }
+
+        public static string UserEmail { get; private set; }
+
+        public static Dictionary<string, string> UserAttributes { get; } = new Dictionary<string, string>();
+
+        public static List<string> UserEvents { get; } = new List<string>();
+
+        public static void IdentifyUser(string username, string email)
+        {
+            UserName = username;
+            UserEmail = email;
+        }
+
+        public static void LogoutUser()
+        {
+            UserName = UserEmail = null;
+            UserAttributes.Clear();
+        }
+
+        public static void SetUserAttribute(string key, string value) => UserAttributes[key] = value;
+
+        public static string GetUserAttribute(string key) => UserAttributes.TryGetValue(key, out var value) ? value : null;
+
+        public static void LogUserEvent(string name) => UserEvents.Add(name);
 
         public class Builder : Java.Lang.Object
         {

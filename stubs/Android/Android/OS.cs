@@ -1,4 +1,4 @@
-// Stands in for Android.OS of Mono.Android: the bundle, the build version, and the main thread's looper.
+// Stands in for Android.OS of Mono.Android: the bundle, the build version, the vibrator, and the main thread's looper.
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -31,6 +31,16 @@ namespace Android.OS
         {
             public static BuildVersionCodes SdkInt => BuildVersionCodes.R;
         }
+    }
+
+    /// <summary>
+    /// The vibration motor: it adds up how long it was asked to vibrate.
+    /// </summary>
+    public class Vibrator : Java.Lang.Object
+    {
+        public long VibratedMilliseconds { get; private set; }
+
+        public void Vibrate(long milliseconds) => VibratedMilliseconds += milliseconds;
     }
 
     /// <summary>

@@ -1,6 +1,6 @@
 // Stands in for Android.Webkit of Mono.Android: a WebView that loads its address over HTTP without following
 // redirects itself, so that each redirect reaches the client's ShouldOverrideUrlLoading; a loaded page sets
-// Url and Title and reaches OnPageFinished, a failed load OnReceivedError. No script runs.
+// Url and Title and reaches OnPageFinished, a failed load OnReceivedError. No script runs. CookieManager is the web views' cookie store.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -70,9 +70,27 @@ namespace Android.Webkit
         }
     }
 
+    /// <summary>
+    /// The web views' cookie store; a url without a scheme is a domain.
+    /// </summary>
+    public class CookieManager : Java.Lang.Object
+    {
+        public static CookieManager Instance { get; } = new CookieManager();
+
+        public void SetCookie(string url, string value) => WebView.Cookies.SetCookies(Address(url), value);
+
+        public string GetCookie(string url) => WebView.Cookies.GetCookieHeader(Address(url)) is var c && c.Length > 0 ? c : null;
+
+        public void Flush()
+        {
+        }
+
+        static Uri Address(string url) => new Uri(url.Contains("://") ? url : "http://" + url.TrimStart('.'));
+    }
+
     public class WebView : Views.ViewGroup
     {
-        static readonly CookieContainer Cookies = new CookieContainer();
+        internal static readonly CookieContainer Cookies = new CookieContainer();
         readonly List<string> history = new List<string>();
         WebViewClient client = new WebViewClient();
         int load;

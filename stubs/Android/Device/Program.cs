@@ -1,5 +1,6 @@
 // The device stand-in's program: starts the app on the stand-in phone, prints each new screen, and reads the
-// touch screen from standard input: tap <text> | type <field> <text> | type "<field words>" <text> | back | quit.
+// touch screen from standard input: tap <text> | type <field> <text> | type "<field words>" <text> | back | quit,
+// and scan <text>: the code held in front of the camera for the app's next scan.
 using System;
 using System.IO;
 using System.Reflection;
@@ -56,6 +57,9 @@ new Thread(() =>
                     var text = rest.Substring(Math.Min(rest.Length, field.Length + (quoted ? 2 : 0))).Trim();
                     phone.Type(field, text);
                     break;
+                case "scan":
+                    ZXing.Mobile.MobileBarcodeScanner.Camera = () => rest;
+                    break;
                 case "back":
                     phone.Back();
                     break;
@@ -68,7 +72,7 @@ new Thread(() =>
                 case "":
                     break;
                 default:
-                    Print("(tap <text> | type <field> <text> | back | screen | quit)");
+                    Print("(tap <text> | type <field> <text> | scan <text> | back | screen | quit)");
                     break;
             }
         }

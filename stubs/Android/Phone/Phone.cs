@@ -76,7 +76,8 @@ namespace Android
 
         /// <summary>
         /// Starts app (the Android head's assembly): its launcher activity, from AndroidManifest.xml in the app's
-        /// folder or else the [Activity(MainLauncher = true)] class, is created, started and resumed.
+        /// folder or else the [Activity(MainLauncher = true)] class, is created, started and resumed; then the
+        /// messaging service gets the device's push token.
         /// </summary>
         public static Phone Start(Assembly app)
         {
@@ -86,7 +87,6 @@ namespace Android
             }
 
             var phone = Current = new Phone(app);
-            DeviceHooks.Open = (kind, uri) => Open(kind, uri, true);
             DeviceHooks.OsVersion = new Version(11, 0);
             var manifest = ReadManifest(app);
             DeviceHooks.VersionString = (string)manifest?.Root.Attribute(Ns + "versionName") ?? DeviceHooks.VersionString;
@@ -95,15 +95,17 @@ namespace Android
             Looper.MainLooper.Run(() =>
             {
                 phone.Launch(new Intent(Intent.ActionMain) { Component = Launcher(app, manifest) });
+                phone.Messaging().OnNewToken("fcm-" + Guid.NewGuid().ToString("N"));
                 return 0;
             });
             phone.refresh = new Timer(_ => Looper.MainLooper.Post(phone.Refresh), null, 100, 200);
             return phone;
         }
 
-        public static void Open(string kind, Uri uri) => Open(kind, uri, true);
-
-        static bool Open(string kind, Uri uri, bool ok)
+        /// <summary>
+        /// Shows on the device what the app opened (the browser, launcher, e-mail or an uri).
+        /// </summary>
+        public static void Open(string kind, Uri uri)
         {
             lock (opened)
             {
@@ -111,7 +113,6 @@ namespace Android
             }
 
             OpenedSomething?.Invoke(kind + ": " + uri);
-            return ok;
         }
 
         /// <summary>
@@ -164,10 +165,15 @@ namespace Android
         /// </summary>
         public void Push(IDictionary<string, string> data, string title = null, string body = null) => Looper.MainLooper.Run(() =>
         {
-            var service = app.GetTypes().First(t => typeof(FirebaseMessagingService).IsAssignableFrom(t) && !t.IsAbstract);
-            ((FirebaseMessagingService)Activator.CreateInstance(service)).OnMessageReceived(new RemoteMessage(data, title, body));
+            Messaging().OnMessageReceived(new RemoteMessage(data, title, body));
             return 0;
         });
+
+        /// <summary>
+        /// A new instance of the app's messaging service, as the system creates one for each event.
+        /// </summary>
+        FirebaseMessagingService Messaging() => (FirebaseMessagingService)Activator.CreateInstance(
+            app.GetTypes().First(t => typeof(FirebaseMessagingService).IsAssignableFrom(t) && !t.IsAbstract));
 
         /// <summary>
         /// Runs action on the main thread.

@@ -1,4 +1,3 @@
-using DALNONO.Mobile.Core.Providers.Interfaces;
 using DALNONO.Mobile.ViewModels;
 
 using Xamarin.Forms;

@@ -1,6 +1,4 @@
-using DALNONO.Mobile.Models.Settings;
 using DALNONO.Mobile.ViewModels.Settings;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms.Xaml;
 
