@@ -111,7 +111,7 @@ public class NavigationHelper
                             Settings.AccessToken =
                                 servicePortalAuth.AccessToken;
                             Settings.MWAccessToken = mwBackendAuth.AccessToken;
-                            Settings.TokenValidTo = servicePortalAuth.AccessTokenExpiration.DateTime;
+                            Settings.TokenValidTo = servicePortalAuth.AccessTokenExpiration.UtcDateTime;
                             var idToken = servicePortalAuth.IdentityToken;
                             if (servicePortalAuth != null && !string.IsNullOrEmpty(idToken))
                             {
@@ -281,6 +281,8 @@ public class NavigationHelper
         actions = Resolver.Resolve<IActions>();
         mainView = this.GetNavigationPage<MainView>();
         loginView = this.GetNavigationPage<EnterCodeView>();
+        // A relaunch in the same process replaces the navigator: the one before stops answering.
+        TinyPubSub.Unsubscribe(App.MainNavigator);
         RegisterSubscribers();
         if (Settings.OnboardingComplete)
         {
@@ -328,6 +330,15 @@ public class NavigationHelper
         TinyPubSub.Subscribe(this, "show-onboarding", () => { Device.BeginInvokeOnMainThread(Logout); });
         TinyPubSub.Subscribe(this, "logout", () => { Device.BeginInvokeOnMainThread(Logout); });
         TinyPubSub.Subscribe(this, "settings-updated", () => { Device.BeginInvokeOnMainThread(ShowMainApplication); });
-        TinyPubSub.Subscribe(this, Topics.SHOW_WELCOME, () => { Device.BeginInvokeOnMainThread(ShowMainApplication); });
+        TinyPubSub.Subscribe(this, Topics.SHOW_WELCOME, () => { Device.BeginInvokeOnMainThread(ShowWelcome); });
+    }
+
+    /// <summary>
+    /// A first sign-in with a code: the main flow, with the portal's welcome splash on top (it closes itself).
+    /// </summary>
+    void ShowWelcome()
+    {
+        ShowMainApplication();
+        currentPage.Navigation.PushModalAsync(Resolver.Resolve<OnboardingCompleteView>());
     }
 }

@@ -71,6 +71,7 @@ namespace DALNONO.Mobile.Droid
             }
 
             UrlWebViewSource urlWebViewSource = new UrlWebViewSource() { Url = url };
+            this._renderer.ElementController.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, urlWebViewSource, url, this._navigationResult));
 
             base.OnPageFinished(view, url);
         }

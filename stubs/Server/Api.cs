@@ -18,12 +18,12 @@ static class Api
         return new JsonObject { ["CanBook"] = true, ["Rooms"] = S.A((rooms.Count > 0 ? rooms : all).Select(r =>
         {
             var bookings = r["Bookings"].AsArray().Select(b => (Start: Utc(b["Start"]), End: Utc(b["End"]), B: b)).Where(b => b.End > now).OrderBy(b => b.Start).ToList();
-            var current = bookings.Where(b => b.Start <= now).Select(b => (DateTime?)b.End).FirstOrDefault();
+            var current = bookings.Where(b => b.Start <= now.AddMinutes(1)).Select(b => (DateTime?)b.End).FirstOrDefault();
             var next = bookings.Where(b => b.Start > now).Select(b => (DateTime?)b.Start).FirstOrDefault();
             var o = r.DeepClone().AsObject();
             o["IsBooked"] = current != null;
             o["NextStartLocal"] = Local(next ?? DateTime.Today.AddDays(1).AddMinutes(-1).ToUniversalTime());
-            o["FreeUntil"] = current == null && next != null ? Local(next.Value, "HH:mm") : "";
+            o["FreeUntil"] = current == null && next != null ? ((int)(next.Value - now).TotalMinutes).ToString() : "";
             o["ExtraText"] = current != null ? "Booked until " + Local(current.Value, "HH:mm") : "";
             o["Bookings"] = S.A(bookings.Select(b => new JsonObject
             {
@@ -69,6 +69,31 @@ static class Api
         };
     }
 
+    /// <summary>The fault form for a place (any place when none is given): a report link per kind of fault, and the service desk's mail and phone.</summary>
+    public static IResult FaultForm(string place)
+    {
+        var form = S.Seed["faultForm"];
+        var name = place == null ? "any place" : S.Str(form["places"][place]);
+        string Q(string v) => Uri.EscapeDataString(v ?? "");
+        var links = string.Concat(form["kinds"].AsArray().Select(k => $"<li><a href=\"fault/report?what={Q(S.Str(k))}&place={Q(place)}\">Report: {S.Str(k)}</a></li>"));
+        return name == null ? Results.Content("<html><head><title>Unknown place</title></head><body><p>This QR code is not a place.</p></body></html>", "text/html", null, 404)
+            : Results.Content($"<html><head><title>Fault report</title></head><body><h1>Report a fault at {name}</h1><ul>{links}</ul>"
+                + $"<p><a href=\"mailto:{S.Str(form["mail"])}\">Mail the service desk</a> <a href=\"tel:{S.Str(form["phone"])}\">Call the service desk</a></p></body></html>", "text/html");
+    }
+
+    /// <summary>A report sent with the fault form: kept as the newest open service request.</summary>
+    public static IResult FaultReport(string place, string what)
+    {
+        var list = S.Arr("serviceRequests");
+        var (id, now) = ("SR-" + (1001 + list.Count), DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss"));
+        list.Insert(0, new JsonObject
+        {
+            ["TicketId"] = id, ["Status"] = "NEW", ["Description"] = what, ["LongDescription"] = "Reported with the fault form" + (string.IsNullOrEmpty(place) ? "" : " at " + place),
+            ["ReportDate"] = now, ["ChangeDate"] = now, ["StatusDate"] = now, ["ReportedByName"] = "Fault form", ["Location"] = place, ["Closed"] = false, ["Comments"] = new JsonArray()
+        });
+        return Results.Content($"<html><head><title>Thank you</title></head><body><p>Your report {id} is registered.</p></body></html>", "text/html");
+    }
+
     /// <summary>The caller's kept UserSettings, made with defaults on first use.</summary>
     public static JsonObject Settings(string caller) => S.Seed["userSettings"][caller] as JsonObject ?? (JsonObject)(S.Seed["userSettings"][caller] = new JsonObject
     {
@@ -106,7 +131,7 @@ static class Api
         };
     }
 
-    /// <summary>Bike service API: listalediga (free slots after today), boka (book a place), avboka (cancel, up to the day before).</summary>
+    /// <summary>Bike service API: listalediga (free slots after today), boka (book a place), avboka (cancel, until two days before).</summary>
     public static IResult Bike(string fn, IQueryCollection q)
     {
         fn = fn.ToLowerInvariant();
@@ -132,7 +157,7 @@ static class Api
                 return S.J(new JsonObject { ["status"] = "success", ["bokningsid"] = id });
             case "avboka" when slot == null:
                 return error("No such booking", "7");
-            case "avboka" when !Open(slot):
+            case "avboka" when string.CompareOrdinal(S.Str(slot["datum"]), DateTime.Today.AddDays(1).ToString("yyyy-MM-dd")) <= 0:
                 return error("Too late to cancel", "8");
             case "avboka":
                 slot["bokade"] = (S.Long(slot["bokade"]) - 1).ToString();

@@ -62,6 +62,9 @@ app.MapGet(WP + "/ThirdPartyIdentity", (HttpRequest r) => S.Account(Identity.Rea
     ? S.J(Identity.Token(acc, "smartassistant", S.Base(r) + "/identity.example/")) : Results.Unauthorized());
 app.MapGet(WP + "/ServiceRequests", (int? pageNumber) => S.J(Api.ServiceRequests(pageNumber ?? 0)));
 app.MapGet(WP + "/ServiceRequests/{itemId}", (string itemId) => S.Find(S.Arr("serviceRequests"), "TicketId", itemId) is JsonObject sr ? S.J(sr) : Results.NotFound());
+// The fault form (the fault-report module's formUrl; a place's QR code holds it with ?place=): a report is one of its links, kept as an open request.
+app.MapGet("/serviceportal.example/forms/fault", (string place) => Api.FaultForm(place));
+app.MapGet("/serviceportal.example/forms/fault/report", (string place, string what) => Api.FaultReport(place, what));
 app.MapGet(WP + "/UserSetting", (HttpRequest r) => S.J(Api.Settings(S.Caller(r))));
 app.MapPost(WP + "/UserSetting", async (HttpRequest r) =>
 {
@@ -104,20 +107,44 @@ app.MapPost("/workplaceapi.example/api/push/register", async (HttpRequest r) =>
     var reg = await S.Body(r) as JsonObject ?? new JsonObject();
     reg["registrationId"] = "reg-" + (S.Arr("pushRegistrations").Count + 1);
     reg["user"] = S.Caller(r);
+    // A device registers again on each portal load: its handle keeps one registration, with the latest portal.
+    S.Arr("pushRegistrations").Where(g => S.Str(g["handle"]) == S.Str(reg["handle"])).ToList().ForEach(g => S.Arr("pushRegistrations").Remove(g));
     S.Arr("pushRegistrations").Add(reg);
     return S.J(reg["registrationId"].DeepClone());
 });
 app.MapGet("/apimanagement.example/translate/{kind}/{id}/{lang}", (string kind, string id) =>
     (kind == "update" ? Store.Get("updates/" + id)?["mainText"] : null) is JsonNode text ? S.J(new JsonObject { ["Text"] = text.DeepClone() }) : Results.NotFound());
-app.MapGet("/api.example/training/v2/guides/{**rest}", () => S.J(new JsonObject
+// Knowledge guides: the list and the sign-in (a session cookie) take the third-party token; a guide page needs the cookie.
+var guideToken = (HttpRequest r) => S.Str(Identity.Read(S.BearerToken(r))?["aud"]) == "smartassistant";
+app.MapGet("/api.example/training/v2/guides/{**rest}", (HttpRequest r) => !guideToken(r) ? Results.Unauthorized() : S.J(new JsonObject
 {
     ["hitsPerPage"] = 20, ["totalPages"] = 1, ["totalHits"] = S.Arr("guides").Count, ["currentPage"] = 1, ["results"] = S.A(S.Arr("guides"))
 }));
-app.MapGet("/smartassistant.example/{**path}", (string path, HttpResponse res) =>
+app.MapGet("/smartassistant.example/{**path}", (string path, HttpRequest r, HttpResponse res) =>
 {
-    res.Cookies.Append("smartassistant", Guid.NewGuid().ToString("N"));
-    return path.StartsWith("thumbs/") ? Results.Bytes(S.Png, "image/png") : Results.Content($"<html><body><h1>{path}</h1></body></html>", "text/html");
+    var sessions = (S.Seed["guideSessions"] ??= new JsonArray()).AsArray();
+    if (path.StartsWith("thumbs/"))
+    {
+        return Results.Bytes(S.Png, "image/png");
+    }
+    if (path == "Home")
+    {
+        if (!guideToken(r))
+        {
+            return Results.Unauthorized();
+        }
+        sessions.Add(Guid.NewGuid().ToString("N"));
+        res.Cookies.Append("smartassistant", S.Str(sessions[^1]), new CookieOptions { Path = "/" });
+        return Results.Ok();
+    }
+    var guide = S.Arr("guides").FirstOrDefault(g => S.Str(g["fullURL"]).EndsWith("/" + path));
+    return guide == null ? Results.NotFound() : !sessions.Any(x => S.Str(x) == r.Cookies["smartassistant"])
+        ? Results.Content("<html><head><title>Sign in to read the guides</title></head></html>", "text/html", null, 401)
+        : Results.Content($"<html><head><title>{S.Str(guide["name"])}</title></head><body><p>{S.Str(guide["summary"])}</p></body></html>", "text/html");
 });
+// The web pages that modules and menus point at (seed "pages", by host/path); {name} is the user data sent, if any.
+app.MapGet("/{host}/{**path}", (string host, string path, HttpRequest r) => S.Str(S.Seed["pages"]?[host + "/" + path]) is string page
+    ? Results.Content(page.Replace("{name}", System.Net.WebUtility.HtmlEncode(r.Query["name"])), "text/html") : Results.NotFound());
 
 // Admin: values the tests change between calls, and a look at the kept state.
 app.MapPost("/_admin/parking/{id}", async (string id, HttpRequest r) =>
@@ -131,6 +158,14 @@ app.MapPost("/_admin/charger/{id}", async (string id, HttpRequest r) =>
     var plugged = S.Arg(b, r, "plugged");
     return S.J(S.Seed["chargers"][id] = plugged != null ? plugged == "true" : !"Available".Equals(S.Arg(b, r, "status"), StringComparison.OrdinalIgnoreCase));
 });
+// Sets fields of a meeting room (of every room for "all"), e.g. {"IsOccupied":true}.
+app.MapPost("/_admin/room/{id}", async (string id, HttpRequest r) =>
+{
+    var b = await S.Body(r) as JsonObject ?? new JsonObject();
+    var rooms = S.Arr("rooms").Cast<JsonObject>().Where(x => id == "all" || S.Str(x["Id"]) == id).ToList();
+    rooms.ForEach(x => b.ToList().ForEach(kv => x[kv.Key] = kv.Value?.DeepClone()));
+    return rooms.Count == 0 ? Results.NotFound() : S.J(rooms.Count);
+});
 app.MapPost("/_admin/signin/{sub}", (string sub) => S.Account(sub) == null ? Results.NotFound() : S.J(S.Seed["signedInAccount"] = sub));
 app.MapPost("/_admin/account/{sub}", async (string sub, HttpRequest r) =>
 {
@@ -140,6 +175,37 @@ app.MapPost("/_admin/account/{sub}", async (string sub, HttpRequest r) =>
         (kv.Key == "portals" || kv.Key == "idStoreId" ? acc : acc["claims"])[kv.Key] = kv.Value?.DeepClone();
     }
     return acc == null ? Results.NotFound() : S.J(acc);
+});
+// Sends a push {title, body, data} to the devices registered for "portal" and/or "user": kept in pushSent and returned as
+// [{to: handle, title, body, data}], which the device stand-in's Phone.Push hands to the app (the push network's part).
+app.MapPost("/_admin/push", async (HttpRequest r) =>
+{
+    var b = await S.Body(r) as JsonObject ?? new JsonObject();
+    var sent = S.A(S.Arr("pushRegistrations").Where(g => (b["portal"] == null || g["tags"].AsArray().Any(t => S.Str(t) == S.Str(b["portal"])))
+        && (b["user"] == null || S.Str(g["user"]) == S.Str(b["user"])))
+        .Select(g => new JsonObject { ["to"] = S.Str(g["handle"]), ["title"] = b["title"]?.DeepClone(), ["body"] = b["body"]?.DeepClone(), ["data"] = b["data"]?.DeepClone() ?? new JsonObject() }));
+    (S.Seed["pushSent"] ??= new JsonArray()).AsArray().Add(sent.DeepClone());
+    return S.J(sent);
+});
+// A news article published on a portal (the body: one NewsListObjItem).
+app.MapPost("/_admin/news/{code}", async (string code, HttpRequest r) =>
+{
+    var (news, item) = (S.Seed["news"][code] as JsonArray, await S.Body(r) as JsonObject);
+    news?.Insert(0, item);
+    return news == null || item == null ? Results.NotFound() : S.J(item);
+});
+// Sets the metadata of a portal's module (the body: [{type, value}]).
+app.MapPost("/_admin/module/{code}/{type}", async (string code, string type, HttpRequest r) =>
+    S.Find(S.Portal(code)?["modules"] as JsonArray ?? new JsonArray(), "type", type) is JsonObject m ? S.J(m["metadata"] = await S.Body(r)) : Results.NotFound());
+// A knowledge guide published (the body: one guide of the list).
+app.MapPost("/_admin/guides", async (HttpRequest r) =>
+{
+    if (await S.Body(r) is not JsonObject guide)
+    {
+        return Results.BadRequest();
+    }
+    S.Arr("guides").Add(guide);
+    return S.J(guide);
 });
 app.MapPost("/_admin/token-lifetime/{seconds:int}", (int seconds) => S.J(S.Seed["tokenLifetime"] = seconds));
 app.MapGet("/_admin/state", () => S.J(S.Seed));

@@ -67,7 +67,20 @@ namespace DALNONO.Mobile.Controls
                     }
                     UpdateChildren();
                 });
-            TinyPubSub.Subscribe("got_notification", () => NotificationHelper.HandleCurrentNotification(Navigation));
+            TinyPubSub.Subscribe("got_notification", () =>
+            {
+                // Lists of an earlier start in this process stay subscribed: only the running app's list opens it.
+                Element root = this;
+                while (root.Parent != null)
+                {
+                    root = root.Parent;
+                }
+
+                if (root == Application.Current)
+                {
+                    NotificationHelper.HandleCurrentNotification(Navigation);
+                }
+            });
         }
 
         public void OnUserScroll()

@@ -161,7 +161,7 @@ namespace DALNONO.Mobile.StateStore
                     IdStoreObjectId = userId,
                     Name = user.Name,
                     Title = user.Title,
-                    NotActive = user.HasLoggedIn,
+                    NotActive = !user.HasLoggedIn,
                     UserId = user.FirebaseUserId,
                     Id = user.HasLoggedIn?user.FirebaseUserId:user.IdStoreId
                 };
@@ -281,6 +281,8 @@ namespace DALNONO.Mobile.StateStore
                 tUpdates.Stop();
                 if (updatesData == null)
                 {
+                    // An empty feed still needs the names (recipients, add to team).
+                    Task.Run(GetUserNames);
                     return;
                 }
                 // Only non-deleted references are kept, newest first, capped at 60. With 75 live

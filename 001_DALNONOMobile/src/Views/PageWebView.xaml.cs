@@ -106,9 +106,7 @@ namespace DALNONO.Mobile.Views
 
                 isTabbarItem = value;
                 OnPropertyChanged("IsTabbarItem");
-                // The flag is set after a 1 ms delay, off the calling thread, not synchronously. A
-                // tab item therefore skips the first-load path in AttachListeners, and
-                // HandleNavigation is never attached to it.
+                // The flag is set after a 1 ms delay, off the calling thread, not synchronously.
                 if (value)
                     System.Threading.Tasks.Task.Delay(1).ContinueWith(e => {
                         hasLoadedFirst = true;
@@ -264,8 +262,8 @@ namespace DALNONO.Mobile.Views
                     SetTitleFromResponse = true;
                 }
 
-                if (hasLoadedFirst == false) {
-                    hasLoadedFirst = true;
+                if (!handlesNavigation) {
+                    hasLoadedFirst = handlesNavigation = true;
                     // HandleNavigation is attached only after the first completed navigation, so
                     // the initial load from the view model is never intercepted or cancelled. The
                     // flag makes this happen once; a second subscription would run every check
@@ -299,5 +297,6 @@ namespace DALNONO.Mobile.Views
         }
 
         bool hasLoadedFirst;
+        bool handlesNavigation;
     }
 }

@@ -74,7 +74,9 @@ namespace DALNONO.Mobile.Droid.Renderer
     {
       base.OnElementPropertyChanged(sender, e);
       var formsMap = Element as CustomMap;
-      if (formsMap != null)
+      // Until the map is ready there is nothing to draw on; OnMapReady then applies the camera and
+      // the polygons.
+      if (formsMap != null && map != null)
       {
         if (e.PropertyName == "Center")
         {
@@ -138,7 +140,7 @@ namespace DALNONO.Mobile.Droid.Renderer
         // A latitude of exactly zero is treated as "no centre set" and leaves the camera where it
         // is.
         if (formsMap.Center.Latitude != 0)
-          UpdateCameraPosition(formsMap.Center, 6f);
+          UpdateCameraPosition(formsMap.Center, formsMap.Zoom);
         AddPolygons(formsMap.Polygons);
       }
     }

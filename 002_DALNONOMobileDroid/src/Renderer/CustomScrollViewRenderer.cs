@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Android.Content;
 using Android.Util;
 using Android.Views;
@@ -27,7 +28,8 @@ namespace DALNONO.Mobile.Droid.Renderer
           var scrollView = Element as Xamarin.Forms.ScrollView;
           if (scrollView != null)
           {
-            var widgetList = scrollView.Content as WidgetList;
+            // The home page holds the list in a stack layout inside the scroll view.
+            var widgetList = scrollView.Content as WidgetList ?? (scrollView.Content as Layout<Xamarin.Forms.View>)?.Children.OfType<WidgetList>().FirstOrDefault();
             if (widgetList != null)
             {
               widgetList?.OnUserScroll();

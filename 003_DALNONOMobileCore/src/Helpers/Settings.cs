@@ -15,13 +15,14 @@ namespace DALNONO.Mobile.Core.Helpers
     {
         /// <summary>
         /// What ResetUserSettings clears at logout: the user, the tokens and the portal. Device
-        /// choices (languages, permissions, consent, onboarding) stay.
+        /// choices (languages, permissions, consent, onboarding) stay, and so does IsEmailAuthenticated:
+        /// the sign-out that follows reads it and clears it itself (NavigationHelper.Logout).
         /// </summary>
         private static readonly string[] UserKeys =
         {
             nameof(CurrentPortalName), nameof(CurrentPortalTitle), nameof(CurrentCode), nameof(CurrentLogo),
             nameof(IconColor), nameof(SecondaryColor), nameof(MWAccessToken), nameof(AccessToken),
-            nameof(SmartFlowToken), nameof(MWAOAuthId), nameof(TokenValidTo), nameof(IsEmailAuthenticated),
+            nameof(SmartFlowToken), nameof(MWAOAuthId), nameof(TokenValidTo),
             nameof(IsEmailVerified), nameof(UserLoginWithCode), nameof(UserHasSites), nameof(IsObterexUserClaim),
             nameof(CustomerIdAuth0), nameof(ContractName), nameof(ProfileImage), nameof(Email), nameof(FirstName),
             nameof(LastName), nameof(Phone), nameof(Buildings), nameof(UserNotificationSettingsIsSet),

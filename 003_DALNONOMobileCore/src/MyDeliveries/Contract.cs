@@ -16,6 +16,6 @@ namespace DALNONO.Mobile.Core.MyDeliveries
         public string Name { get; set; }
 
         [JsonProperty("serviceUsers")]
-        public ServiceUserList ServiceUsers { get; set; }
+        public Substitutes ServiceUsers { get; set; }
     }
 }

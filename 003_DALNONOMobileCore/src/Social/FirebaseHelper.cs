@@ -107,7 +107,8 @@ namespace DALNONO.Mobile.Core.Social
             Listener listener = null;
             listener = (Listener)Listen($"updates/{id}", token =>
             {
-                if (!(token is JObject data))
+                // Without its creation time only a late child write (seen by, a like) is left of a deleted update.
+                if (!(token is JObject data) || data["created"] == null)
                 {
                     Stop(listener);
                     onUpdate(null);

@@ -144,9 +144,22 @@ namespace Android.App
 
         public virtual void OnBackPressed() => Dismiss();
 
-        public void Show() => IsShowing = true;
+        /// <summary>
+        /// The dialogs showing, oldest first (the device shows them over the activity).
+        /// </summary>
+        public static List<Dialog> Shown { get; } = new List<Dialog>();
 
-        public void Dismiss() => IsShowing = false;
+        public void Show()
+        {
+            IsShowing = true;
+            Shown.Add(this);
+        }
+
+        public void Dismiss()
+        {
+            IsShowing = false;
+            Shown.Remove(this);
+        }
 
         public void AddContentView(View view, ViewGroup.LayoutParams layoutParams)
         {

@@ -144,9 +144,12 @@ namespace Android.Graphics
 
         public void DrawText(string text, float x, float y, Paint paint) => bitmap?.Texts.Add(text);
 
-        public void DrawPaint(Paint paint)
-        {
-        }
+        /// <summary>
+        /// The paints drawn over the whole canvas, oldest first.
+        /// </summary>
+        public List<Paint> Painted { get; } = new List<Paint>();
+
+        public void DrawPaint(Paint paint) => Painted.Add(paint);
     }
 
     public class Shader : Java.Lang.Object

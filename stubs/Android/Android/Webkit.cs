@@ -1,6 +1,7 @@
 // Stands in for Android.Webkit of Mono.Android: a WebView that loads its address over HTTP without following
 // redirects itself, so that each redirect reaches the client's ShouldOverrideUrlLoading; a loaded page sets
 // Url and Title and reaches OnPageFinished, a failed load OnReceivedError. No script runs. CookieManager is the web views' cookie store.
+// With DALNONO_SERVER set, the replacement server is the web: https://host/path is fetched as $DALNONO_SERVER/host/path.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -136,6 +137,18 @@ namespace Android.Webkit
             Task.Run(() => Fetch(url, current));
         }
 
+        /// <summary>
+        /// A touch on a link of the page: the client may take it over, else the web view goes there.
+        /// </summary>
+        public void Click(string href)
+        {
+            var url = new Uri(new Uri(Url), href).ToString();
+            if (!client.ShouldOverrideUrlLoading(this, url))
+            {
+                LoadUrl(url);
+            }
+        }
+
         public void LoadData(string data, string mimeType, string encoding) => LoadDataWithBaseURL(null, data, mimeType, encoding, null);
 
         public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl)
@@ -181,7 +194,7 @@ namespace Android.Webkit
                         return;
                     }
 
-                    using (var response = await http.GetAsync(uri))
+                    using (var response = await http.GetAsync(Web(uri)))
                     {
                         if ((int)response.StatusCode / 100 == 3 && response.Headers.Location != null)
                         {
@@ -217,6 +230,12 @@ namespace Android.Webkit
             {
                 http.Dispose();
             }
+        }
+
+        static Uri Web(Uri uri)
+        {
+            var server = Environment.GetEnvironmentVariable("DALNONO_SERVER");
+            return string.IsNullOrEmpty(server) || uri.ToString().StartsWith(server) ? uri : new Uri(server.TrimEnd('/') + "/" + uri.Host + uri.PathAndQuery);
         }
 
         void Fail(int current, string url, ClientError code, string description) => Looper.MainLooper.Post(() =>

@@ -90,7 +90,7 @@ namespace Xamarin.Forms
                 return await response.Content.ReadAsStreamAsync();
             }
 
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("No isolated storage on the stand-in.");
+            public IIsolatedStorageFile GetUserStoreForApplication() => new IsolatedStorageFile();
 
             public void OpenUriAction(Uri uri) => global::Android.Phone.Open("uri", uri);
 
@@ -115,9 +115,18 @@ namespace Xamarin.Forms
         sealed class LooperTicker : Ticker
         {
             Timer timer;
+            int pending;
 
+            // A frame is posted only when the last one has run, so a busy main thread isn't flooded.
             protected override void EnableTimer() =>
-                timer = new Timer(_ => Looper.MainLooper.Post(() => SendSignals()), null, 16, 16);
+                timer = new Timer(_ =>
+                {
+                    if (Interlocked.Exchange(ref pending, 1) == 0)
+                    {
+                        // A ticker replaced when the app ended (Phone.Quit) stops with that app's animations.
+                        Looper.MainLooper.Post(() => { pending = 0; if (Default == this) SendSignals(); else DisableTimer(); });
+                    }
+                }, null, 16, 16);
 
             protected override void DisableTimer()
             {

@@ -51,6 +51,8 @@ namespace Xamarin.Forms.Platform.Android
                 ? (IVisualElementRenderer)Activator.CreateInstance(type, context)
                 : null;
             Renderers.Add(element, renderer);
+            // As on Android, an element shown has a platform view: it takes part in layout.
+            element.IsPlatformEnabled = true;
             try
             {
                 renderer?.SetElement(element);
@@ -88,6 +90,12 @@ namespace Xamarin.Forms.Platform.Android
             {
                 page.IsPlatformEnabled = true;
                 page.SendAppearing();
+            }
+
+            // The window lays the pages shown out on the screen.
+            foreach (var page in chain.Where(p => p.Bounds.Size != Device.Info.ScaledScreenSize))
+            {
+                page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
             }
 
             return chain;

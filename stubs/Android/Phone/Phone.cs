@@ -64,6 +64,11 @@ namespace Android
         public bool IsRunning => Activity != null;
 
         /// <summary>
+        /// The push token the device handed to the app's messaging service.
+        /// </summary>
+        public string PushToken { get; private set; }
+
+        /// <summary>
         /// The notifications posted by the app.
         /// </summary>
         public IReadOnlyList<Notification> Notifications => Looper.MainLooper.Run(() =>
@@ -95,10 +100,17 @@ namespace Android
             Looper.MainLooper.Run(() =>
             {
                 phone.Launch(new Intent(Intent.ActionMain) { Component = Launcher(app, manifest) });
-                phone.Messaging().OnNewToken("fcm-" + Guid.NewGuid().ToString("N"));
+                phone.Messaging().OnNewToken(phone.PushToken = "fcm-" + Guid.NewGuid().ToString("N"));
                 return 0;
             });
-            phone.refresh = new Timer(_ => Looper.MainLooper.Post(phone.Refresh), null, 100, 200);
+            phone.refresh = new Timer(_ =>
+            {
+                // One refresh waits on the main thread at a time.
+                if (Interlocked.Exchange(ref phone.refreshing, 1) == 0)
+                {
+                    Looper.MainLooper.Post(() => { phone.refreshing = 0; phone.Refresh(); });
+                }
+            }, null, 100, 200);
             return phone;
         }
 
@@ -191,10 +203,15 @@ namespace Android
             }
 
             refresh?.Dispose();
+
+            // The app's process ends with it, and so do its running animations (endless ones too).
+            Xamarin.Forms.Internals.Ticker.SetDefault(null);
             return 0;
         });
 
         Screen Capture() => Android.Screen.Capture(Activity);
+
+        int refreshing;
 
         void Refresh()
         {

@@ -40,6 +40,7 @@ namespace Android
             {
                 screen.pages = new Page[0];
                 screen.Add(context == null ? "(home screen)" : "== " + context.GetType().Name + " ==");
+                screen.Native((context as App.Activity)?.ContentView, false);
                 return screen;
             }
 
@@ -57,6 +58,12 @@ namespace Android
             }
 
             screen.Dialogs();
+            foreach (var dialog in App.Dialog.Shown.ToList())
+            {
+                screen.Add("+-- dialog --", dialog: true);
+                dialog.Content.ForEach(v => screen.Native(v, true));
+            }
+
             return screen;
         }
 
@@ -107,7 +114,9 @@ namespace Android
             var open = lines.Any(l => l.Dialog);
             var all = lines.Where(l => candidate(l) && (!open || l.Dialog)).ToList();
             var t = text.Trim();
-            return all.FirstOrDefault(l => l.Tap != null && Is(l.Name, t)) ?? all.FirstOrDefault(l => Is(l.Name, t))
+            // A switch or check box is named after the label before it: its name taps it, not that label.
+            return all.FirstOrDefault(l => l.Tap != null && (l.Element is Switch || l.Element is CheckBox) && Is(l.Name, t))
+                ?? all.FirstOrDefault(l => l.Tap != null && Is(l.Name, t)) ?? all.FirstOrDefault(l => Is(l.Name, t))
                 ?? all.FirstOrDefault(l => l.Tap != null && Has(l.Name, t)) ?? all.FirstOrDefault(l => Has(l.Name, t));
         }
 
@@ -200,6 +209,12 @@ namespace Android
         /// </summary>
         public static bool CancelDialog()
         {
+            if (App.Dialog.Shown.LastOrDefault() is App.Dialog shown)
+            {
+                shown.OnBackPressed();
+                return true;
+            }
+
             var dialog = FormsPlatform.Dialogs.LastOrDefault();
             if (dialog == null)
             {
@@ -235,6 +250,12 @@ namespace Android
                 case Label label:
                     lastText = label.FormattedText?.ToString() ?? label.Text;
                     Add(label.FormattedText?.ToString() ?? label.Text, tap: tap, element: label);
+                    // A span with a tap of its own (a link in the text) is tapped by its text.
+                    foreach (var span in label.FormattedText?.Spans.Where(s => s.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) ?? new Span[0])
+                    {
+                        Target(span.Text, () => span.GestureRecognizers.OfType<TapGestureRecognizer>().ToList().ForEach(t => t.SendTapped(label)));
+                    }
+
                     return;
                 case Button button:
                     Add("[ " + button.Text + " ]", button.Text, button.IsEnabled ? () => ((IButtonController)button).SendClicked() : (Action)null, element: button);
@@ -243,6 +264,11 @@ namespace Android
                     Add("[ " + Named(image) + " ]", Named(image), image.IsEnabled ? () => ((IButtonController)image).SendClicked() : (Action)null, element: image);
                     return;
                 case Image image:
+                    if (image.Source != null && image.GetType().GetProperty("BarcodeValue")?.GetValue(image) is string code)
+                    {
+                        Add("<barcode: " + code + ">");
+                    }
+
                     if (tap != null && image.GestureRecognizers.Count > 0)
                     {
                         Add("[ " + Named(image) + " ]", Named(image), tap, element: image);
@@ -284,13 +310,42 @@ namespace Android
                     return;
                 case WebView web:
                     var control = (FormsPlatform.GetRenderer(web) as WebViewRenderer)?.Control;
-                    Add("<web: " + (control?.Title ?? (web.Source as UrlWebViewSource)?.Url) + ">");
+                    var page = control?.Url?.StartsWith("data:") == true ? " | " + System.Text.RegularExpressions.Regex.Replace(control.Html ?? "", "<[^>]*>", " ").Trim() : "";
+                    Add("<web: " + (control?.Title ?? (web.Source as UrlWebViewSource)?.Url) + page + ">");
+                    if (web.Source is HtmlWebViewSource && control?.Html != null)
+                    {
+                        // A page of the app's own HTML shows its text.
+                        Add(System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(control.Html, "<[^>]*>", " ")).Trim());
+                    }
+
+                    if (control?.Url?.StartsWith("http") == true && control.Html != null)
+                    {
+                        // A loaded web page shows its text, then its links, each touched by "tap <its text>".
+                        var body = System.Text.RegularExpressions.Regex.Replace(control.Html, "(?s)<head.*?</head>|<[^>]*>", " ");
+                        Add(System.Text.RegularExpressions.Regex.Replace(System.Net.WebUtility.HtmlDecode(body), "\\s+", " ").Trim());
+                        foreach (System.Text.RegularExpressions.Match link in System.Text.RegularExpressions.Regex.Matches(control.Html, "(?si)<a [^>]*href=\"([^\"]*)\"[^>]*>(.*?)</a>"))
+                        {
+                            var name = System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(link.Groups[2].Value, "<[^>]*>", "")).Trim();
+                            Add("<link: " + name + ">", name, () => control.Click(link.Groups[1].Value));
+                        }
+                    }
+
                     return;
                 case Xamarin.Forms.Maps.Map map:
                     var native = (FormsPlatform.GetRenderer(map) as Xamarin.Forms.Maps.Android.MapRenderer)?.NativeMap;
-                    Add("<map: " + string.Join(", ", native?.Markers.Select(m => m.Options.Title) ?? map.Pins.Select(p => p.Label)) + ">");
+                    // Markers show the text drawn on their icon (else their title), areas their fill colour, and where the camera is.
+                    var camera = native?.Camera == null ? "" : FormattableString.Invariant($" @{native.Camera.Target.Latitude},{native.Camera.Target.Longitude} z{native.Camera.Zoom}");
+                    var markers = native?.Markers.Select(m => m.Options.Icon == null ? m.Options.Title : string.Join(" ", m.Options.Icon.Bitmap.Texts.Where(t => t.Any(c => c < '\ue000' || c > '\uf8ff')).Select(t => t.Trim())));
+                    var areas = native?.Polygons.Count > 0 ? "; areas: " + string.Join(", ", native.Polygons.Select(p => new Graphics.Color(p.Options.FillColor))) : "";
+                    Add("<map" + camera + ": " + string.Join(", ", markers ?? map.Pins.Select(p => p.Label)) + areas + ">");
                     return;
                 case ListView list:
+                    if (list.IsPullToRefreshEnabled)
+                    {
+                        // "tap pull": the pull-to-refresh gesture.
+                        Target("pull", () => ((IListViewController)list).SendRefreshing());
+                    }
+
                     Walk(((IListViewController)list).HeaderElement, tap);
                     var rows = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
                     Rows(list, list.IsGroupingEnabled ? Enumerable.Range(0, rows.Count).Select(g => rows.GetGroup(g)) : new[] { rows });
@@ -313,6 +368,15 @@ namespace Android
                 case RefreshView refresh when refresh.IsRefreshing:
                     Add("(refreshing)");
                     break;
+                case RefreshView pulled when pulled.IsEnabled:
+                    // Pulling the view down (tap "pull") starts its refresh.
+                    Target("pull", () => pulled.IsRefreshing = true);
+                    break;
+            }
+
+            if (!(element is Layout) && element is VisualElement ve && FormsPlatform.GetRenderer(ve) is Views.ViewGroup group && group.Children.Count > 0)
+            {
+                Native(group, false);
             }
 
             if (!(element is Layout) && element.GetType().GetProperty("Text")?.GetValue(element) is string text)
@@ -323,6 +387,34 @@ namespace Android
             foreach (var child in ((IElementController)element).LogicalChildren.ToList())
             {
                 Walk(child, tap);
+            }
+        }
+
+        /// <summary>
+        /// The native views a renderer or a plain activity shows: videos (a player's play/pause is its controller) and
+        /// image buttons (named by their image).
+        /// </summary>
+        void Native(Views.View view, bool dialog)
+        {
+            switch (view)
+            {
+                case Com.Google.Android.Exoplayer2.UI.PlayerView player when player.Player != null:
+                    var playing = player.Player.PlayWhenReady;
+                    var source = (player.Player.MediaSource as Com.Google.Android.Exoplayer2.Source.ExtractorMediaSource)?.Uri;
+                    Add("<video: " + source + (playing ? " (playing)" : " (paused)") + "> [ " + (playing ? "pause" : "play") + " ]", playing ? "pause" : "play",
+                        () => player.Player.PlayWhenReady = !playing, dialog: dialog);
+                    break;
+                case Widget.VideoView video:
+                    Add("<video: " + video.VideoUri + (video.IsPlaying ? " (playing)" : "") + ">", dialog: dialog);
+                    return;
+                case Widget.ImageButton button:
+                    Add("[ " + (button.Drawable?.Name ?? "button") + " ]", button.Drawable?.Name ?? "button", () => button.PerformClick(), dialog: dialog);
+                    return;
+            }
+
+            foreach (var child in (view as Views.ViewGroup)?.Children.ToList() ?? new List<Views.View>())
+            {
+                Native(child, dialog);
             }
         }
 
@@ -376,15 +468,36 @@ namespace Android
                     break;
             }
 
+            // The row's context actions (a long press on a phone) as buttons of their own.
+            foreach (var action in cell.ContextActions)
+            {
+                Add("[ " + action.Text + " ]", action.Text, () => ((IMenuItemController)action).Activate());
+            }
+
             row = "";
         }
 
         void Items(ItemsView items)
         {
             var list = (items.ItemsSource ?? new object[0]).Cast<object>().ToList();
+            if (items is CarouselView carousel && list.Count > 0)
+            {
+                // A carousel shows the item at its position only.
+                list = list.GetRange(Math.Min(Math.Max(carousel.Position, 0), list.Count - 1), 1);
+            }
+
+            var groups = new HashSet<object>();
+            if ((items as StructuredItemsView)?.Header is View header)
+            {
+                header.Parent = header.Parent ?? items;
+                Walk(header, null);
+            }
+
             if (items is GroupableItemsView groupable && groupable.IsGrouped)
             {
-                list = list.SelectMany(group => (group as IEnumerable)?.Cast<object>() ?? new object[0]).ToList();
+                // A group shows its header (GroupHeaderTemplate bound to the group) before its items.
+                groups.UnionWith(groupable.GroupHeaderTemplate == null ? new object[0] : list);
+                list = list.SelectMany(group => (groups.Contains(group) ? new[] { group } : new object[0]).Concat((group as IEnumerable)?.Cast<object>() ?? new object[0])).ToList();
             }
 
             if (list.Count == 0)
@@ -403,15 +516,16 @@ namespace Android
             {
                 if (!views.TryGetValue(item, out var view))
                 {
-                    var template = items.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, items) : items.ItemTemplate;
+                    var template = groups.Contains(item) ? ((GroupableItemsView)items).GroupHeaderTemplate
+                        : items.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, items) : items.ItemTemplate;
                     view = template?.CreateContent() as View ?? new Label { Text = item?.ToString() };
                     view.BindingContext = item;
                     view.Parent = items;
                     views[item] = view;
                 }
 
-                row = "- ";
-                Walk(view, items is SelectableItemsView selectable && selectable.SelectionMode != SelectionMode.None ? () => selectable.SelectedItem = item : (Action)null);
+                row = groups.Contains(item) ? "" : "- ";
+                Walk(view, items is SelectableItemsView selectable && selectable.SelectionMode != SelectionMode.None && !groups.Contains(item) ? () => selectable.SelectedItem = item : (Action)null);
                 row = "";
             }
         }

@@ -85,7 +85,7 @@ namespace DALNONO.Mobile.ViewModels.Knowledge
                 return new Command(async arg => {
                     progressDialog.Show();
                     if (Device.RuntimePlatform == "Android") {
-                        var cookieData = await GetCookieValue("https://smartassistant.example/Home");
+                        var cookieData = await GetCookieValue(BackendAddress.Resolve("https://smartassistant.example/Home"));
                         cookieService = Resolver.Resolve<ICookieService>();
                         cookieService.AddCookie("", cookieData);
                     }
@@ -178,7 +178,7 @@ namespace DALNONO.Mobile.ViewModels.Knowledge
             string countryCode = Resolver.Resolve<Actions>().GetUserCountry();
             countryCode = string.IsNullOrEmpty(countryCode) ? "se" : countryCode.ToLower();
                 
-            var url = $"{USER_SERVICE_URL}/{countryCode}/";
+            var url = BackendAddress.Resolve($"{USER_SERVICE_URL}/{countryCode}/");
 
             try {
                 using (var responseStream = await GetClient(tpiToken).GetStreamAsync(url))

@@ -132,6 +132,8 @@ namespace DALNONO.Mobile.ViewModels.MyDeliveries
             // Refreshing on each appearance reloads deliveries whenever the page comes back into
             // view.
             DoRefresh?.Execute(null);
+            // The store reports no deliveries to a user who isn't signed in by e-mail.
+            NeedsSignin = !Settings.IsEmailAuthenticated;
             base.Appearing();
         }
 

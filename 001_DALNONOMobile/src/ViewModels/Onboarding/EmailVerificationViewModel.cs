@@ -203,7 +203,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
             if (!string.IsNullOrWhiteSpace(Settings.MWAccessToken))
                 request.Headers.Add("Authorization", $"Bearer {Settings.MWAccessToken}");
             request.RequestUri =
-                new Uri($"https://{ConstDefinition.Auth0domain}/userinfo");
+                new Uri(BackendAddress.Resolve($"https://{ConstDefinition.Auth0domain}/userinfo"));
             request.Method = new HttpMethod("GET");
 
             try

@@ -27,6 +27,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
 
         public OnboardingCompleteViewModel() : base(default)
         {
+            LogoUrl = Settings.CurrentLogo;
         }
     }
 
@@ -40,9 +41,10 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
 		{
 			InitializeOnBoarding();
 
-			// The subscription is tied to this instance and removed on the first move forward, so
-			// later permission messages no longer advance the slides.
+			// The subscription is removed when the permission request first reports back (not on
+			// "Next" of the first slide), so later permission messages no longer advance the slides.
 			TinyPubSubLib.TinyPubSub.Subscribe(this, "PushPermissionsRequested", () => {
+				TinyPubSubLib.TinyPubSub.Unsubscribe("PushPermissionsRequested");
 				Device.BeginInvokeOnMainThread(MoveToNextPosition);
 			});
 		}
@@ -81,8 +83,6 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
 			// first two slides use this command.
 			Position = ++Position;
 			Position = Position;
-			// Drops every "PushPermissionsRequested" subscription, not only this instance's.
-			TinyPubSubLib.TinyPubSub.Unsubscribe("PushPermissionsRequested");
 		}
 
 		private void FinshOnboarding()

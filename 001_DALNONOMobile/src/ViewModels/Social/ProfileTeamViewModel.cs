@@ -88,13 +88,15 @@ namespace DALNONO.Mobile.ViewModels.Social
                         if (user != null && (user.IsManager || user.IsGrandParent))
                         {
                             this.CanAddUser = true;
-                            this.userFirebaseSub = this._store.Subscribe(
+                            this.userFirebaseSub = this.userFirebaseSub ?? this._store.Subscribe(
                                 state => state.FirebaseUser?.DashedTeamMembers,
                                 (dashed) =>
                                 {
                                     // An empty list of team members does not trigger a reload.
                                     if (!string.IsNullOrEmpty(this.UserId) && dashed?.Any() == true)
                                     {
+                                        // A changed team list reloads the page even when it was loaded already.
+                                        this.isLoadedOns = false;
                                         StartLoading();
                                     }
                                 });

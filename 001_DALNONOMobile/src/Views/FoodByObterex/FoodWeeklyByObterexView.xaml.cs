@@ -163,9 +163,9 @@ namespace DALNONO.Mobile.Views.FoodByObterex
 					return;
 				// The saved choice is read again on the first appearance of a later instance.
 				Settings.LunchMenuLanguage = result;
-				ActiveLanguage = result;
 				// With this flag set, the automatic language choice in LoadDataAsync is skipped.
 				IsLanguageManualySelected = true;
+				ActiveLanguage = result;
 			}));
 		}
 

@@ -23,7 +23,7 @@ namespace DALNONO.Mobile.Views.ServiceRequest
         {
             InitializeComponent();
             // The rows and comments use the code templates, which bind the names the data has.
-            BindableLayout.SetItemTemplate(itemsList, CreateItemTemplate());
+            BindableLayout.SetItemTemplate(itemsList, new DataTemplate(CreateEntryItemView));
             BindableLayout.SetItemTemplate(commentsList, new DataTemplate(new dt { parentValues = new object[] { this } }.LoadDataTemplate));
             BindingContext = vm;
             ViewModel = vm;

@@ -25,7 +25,10 @@ namespace DALNONO.Mobile.Core.Rest.Models
         /// </summary>
         public DateTime? NextStartLocal => Bookings?.Where(b => b.StartLocal > DateTime.Now).Min(b => b.StartLocal);
 
-        public string FreeUntil => IsBooked != true && NextStartLocal != null ? "Free until " + NextStartLocal.Value.ToString("HH:mm") : null;
+        /// <summary>
+        /// Minutes until the next booking, shown over "min" in the room list.
+        /// </summary>
+        public string FreeUntil => IsBooked != true && NextStartLocal != null ? ((int)(NextStartLocal.Value - DateTime.Now).TotalMinutes).ToString() : null;
 
         public string ExtraText => Seats > 0 ? Seats + " seats" : null;
     }
