@@ -29,8 +29,18 @@ namespace DALNONO.Mobile.Core.Social
             ContractResolver = new CamelCasePropertyNamesContractResolver(),
             NullValueHandling = NullValueHandling.Ignore
         };
+        private static FirebaseHelper current;
         private readonly List<Listener> listeners = new List<Listener>();
         private Action<object> errorHandler;
+
+        /// <summary>
+        /// One client per app: a new one (the app's activity created again) stops the listeners of the one before.
+        /// </summary>
+        public FirebaseHelper()
+        {
+            current?.SignOut();
+            current = this;
+        }
 
         /// <summary>
         /// Time between two reads of a listened path.

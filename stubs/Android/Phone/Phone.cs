@@ -204,8 +204,12 @@ namespace Android
 
             refresh?.Dispose();
 
-            // The app's process ends with it, and so do its running animations (endless ones too).
+            // The app's process ends with it, and so do its running animations (endless ones too) and open dialogs.
             Xamarin.Forms.Internals.Ticker.SetDefault(null);
+            Dialog.Shown.Clear();
+            while (Android.Screen.CancelDialog())
+            {
+            }
             return 0;
         });
 
