@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Starts the replacement server (stubs/Server) and then the app on the device stand-in (stubs/Android/Device),
-# pointed at that server. The device reads `tap <text>`, `type <field> <text>`, `back` and `quit` from standard input.
+# pointed at that server. The device reads `tap <text>`, `type <field> <text>`, `back` and `quit` from standard input
+# (stubs/Android/Device/Program.cs lists the rest: scan, push, notification, close, screen).
 set -euo pipefail
 cd "$(dirname "$0")"
 port=${DALNONO_PORT:-5080}

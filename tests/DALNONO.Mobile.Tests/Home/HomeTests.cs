@@ -26,7 +26,8 @@ namespace DALNONO.Mobile.Tests.Home
             var phone = AppSession.SignedIn(server);
             WaitForState("\"SelectedSiteCode\":\"COORMW-GENERAL\"");
 
-            phone.Tap("My location");
+            // The label names the site, or "My location" while it has no title.
+            phone.Tap(phone.Screen.Contains("My location") ? "My location" : "Obterex");
             phone.WaitFor("Kista One");
             phone.Tap("Kista One");
             phone.Tap("SELECT");
@@ -162,6 +163,13 @@ namespace DALNONO.Mobile.Tests.Home
                 return 0;
             });
             WaitForState("\"CommentNotification\":false");
+            phone.Run(() =>
+            {
+                phone.Activity.PerformResume();
+                return 0;
+            });
+            phone.Back();
+            phone.WaitFor("Privacy policy");
         }
 
         private static void Open(Phone phone, string text)

@@ -71,7 +71,7 @@ namespace DALNONO.Mobile.Tests.Onboarding
         public void SiteIsChosenWithDistanceAndSearchFromHomeAndChangedFromMore()
         {
             var phone = AppSession.SignedIn(server);
-            phone.Tap("My location");
+            phone.Tap("\uE568"); // the pin beside the site name (or "My location")
             Assert.Contains("5 km", phone.WaitFor("Kista One", Slow));
             phone.Type("Search", "kis");
             Assert.DoesNotContain("Solna Strand", phone.WaitFor("11 km"));

@@ -146,7 +146,7 @@ namespace DALNONO.Mobile.Tests.Parking
         private Phone Kista()
         {
             var phone = AppSession.SignedIn(server);
-            phone.WaitFor("My location");
+            phone.WaitFor("| Deliveries |");
             phone.Tap("More");
             phone.WaitFor("CHANGE SITE");
             phone.Tap("CHANGE SITE");

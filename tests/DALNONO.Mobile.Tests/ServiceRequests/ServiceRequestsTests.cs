@@ -92,6 +92,10 @@ namespace DALNONO.Mobile.Tests.ServiceRequests
             var opened = Phone.Opened.Count;
             phone.Tap("Mail the service desk");
             phone.Tap("Call the service desk");
+            for (var end = DateTime.UtcNow.AddSeconds(10); Phone.Opened.Count < opened + 2 && DateTime.UtcNow < end; Thread.Sleep(50))
+            {
+            }
+
             Assert.Equal(new[] { "launcher: mailto:desk@kista.example", "launcher: tel:+4681234500" }, Phone.Opened.Skip(opened));
 
             phone.Tap("Report: Lighting");
