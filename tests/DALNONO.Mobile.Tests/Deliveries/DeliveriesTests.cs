@@ -33,7 +33,7 @@ namespace DALNONO.Mobile.Tests.Deliveries
         }
 
         [Fact]
-        public void ArchivingFromTheInboxMovesTheConsignmentToTheArchive()
+        public void ArchivingFromTheInboxMovesTheConsignmentToTheArchiveAndOffHome()
         {
             var phone = Deliveries();
             phone.WaitFor("Letter at Mail room");
@@ -41,6 +41,10 @@ namespace DALNONO.Mobile.Tests.Deliveries
             WaitUntil(phone, s => !s.Contains("Parcel at Mail room"));
             phone.Tap("Archived");
             phone.WaitFor("Parcel at Mail room");
+
+            // The parcel's notifications are archived with it: Home keeps only the letter's card.
+            phone.Tap("Home");
+            WaitUntil(phone, s => s.Contains("New letter arrived") && !s.Contains("New parcel arrived") && !s.Contains("Reminder - you got a parcel"));
         }
 
         [Fact]

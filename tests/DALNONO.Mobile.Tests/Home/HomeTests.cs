@@ -92,6 +92,13 @@ namespace DALNONO.Mobile.Tests.Home
             phone.Tap("News about your workplace");
             phone.Tap("When you receive a new letter or parcel");
             WaitForState("\"notifyByEmail\":true");
+
+            // The store's update follows the server's: each group is still shown once, with the current values.
+            Thread.Sleep(1000);
+            var screen = phone.WaitFor("(on) When you receive a new letter or parcel");
+            Assert.Single(screen.Split('\n'), l => l.Trim() == "Push notifications");
+            Assert.Single(screen.Split('\n'), l => l.Trim() == "E-mail notifications");
+            Assert.Contains("(off) News about your workplace", screen);
             phone.Back();
             WaitForState("\"NewsNotification\":false");
 

@@ -65,6 +65,14 @@ namespace DALNONO.Mobile.Tests.Modules
             Assert.Contains("Veggie balls", phone.WaitFor("Meatballs"));
             phone.Tap("Restaurant Kista");
             phone.WaitFor("Lunch 11:00-14:00 on floor 2.");
+
+            // The language chosen by hand stands on the next visit.
+            phone.Back();
+            phone.WaitFor("[Monday]");
+            phone.Back();
+            phone.WaitFor("CHANGE SITE");
+            phone.Tap("Lunch");
+            phone.WaitFor("[" + DateTime.Now.DayOfWeek + "]");
         }
 
         [Fact]

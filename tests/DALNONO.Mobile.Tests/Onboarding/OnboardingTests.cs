@@ -135,9 +135,9 @@ namespace DALNONO.Mobile.Tests.Onboarding
         }
 
         [Fact]
-        public void DueTokenIsRefreshedSilentlyAtStartAndSignOutReturnsToTheFirstPage()
+        public void DueTokenIsRefreshedSilentlyAtStartExpiredOneEndsInNoPortalsAndSignOutReturnsToTheFirstPage()
         {
-            var phone = SignIn("token-lifetime/120", "Show me around");
+            var phone = SignIn("token-lifetime/10", "Show me around");
             phone.Tap("Skip");
             phone.WaitFor("tabs: [Home] | Deliveries", Slow);
             var token = Settings.MWAccessToken;
@@ -146,6 +146,20 @@ namespace DALNONO.Mobile.Tests.Onboarding
             phone = Phone.Start(typeof(MainActivity).Assembly);
             phone.WaitFor("tabs: [Home] | Deliveries", Slow);
             Assert.NotEqual(token, Settings.MWAccessToken);
+
+            // The token expires while the app is open: the site list can't be fetched, and the app says so.
+            while (DateTime.UtcNow <= Settings.TokenValidTo.AddSeconds(1))
+            {
+                Thread.Sleep(200);
+            }
+
+            phone.Tap("More");
+            phone.Tap("CHANGE SITE");
+            phone.WaitFor("No portals found", Slow);
+            phone.Tap("OK");
+            phone.Quit();
+            phone = Phone.Start(typeof(MainActivity).Assembly);
+            phone.WaitFor("tabs: [Home] | Deliveries", Slow);
 
             phone.Tap("More");
             phone.Tap("SIGN OUT");

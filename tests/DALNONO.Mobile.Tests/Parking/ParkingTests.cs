@@ -93,11 +93,17 @@ namespace DALNONO.Mobile.Tests.Parking
         }
 
         [Fact]
-        public void FindParkingShowsTheGaragePins()
+        public void FindParkingShowsTheGaragePinsAndSwitchesToTheChargingAreas()
         {
             var phone = Parking();
             phone.Tap("FIND PARKING");
             phone.WaitFor("<map @59.40354,17.9537 z16: KI08 23 free, KI10 0 free>");
+
+            phone.Tap("Charging stations");
+            Assert.Contains("areas: #FFC2E791, #FFC2E791, #FFE05E59", phone.WaitFor("z16: KI08 1 free, KI18 2 free, KI21 0 free"));
+            phone.Tap("Garage");
+            Assert.DoesNotContain("areas", phone.WaitFor("z16: KI08 23 free, KI10 0 free>"));
+            phone.WaitFor("[ Charging stations ]");
         }
 
         [Fact]

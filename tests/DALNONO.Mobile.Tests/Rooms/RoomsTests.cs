@@ -56,6 +56,11 @@ namespace DALNONO.Mobile.Tests.Rooms
             var phone = Rooms();
             phone.Tap("Ada");
             Assert.Contains("{Name or title: Test User}", phone.WaitFor("30 min"));
+
+            // The shortest length is one step of 15 minutes: "-" is gone there.
+            phone.Tap("-");
+            Assert.DoesNotContain("[ - ]", phone.WaitFor("15 min"));
+            phone.Tap("+");
             phone.Tap("+");
             phone.Tap("+");
             phone.WaitFor("60 min");
@@ -63,7 +68,10 @@ namespace DALNONO.Mobile.Tests.Rooms
             phone.WaitFor("45 min");
             phone.Type("Name or title", "Team sync");
             phone.Tap("BOOK");
-            Assert.Contains("Team sync", phone.WaitFor("Booking successful"));
+            var screen = phone.WaitFor("Booking successful");
+            Assert.Contains("Team sync", screen);
+            Assert.Contains("8 seats", screen);
+            Assert.Contains("21.5 °C", screen);
 
             phone.Back();
             phone.WaitFor("BOOKED BUT UNUSED\n- Ada".Replace("\n", Environment.NewLine));

@@ -55,7 +55,8 @@ namespace DALNONO.Mobile.Tests.Social
             phone.WaitFor("Team (1 selected)");
             phone.Tap("Publish");
 
-            phone.WaitFor("Cake in the kitchen");
+            // The compose page's own field shows the text too: wait for the update on the server.
+            Until(() => State()["updates"].AsObject().Any(u => (string)u.Value["mainText"] == "Cake in the kitchen"), phone);
             var update = State()["updates"].AsObject().Single(u => (string)u.Value["mainText"] == "Cake in the kitchen");
             Assert.Contains("/storage/user/fb-u100/image/", (string)update.Value["firebaseImage"]);
             Assert.NotNull(State()["users"]["fb-u104"]["updates"][update.Key]);
@@ -114,8 +115,10 @@ namespace DALNONO.Mobile.Tests.Social
             phone.Tap("\uE5D3");
             phone.Tap("Delete");
             phone.Tap("Delete");
-            phone.Back();
-            Until(() => State()["updates"][id]?["mainText"] == null && !phone.Screen.Contains("Final text"), phone);
+
+            // The update's own page is left for the feed.
+            Until(() => State()["updates"][id]?["mainText"] == null && !phone.Screen.Contains("Final text") && !phone.Screen.Contains("Write your comment"), phone);
+            phone.WaitFor(Seeded);
         }
 
         [Fact]

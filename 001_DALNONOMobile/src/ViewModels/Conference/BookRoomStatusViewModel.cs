@@ -80,7 +80,39 @@ namespace DALNONO.Mobile.ViewModels.Conference
             }
         }
 
+        public string Seats
+        {
+            get => _seats;
+            set
+            {
+                if (string.Equals(_seats, value, StringComparison.Ordinal))
+                {
+                    return;
+                }
+
+                _seats = value;
+                OnPropertyChanged(nameof(Seats));
+            }
+        }
+
+        public string Temp
+        {
+            get => _temp;
+            set
+            {
+                if (string.Equals(_temp, value, StringComparison.Ordinal))
+                {
+                    return;
+                }
+
+                _temp = value;
+                OnPropertyChanged(nameof(Temp));
+            }
+        }
+
         private string _status;
+        private string _seats;
+        private string _temp;
         private string _bookedTime;
         private string _bookingDuration;
         private string _title;

@@ -335,7 +335,7 @@ namespace DALNONO.Mobile.ViewModels.Conference
         /// button is off.
         /// </summary>
         public bool CanInc => !(_maxTime <= this.EndTime.Add(_step));
-        public bool CanDec => this.EndTime >= this.StartTime.Add(_step);
+        public bool CanDec => this.EndTime.Add(-_step) >= this.StartTime.Add(_step);
 
         public ICommand IncTime
             => new Command(() =>
@@ -355,9 +355,9 @@ namespace DALNONO.Mobile.ViewModels.Conference
         public ICommand DecTime
             => new Command(() =>
             {
-                // Stops once EndTime is within one step of the start, so the window never drops
+                // Steps only while the window stays at least one step long, so it never drops
                 // below 15 minutes.
-                if (this.EndTime > this.StartTime.Add(_step))
+                if (this.CanDec)
                 {
                     this.EndTime = this.EndTime.Add(-_step);
                 }
@@ -402,6 +402,8 @@ namespace DALNONO.Mobile.ViewModels.Conference
                 // The booking counts as successful when the service returns a non-empty string.
                 viewModel.Status = result;
                 viewModel.Name = this.Name;
+                viewModel.Seats = this.Seats;
+                viewModel.Temp = this.Temp;
                 viewModel.BookingDuration = this.StartTime.ToShortTimeString() + " - " + endTime.ToShortTimeString();
                 viewModel.Title = title;
                 viewModel.BookedTime = Math.Round((endTime - this.StartTime).TotalMinutes) + " min";

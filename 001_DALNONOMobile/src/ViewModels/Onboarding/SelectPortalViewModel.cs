@@ -364,10 +364,10 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
         {
             if (Settings.IsEmailAuthenticated)
             {
-                var portals = (await _portalCodeService.GetAvailablePortalFromToken(Settings.AccessToken)).OrderBy(x => x.Name).ToList();
+                var portals = (await _portalCodeService.GetAvailablePortalFromToken(Settings.AccessToken))?.OrderBy(x => x.Name).ToList();
                 // Email-authenticated users get this code moved to the top of the list; everything
                 // else stays in name order.
-                var gidx = portals.FindIndex(x => x.PortalCode.Equals("COORMW-GENERAL"));
+                var gidx = portals?.FindIndex(x => x.PortalCode.Equals("COORMW-GENERAL")) ?? -1;
                 if (gidx != -1)
                 {
                     var gItem = portals[gidx];
@@ -379,7 +379,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
             else
             {
                 var portals =await _portalCodeService.GetAvailablePortalCodeList(Settings.CurrentCode);
-                AvailablePortals = portals.OrderBy(x => x.Name).ToList();
+                AvailablePortals = portals?.OrderBy(x => x.Name).ToList();
             }
 
             // When the user dismisses without confirming, loading goes on with a null list.

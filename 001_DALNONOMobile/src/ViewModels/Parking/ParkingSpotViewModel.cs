@@ -13,7 +13,7 @@ using Xamarin.Forms.Maps;
 namespace DALNONO.Mobile.ViewModels.Parking
 {
     /// <summary>
-    /// Map of parking spots only; the sections and polygons are never filled here.
+    /// Map of parking spots, or of the charger sections drawn as polygons, one of the two at a time.
     /// </summary>
     public class ParkingSpotViewModel : ViewModelBase
     {
@@ -26,6 +26,9 @@ namespace DALNONO.Mobile.ViewModels.Parking
         private List<Polygon> polygons = new List<Polygon>();
         private List<Pin> pins = new List<Pin>();
         private float zoom = 16.0f;
+        private bool isPolygon;
+        private List<Polygon> sectionPolygons = new List<Polygon>();
+        private List<Pin> garagePins = new List<Pin>();
 
         public ParkingSpotViewModel(IFindParking findParking, ChargerService chargerService) : base()
         {
@@ -38,6 +41,22 @@ namespace DALNONO.Mobile.ViewModels.Parking
         /// </summary>
         public ICommand RefreshStatus =>
             new Command(async () => { await UpdateParkingspots(); });
+
+        public ICommand ChangeViewCommand =>
+            new Command(() => IsPolygon = !IsPolygon);
+
+        public bool IsPolygon
+        {
+            get => isPolygon;
+            set
+            {
+                if (isPolygon == value) return;
+
+                isPolygon = value;
+                ShowView();
+                TriggerChanged(nameof(IsPolygon));
+            }
+        }
 
         public string UpdatedText
         {
@@ -147,12 +166,27 @@ namespace DALNONO.Mobile.ViewModels.Parking
             // Stamped before the fetch, so the text changes even when the fetch fails.
             UpdatedText = "Updated: " + DateTime.Now.ToShortTimeString();
 
+            Sections = (await chargerService.GetSiteStatus("2")).Sections;
+            sectionPolygons = Sections
+                .Select(d => d.ToPolygon())
+                .ToList();
+
             var parkingspots = await findParking.List();
 
-            // Assigning a new list always raises a change, since equality is by reference.
-            Pins = MapExtensions.MergeOnHouse(parkingspots)
+            garagePins = MapExtensions.MergeOnHouse(parkingspots)
                 .Select(d => d.ToPin())
                 .ToList();
+            ShowView();
+        }
+
+        /// <summary>
+        /// Hands the map either the charger sections or the garage pins, and an empty list for the
+        /// other; assigning a new list always raises a change, since equality is by reference.
+        /// </summary>
+        private void ShowView()
+        {
+            Pins = IsPolygon ? new List<Pin>() : garagePins;
+            Polygons = IsPolygon ? sectionPolygons : new List<Polygon>();
         }
     }
 }

@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
@@ -42,8 +43,8 @@ namespace DALNONO.Mobile.ViewModels.Settings
         {
             _userSettingsService = userSettingsService;
 
-            // Runs on every state change, and each run appends another push group to
-            // NotificationTestNews without removing the earlier ones.
+            // Runs on every state change, and each run replaces the push group in
+            // NotificationTestNews with one holding the current values.
             store.Subscribe(state => state, obj => 
             {
                 userSettings = obj.UserSettings;
@@ -88,7 +89,7 @@ namespace DALNONO.Mobile.ViewModels.Settings
 
                 UserNotificationSettingGroup appUserNotifcationSettings = new UserNotificationSettingGroup("Push notifications", items);
 
-                NotificationTestNews.Add(appUserNotifcationSettings);
+                NotificationTestNews = NotificationTestNews.Where(g => g.Name != appUserNotifcationSettings.Name).Prepend(appUserNotifcationSettings).ToList();
             });
 
             store.Subscribe(state => state.SmartFlowNotificationSetting, (obj) => 
@@ -110,9 +111,9 @@ namespace DALNONO.Mobile.ViewModels.Settings
                     Push = smartFlowNotificationSetting.Email
                 };
 
-                // Appended to the same list as the push groups, so each non-null store update adds
-                // another e-mail group.
-                NotificationTestNews.Add(new UserNotificationSettingGroup("E-mail notifications", new List<UserNotificationSetting> { testnews }));
+                // Follows the push group in the same list, replacing the e-mail group of an earlier
+                // store update.
+                NotificationTestNews = NotificationTestNews.Where(g => g.Name != "E-mail notifications").Append(new UserNotificationSettingGroup("E-mail notifications", new List<UserNotificationSetting> { testnews })).ToList();
 
                 // Any property change on this row triggers a server update, including changes to
                 // Title or Description; the title picks which field is written.

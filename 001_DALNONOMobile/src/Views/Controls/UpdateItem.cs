@@ -177,6 +177,10 @@ namespace DALNONO.Mobile.Views.Controls
             else if (choice == "Delete" && await page.DisplayAlert("Delete update", "Do you want to delete this update?", "Delete", "Cancel"))
             {
                 Resolver.Resolve<Actions>().DeleteUpdate(UpdateId);
+                if (IsDetailView)
+                {
+                    await Navigation.PopAsync();
+                }
             }
         }
 

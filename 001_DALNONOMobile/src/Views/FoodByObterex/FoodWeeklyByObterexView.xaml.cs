@@ -188,6 +188,7 @@ namespace DALNONO.Mobile.Views.FoodByObterex
 				hasAppeared = true;
 				// Setting the language here starts the first load. The saved menu language wins;
 				// otherwise the name for LunchLanguage is used.
+				IsLanguageManualySelected = !string.IsNullOrEmpty(Settings.LunchMenuLanguage);
 				ActiveLanguage = string.IsNullOrEmpty(Settings.LunchMenuLanguage) ? LanguageTransform.GetName(Settings.LunchLanguage) : Settings.LunchMenuLanguage;
 				progressDialog = Acr.UserDialogs.UserDialogs.Instance.Loading();
 				
