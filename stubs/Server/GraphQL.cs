@@ -12,7 +12,7 @@ static class Gql
 
     public static void Map(WebApplication app)
     {
-        app.MapPost("/graphapi.example/graph", (HttpRequest r) => Run(r, Deliveries));
+        app.MapPost("/graphapi.example/graph", (HttpRequest r) => Run(r, (field, args) => Deliveries(field, args, S.Str(Identity.Read(S.BearerToken(r))?["email"]))));
         app.MapPost("/workplaceapi.example/graphql", (HttpRequest r) => Run(r, Site));
     }
 
@@ -113,11 +113,14 @@ static class Gql
         return o;
     }
 
-    /// <summary>The signed-in viewer: its own service users, and the deliveries of those and of users who made one of them their substitute.</summary>
-    static JsonObject Viewer()
+    /// <summary>
+    /// The signed-in viewer, by the e-mail of the access token: its own service users (none without a valid token), and the
+    /// deliveries of those and of users who made one of them their substitute.
+    /// </summary>
+    static JsonObject Viewer(string email)
     {
         var all = D["serviceUsers"].AsArray();
-        var mine = all.Where(u => S.Str(u["mine"]) == "true").ToList();
+        var mine = all.Where(u => email != null && email.Equals(S.Str(u["email"]), StringComparison.OrdinalIgnoreCase)).ToList();
         bool Mine(JsonNode userId) => mine.Any(m => Same(m["id"], userId) || Same(m["id"], Find("serviceUsers", userId)?["assignee"]));
         var viewer = Pick(D, "notifyByApp", "notifyByEmail");
         viewer["consignments"] = Items(D["consignments"].AsArray().Where(c => Mine(c["receiverUser"])).Select(c => Consignment(c, true)));
@@ -140,7 +143,7 @@ static class Gql
         return viewer;
     }
 
-    static JsonNode Deliveries(string field, JsonObject args)
+    static JsonNode Deliveries(string field, JsonObject args, string email)
     {
         var input = args["input"] as JsonObject;
         var notification = Find("notifications", input?["id"]);
@@ -148,7 +151,7 @@ static class Gql
         switch (field)
         {
             case "viewer":
-                return Viewer();
+                return Viewer(email);
             case "contract":
                 return Contract(args["id"]);
             case "archiveNotification" when notification != null:

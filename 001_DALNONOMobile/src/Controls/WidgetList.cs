@@ -67,20 +67,25 @@ namespace DALNONO.Mobile.Controls
                     }
                     UpdateChildren();
                 });
-            TinyPubSub.Subscribe("got_notification", () =>
-            {
-                // Lists of an earlier start in this process stay subscribed: only the running app's list opens it.
-                Element root = this;
-                while (root.Parent != null)
-                {
-                    root = root.Parent;
-                }
+            TinyPubSub.Subscribe("got_notification", OpenNotification);
+        }
 
-                if (root == Application.Current)
-                {
-                    NotificationHelper.HandleCurrentNotification(Navigation);
-                }
-            });
+        /// <summary>
+        /// Lists of an earlier start in this process stay subscribed, to the messages and to their own store: only the
+        /// running app's list opens the pending notification.
+        /// </summary>
+        private void OpenNotification()
+        {
+            Element root = this;
+            while (root.Parent != null)
+            {
+                root = root.Parent;
+            }
+
+            if (root == Application.Current)
+            {
+                NotificationHelper.HandleCurrentNotification(Navigation);
+            }
         }
 
         public void OnUserScroll()
@@ -131,7 +136,7 @@ namespace DALNONO.Mobile.Controls
                     Task.Delay(250).ContinueWith(arg =>
                     {
                         this.FadeTo(1, 300);
-                        NotificationHelper.HandleCurrentNotification(Navigation);
+                        OpenNotification();
                     });
                 }
             });

@@ -135,14 +135,15 @@ namespace DALNONO.Mobile.Tests.Droid
         }
 
         /// <summary>
-        /// Waits for the phone's push registration on the server.
+        /// Waits for the phone's push registration for the portal on the server (the app registers again on each portal
+        /// load; an app quit earlier in this process may still register the phone's token before a portal is chosen).
         /// </summary>
         private JsonNode Registered(Phone phone)
         {
             for (var end = DateTime.UtcNow.AddSeconds(20); ; Thread.Sleep(200))
             {
                 var found = JsonNode.Parse(Http().GetStringAsync(server.Address + "/_admin/state").Result)["pushRegistrations"].AsArray()
-                    .FirstOrDefault(r => (string)r["handle"] == phone.PushToken);
+                    .FirstOrDefault(r => (string)r["handle"] == phone.PushToken && (string)r["tags"]?[0] == "COORMW-GENERAL");
                 if (found != null || DateTime.UtcNow > end)
                 {
                     return found ?? throw new TimeoutException("No push registration for " + phone.PushToken);

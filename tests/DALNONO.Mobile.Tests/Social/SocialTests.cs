@@ -49,8 +49,11 @@ namespace DALNONO.Mobile.Tests.Social
             Assert.Contains("nothing happens", phone.Tap("Publish"));
             phone.Tap("Pick photo");
             phone.Tap("Add people to share with");
+
+            // The peers load first; the team replaces them once chosen.
+            phone.WaitFor("Pelle Peer");
             phone.Tap("Team");
-            phone.WaitFor("Ida Intern");
+            Until(() => phone.Screen.Contains("Ida Intern") && !phone.Screen.Contains("Pelle Peer"), phone);
             phone.Tap("OK");
             phone.WaitFor("Team (1 selected)");
             phone.Tap("Publish");
