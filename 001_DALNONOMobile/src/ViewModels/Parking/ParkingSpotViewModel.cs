@@ -27,7 +27,6 @@ namespace DALNONO.Mobile.ViewModels.Parking
         private List<Pin> pins = new List<Pin>();
         private float zoom = 16.0f;
         private bool isPolygon;
-        private List<Polygon> sectionPolygons = new List<Polygon>();
         private List<Pin> garagePins = new List<Pin>();
 
         public ParkingSpotViewModel(IFindParking findParking, ChargerService chargerService) : base()
@@ -167,9 +166,6 @@ namespace DALNONO.Mobile.ViewModels.Parking
             UpdatedText = "Updated: " + DateTime.Now.ToShortTimeString();
 
             Sections = (await chargerService.GetSiteStatus("2")).Sections;
-            sectionPolygons = Sections
-                .Select(d => d.ToPolygon())
-                .ToList();
 
             var parkingspots = await findParking.List();
 
@@ -186,7 +182,7 @@ namespace DALNONO.Mobile.ViewModels.Parking
         private void ShowView()
         {
             Pins = IsPolygon ? new List<Pin>() : garagePins;
-            Polygons = IsPolygon ? sectionPolygons : new List<Polygon>();
+            Polygons = IsPolygon ? Sections.Select(d => d.ToPolygon()).ToList() : new List<Polygon>();
         }
     }
 }
