@@ -59,11 +59,12 @@ namespace DALNONO.Mobile.Core.MyDeliveries
             }
         }
         /// <summary>
-        /// These compare without regard to case, so "arrived", "ARRIVED" and "Arrived" all match.
+        /// These compare without regard to case, so "arrived", "ARRIVED" and "Arrived" all match. A
+        /// missing Type or Status reads as false.
         /// </summary>
-        public bool IsArrived =>Type.Equals("Arrived", StringComparison.InvariantCultureIgnoreCase) ;
-        public bool IsReminder =>Type.Equals("Reminder", StringComparison.InvariantCultureIgnoreCase) ;
-        public bool Archived =>Status.Equals("Archived", StringComparison.InvariantCultureIgnoreCase) ;
+        public bool IsArrived =>Type?.Equals("Arrived", StringComparison.InvariantCultureIgnoreCase) ?? false;
+        public bool IsReminder =>Type?.Equals("Reminder", StringComparison.InvariantCultureIgnoreCase) ?? false;
+        public bool Archived =>Status?.Equals("Archived", StringComparison.InvariantCultureIgnoreCase) ?? false;
 
         DateTime eventDate;
         [JsonProperty("eventDate")]
@@ -185,17 +186,17 @@ namespace DALNONO.Mobile.Core.MyDeliveries
             {
                 if (IsReminder)
                 {
-                    // A null consignment Type becomes an empty word, and Trim removes the spaces
-                    // left at the ends, e.g. Type "Parcel" gives "Reminder - you got a parcel to
-                    // pick-up".
-                    return $"Reminder - you got a {Consignment.Type?.ToLower() ?? ""} to pick-up".Trim();
+                    // A null consignment or consignment Type becomes an empty word, and Trim removes
+                    // the spaces left at the ends, e.g. Type "Parcel" gives "Reminder - you got a
+                    // parcel to pick-up".
+                    return $"Reminder - you got a {Consignment?.Type?.ToLower() ?? ""} to pick-up".Trim();
                 }
                 else
                 {
                     // Builds e.g. "New parcel arrived" from the consignment Type and the
                     // notification Type. Trim removes the spaces at the ends when either part is
                     // missing.
-                    return $"New {Consignment.Type?.ToLower() ?? ""} {Type?.ToLower() ?? ""}".Trim();
+                    return $"New {Consignment?.Type?.ToLower() ?? ""} {Type?.ToLower() ?? ""}".Trim();
                 }
             }
         }

@@ -2,6 +2,8 @@ using System;
 using System.Net.Http;
 using System.Threading;
 using Android;
+using DALNONO.Mobile.Core.MyDeliveries;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace DALNONO.Mobile.Tests.Deliveries
@@ -150,6 +152,15 @@ namespace DALNONO.Mobile.Tests.Deliveries
             phone.Back();
             phone.Tap("Notification settings");
             phone.WaitFor("(on) When you receive a new letter or parcel");
+        }
+
+        [Fact]
+        public void ANotificationWithoutTypeStatusOrConsignmentStillHasATitle()
+        {
+            var notification = JsonConvert.DeserializeObject<NotificationsItem>("{\"id\":904}");
+
+            Assert.Equal("New", notification.Title);
+            Assert.False(notification.IsArrived || notification.Archived);
         }
 
         private Phone Deliveries()
