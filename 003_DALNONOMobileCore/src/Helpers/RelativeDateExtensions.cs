@@ -106,7 +106,7 @@ namespace DALNONO.Mobile.Core.Helpers
                     // The value shown is the whole number of days, 1 to 4.
                     var days = (dtSchedule.Date - schedule.Date);
 
-                    return $"{(days.Days == 1 ? "Yesterday," : days.Days + " days ago,")} {dateOfBirthDT?.Day} {dateOfBirthDT?.ToString("MMMM", CultureInfo.InvariantCulture)} • {dateOfBirthDT?.CalculateAge()} years";
+                    return $"{(days.Days == 1 ? "Yesterday," : days.Days + " days ago,")} {dateOfBirthDT?.Day} {dateOfBirthDT?.ToString("MMMM", CultureInfo.InvariantCulture)} • {dateOfBirthDT?.CalculateAge(true)} years";
                 }
                 else
                 {
