@@ -591,9 +591,8 @@ namespace DALNONO.Mobile.Core.Services
                 Lng = longitude
             };
 
-            // First() throws InvalidOperationException when the position is inside no section;
-            // FirstOrDefault would return null instead.
-            return site.Sections.Where(s => s.Points.Within(position)).Select(section => section).First();
+            // A position inside no section gives null.
+            return site.Sections.Where(s => s.Points.Within(position)).Select(section => section).FirstOrDefault();
             
         }
     }

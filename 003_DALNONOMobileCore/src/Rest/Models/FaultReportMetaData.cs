@@ -23,9 +23,9 @@ namespace DALNONO.Mobile.Core.Rest.Models
 
             if (portalObjModulesItem != null)
             {
-                // Portal modules carry their metadata as a JSON object; the cast yields null for
-                // any other shape, so the ToObject call then throws.
-                return (portalObjModulesItem.Metadata as JObject).ToObject<FaultReportMetaData>();
+                // Portal modules carry their metadata as a JSON object; any other shape, or none,
+                // yields empty settings.
+                return (portalObjModulesItem.Metadata as JObject)?.ToObject<FaultReportMetaData>() ?? new FaultReportMetaData();
             }
 
             SiteModule siteModule = moduleType as SiteModule;
