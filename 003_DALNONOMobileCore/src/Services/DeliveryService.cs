@@ -253,21 +253,23 @@ namespace DALNONO.Mobile.Core.Services
             return Settings.SmartFlowToken;
         }
 
-        public async Task RemoveSubstitute(long contractId)
+        public async Task<ArchiveVariables> RemoveSubstitute(long contractId)
         {
             // ArchiveVariables is reused here only to carry the id bound to $id.
             var query = DeliveryService.MakeMutation(removeSubMutation, "removeSub", new ArchiveVariables() { Id = contractId });
-            // The result is discarded; a non-success status or missing data gives default instead
-            // of an exception, so the caller is not told of failure.
+            // Returns null when the response has no data or the HTTP status is not a success.
             var result = await GetType<ArchiveVariables>(query, "removeAssignee");
+            return result;
         }
 
-        public async Task SetSubstitute(long contractId, long id)
+        public async Task<ArchiveVariables> SetSubstitute(long contractId, long id)
         {
-            // contractId fills the serviceUserId variable, and id becomes the assignee.
+            // contractId fills the serviceUserId variable, and id becomes the assignee. Returns
+            // null when the response has no data or the HTTP status is not a success.
             var variables = new SubVariables() { ServiceUserId = contractId, SubstituteId = id };
             var query = DeliveryService.MakeMutation(addSubMutation, "addSub", variables);
             var result = await GetType<ArchiveVariables>(query, "setAssignee");
+            return result;
         }
 
         public async Task<ArchiveVariables> ArchiveNotificationAsync(long id)
