@@ -21,14 +21,14 @@ namespace DALNONO.Mobile.Core.Services
 
         /// <summary>
         /// shareTo is posted as given. mediaIsImage is true only when FirebaseImage is non-empty,
-        /// and the image URL is used ahead of the video URL.
+        /// and a non-empty image URL is used ahead of the video URL.
         /// </summary>
         public async Task<string> SendUpdate(Update update, Dictionary<string, bool> shareTo)
         {
             var updateObject = new UpdateDataTranserObject {
                 updateMainText = update.MainText,
                 mediaIsImage = !(string.IsNullOrEmpty(update.FirebaseImage) ),
-                updateMediaUrl = update.FirebaseImage ?? update.FirebaseVideo,
+                updateMediaUrl = string.IsNullOrEmpty(update.FirebaseImage) ? update.FirebaseVideo : update.FirebaseImage,
                 authorName = update.AuthorName,
                 idStoreAuthorId = update.UserId,
                 firebaseUserId = update.FirebaseUserId,
