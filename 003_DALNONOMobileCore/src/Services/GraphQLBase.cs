@@ -42,12 +42,11 @@ namespace DALNONO.Mobile.Core.Services
         }
         public async Task<T> GetType<T>(StringContent query, string containerName = "viewer")
         {
-            HttpResponseMessage response;
+            // A new HttpClient is created for every call; it and the response are disposed when
+            // the call ends.
+            using var httpClient = new HttpClient { DefaultRequestHeaders = { Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", GetBearerToken()) } };
 
-            // A new HttpClient is created for every call and never disposed.
-            var httpClient = new HttpClient { DefaultRequestHeaders = { Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", GetBearerToken()) } };
-
-            response = await httpClient.PostAsync(baseUrl, query);
+            using var response = await httpClient.PostAsync(baseUrl, query);
 
             if (response.IsSuccessStatusCode)
             {

@@ -131,12 +131,15 @@ namespace DALNONO.Mobile.Core.Services
         public Action<Exception> OnError { get; set; }
 
         /// <summary>
-        /// Every call builds a new HttpClient with the subscription header and stores it in the
-        /// field, replacing the client passed to the constructor.
+        /// The first call builds a new HttpClient with the subscription header and stores it in the
+        /// field, replacing the client passed to the constructor; later calls reuse it.
         /// </summary>
         HttpClient GetClient()
         {
-            
+            if (this.httpClient != null && this.httpClient.DefaultRequestHeaders.Contains("Ocp-Apim-Subscription-Key"))
+            {
+                return httpClient;
+            }
             this.httpClient = new HttpClient();
             this.httpClient.DefaultRequestHeaders.Add("Ocp-Apim-Subscription-Key", "YOUR_SUBSCRIPTION_KEY");
             return (httpClient);
