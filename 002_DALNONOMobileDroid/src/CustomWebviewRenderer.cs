@@ -125,10 +125,6 @@ namespace DALNONO.Mobile.Droid
         public ErrorHandlingWebviewRenderer(Context ctx)
             : base(ctx)
         {
-            if (this.Element is DALNONO.Mobile.Controls.ExtendedWebView actualWebView)
-            {
-                actualWebView.StopBrowser = () => { this.Control.StopLoading(); };
-            }
         }
 
         /// <summary>
@@ -153,6 +149,12 @@ namespace DALNONO.Mobile.Droid
                 // A new client is attached each time a native control exists. It is bound to this
                 // renderer and the current element.
                 this.Control.SetWebViewClient(new CustomWebViewClient(this) { WebView = this.Element });
+
+                // The element arrives here, not in the constructor, so the hook is set now.
+                if (this.Element is DALNONO.Mobile.Controls.ExtendedWebView actualWebView)
+                {
+                    actualWebView.StopBrowser = () => { this.Control.StopLoading(); };
+                }
             }
         }
 

@@ -116,6 +116,7 @@ namespace DALNONO.Mobile.Tests.Droid
 
             Assert.True((bool)typeof(WidgetList).GetField("hasScrolled", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list));
             Assert.True(phone.Run(() => ((WebViewRenderer)Platform.GetRenderer(Find<ExtendedWebView>())).Control.Settings.BuiltInZoomControls));
+            Assert.NotNull(phone.Run(() => Find<ExtendedWebView>().StopBrowser));
 
             phone.Back();
             phone.Tap("\uE150");
