@@ -99,7 +99,7 @@ namespace DALNONO.Mobile.Droid.Renderer
           }
           else
           {
-            if (formsMap.Pins.Count > 0)
+            if (!formsMap.IsPolygons || formsMap.Pins.Count > 0)
             {
               // Hides the areas while keeping the tracked lists, so the next AddPolygons removes
               // them again before redrawing.

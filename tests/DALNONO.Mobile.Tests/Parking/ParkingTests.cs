@@ -72,6 +72,30 @@ namespace DALNONO.Mobile.Tests.Parking
         }
 
         [Fact]
+        public void TheGarageViewHidesTheChargingAreasAlsoWhenNoGaragePinsLoaded()
+        {
+            var phone = Parking();
+            phone.Tap("PARKING AND CHARGING");
+            phone.WaitFor("areas:");
+            phone.Back();
+
+            // The garage list is out of reach while the map opens (the chargers' address was taken on the first
+            // visit): the charging areas show, and no garage pins.
+            Environment.SetEnvironmentVariable("DALNONO_SERVER", "http://127.0.0.1:9");
+            try
+            {
+                phone.Tap("PARKING AND CHARGING");
+                phone.WaitFor("areas:");
+                phone.Tap("Garage");
+                Assert.DoesNotContain("areas", phone.Screen);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DALNONO_SERVER", server.Address);
+            }
+        }
+
+        [Fact]
         public void ListsShowGaragesAndChargersGroupedWithTheirFreeCounts()
         {
             var phone = Parking();
