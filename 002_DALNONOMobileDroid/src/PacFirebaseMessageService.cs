@@ -52,7 +52,7 @@ namespace DALNONO.Mobile.Droid
                 this,
                 MainActivity.NOTIFICATION_ID,
                 resultIntent,
-                PendingIntentFlags.OneShot);
+                PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
 
             NotificationCompat.Builder notificationBuilder = new NotificationCompat.Builder(
                     this,

@@ -188,6 +188,7 @@ namespace Android.App
     {
         OneShot = 0x40000000,
         UpdateCurrent = 0x8000000,
+        Immutable = 0x4000000,
     }
 
     /// <summary>
