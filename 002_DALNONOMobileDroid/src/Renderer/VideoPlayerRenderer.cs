@@ -185,6 +185,7 @@ namespace DALNONO.Mobile.Droid.Renderer
       if (Control != null && videoView != null)
       {
         // Releases the player along with its view; the view is created together with the control.
+        videoView.Player.Release();
         videoView.Player.Dispose();
         videoView.Dispose();
       }

@@ -11,6 +11,10 @@ namespace Com.Google.Android.Exoplayer2
         public Source.IMediaSource MediaSource { get; private set; }
 
         public void Prepare(Source.IMediaSource mediaSource, bool resetPosition, bool resetState) => MediaSource = mediaSource;
+
+        public void Release()
+        {
+        }
     }
 
     public static class ExoPlayerFactory
