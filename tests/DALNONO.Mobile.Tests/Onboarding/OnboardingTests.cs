@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using System.Threading;
+using Acr.UserDialogs;
 using Android;
 using DALNONO.Mobile.Core.Helpers;
 using DALNONO.Mobile.Droid;
+using Xamarin.Forms;
 using Xunit;
 
 namespace DALNONO.Mobile.Tests.Onboarding
@@ -27,6 +31,7 @@ namespace DALNONO.Mobile.Tests.Onboarding
         {
             var phone = AppSession.FirstStart(server);
             phone.WaitFor("USE ONBOARDING CODE");
+            var bars = phone.Run(() => new[] { "left", "right" }.Select(((NavigationPage)Xamarin.Forms.Application.Current.MainPage).RootPage.FindByName<View>).ToList());
             phone.Tap("USE ONBOARDING CODE");
             phone.Tap("SIGN IN");
             phone.WaitFor("You must enter a valid code!");
@@ -40,6 +45,9 @@ namespace DALNONO.Mobile.Tests.Onboarding
             var screen = phone.WaitFor("Kista One", Slow);
             Assert.Contains("Solna Strand", screen);
             Assert.Contains("Select site", screen);
+
+            // The code page's header bars stop moving once the page is gone.
+            Assert.DoesNotContain(bars, bar => phone.Run(() => bar.AnimationIsRunning("TranslateTo")));
         }
 
         [Fact]
@@ -86,6 +94,14 @@ namespace DALNONO.Mobile.Tests.Onboarding
             phone.Tap("Solna Strand");
             phone.Tap("SELECT");
             phone.WaitFor("tabs: [Home] | FAQ | Contacts | More", Slow);
+
+            // An empty site list still takes the spinner away.
+            AppSession.Admin(server, "account/auth0%7Ctest-user", "{\"portals\":[]}");
+            var shown = Loading();
+            phone.Tap("More");
+            phone.Tap("CHANGE SITE");
+            phone.WaitFor("Select site");
+            SpinnerHides(shown);
         }
 
         [Fact]
@@ -153,10 +169,12 @@ namespace DALNONO.Mobile.Tests.Onboarding
                 Thread.Sleep(200);
             }
 
+            var shown = Loading();
             phone.Tap("More");
             phone.Tap("CHANGE SITE");
             phone.WaitFor("No portals found", Slow);
             phone.Tap("OK");
+            SpinnerHides(shown);
             phone.Quit();
             phone = Phone.Start(typeof(MainActivity).Assembly);
             phone.WaitFor("tabs: [Home] | Deliveries", Slow);
@@ -181,6 +199,29 @@ namespace DALNONO.Mobile.Tests.Onboarding
             phone.Tap("USE WORK EMAIL");
             phone.WaitFor(text, Slow);
             return phone;
+        }
+
+        /// <summary>
+        /// The loading dialogs showing now.
+        /// </summary>
+        private static List<ProgressDialog> Loading()
+        {
+            var showing = ((UserDialogsImpl)UserDialogs.Instance).Showing;
+            lock (showing)
+            {
+                return showing.ToList();
+            }
+        }
+
+        /// <summary>
+        /// Waits until no loading dialog shows that did not show before (shown).
+        /// </summary>
+        private static void SpinnerHides(List<ProgressDialog> shown)
+        {
+            for (var end = DateTime.UtcNow.AddSeconds(15); Loading().Except(shown).Any(); Thread.Sleep(100))
+            {
+                Assert.True(DateTime.UtcNow < end, "The loading dialog still shows");
+            }
         }
 
         private string State()

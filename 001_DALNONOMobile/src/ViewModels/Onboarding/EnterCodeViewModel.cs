@@ -255,79 +255,86 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
                 // settings.
                 var userTokenData = tokenHandler.ReadToken(firstAuth.IdentityToken) as JwtSecurityToken;
 
-                // The rest runs on a worker thread, so page navigation goes through
-                // BeginInvokeOnMainThread, while plain property changes are raised from the worker
-                // thread.
-                Task.Run(async () =>
+                // The rest runs on the main thread, as the bound properties and the navigation it
+                // changes must; a failure hides the sign-on view and is shown to the user.
+                Device.BeginInvokeOnMainThread(async () =>
                 {
-                    NoPortalVisible = false;
-                    Settings.IsEmailAuthenticated = true;
-                    Settings.AccessToken = firstAuth.AccessToken;
-                    Settings.UpdateUserDataFromToken(userTokenData);
-
-                    // Unverified email skips the site and feedback steps and goes straight to
-                    // portal selection.
-                    if (Settings.IsEmailVerified)
+                    try
                     {
-                        if (Settings.UserHasSites)
+                        NoPortalVisible = false;
+                        Settings.IsEmailAuthenticated = true;
+                        Settings.AccessToken = firstAuth.AccessToken;
+                        Settings.UpdateUserDataFromToken(userTokenData);
+
+                        // Unverified email skips the site and feedback steps and goes straight to
+                        // portal selection.
+                        if (Settings.IsEmailVerified)
                         {
-                            // Expiry comes from the access token, not the identity token.
-                            Settings.TokenValidTo = tokenHandler.ReadToken(firstAuth.AccessToken).ValidTo;
-                            RegisterUserOnFeedBackService();
-                            // Uses MWAccessToken, which may still hold an older value if the third
-                            // result had no access token.
-                            var userSettings = await _userSettingsService.GetUserSettings(Settings.MWAccessToken);
-                            if (!string.IsNullOrEmpty(userSettings.SelectedSiteCode))
+                            if (Settings.UserHasSites)
                             {
-                                // Matching is exact and case-sensitive. If the saved site is no
-                                // longer offered, branding stays unchanged but "settings-updated"
-                                // is still published.
-                                var portalCodeObjItem = (await _portalCodeService.GetAvailablePortalFromToken(Settings.AccessToken))
-                                    .FirstOrDefault(x => x.PortalCode.Equals(userSettings.SelectedSiteCode));
-                                if (portalCodeObjItem != null)
+                                // Expiry comes from the access token, not the identity token.
+                                Settings.TokenValidTo = tokenHandler.ReadToken(firstAuth.AccessToken).ValidTo;
+                                RegisterUserOnFeedBackService();
+                                // Uses MWAccessToken, which may still hold an older value if the third
+                                // result had no access token.
+                                var userSettings = await _userSettingsService.GetUserSettings(Settings.MWAccessToken);
+                                if (!string.IsNullOrEmpty(userSettings.SelectedSiteCode))
                                 {
+                                    // Matching is exact and case-sensitive. If the saved site is no
+                                    // longer offered, branding stays unchanged but "settings-updated"
+                                    // is still published.
+                                    var portalCodeObjItem = (await _portalCodeService.GetAvailablePortalFromToken(Settings.AccessToken))
+                                        .FirstOrDefault(x => x.PortalCode.Equals(userSettings.SelectedSiteCode));
+                                    if (portalCodeObjItem != null)
+                                    {
+                                        Settings.UpdateFromPortal(portalCodeObjItem);
+                                        Settings.SetColorsFromSettings(portalCodeObjItem);
+                                    }
+
+                                    TinyPubSubLib.TinyPubSub.Publish("settings-updated");
+                                    ShowLoginWebView = false;
+                                }
+                                else if (Settings.IsObterexUserClaim)
+                                {
+                                    var portalCodeObjItem = new PortalCodeObjItem() { PortalCode = "COORMW-GENERAL" };
                                     Settings.UpdateFromPortal(portalCodeObjItem);
                                     Settings.SetColorsFromSettings(portalCodeObjItem);
+                                    TinyPubSubLib.TinyPubSub.Publish("settings-updated");
+                                    ShowLoginWebView = false;
+                                }
+                                else
+                                {
+                                    Device.BeginInvokeOnMainThread(() =>
+                                    {
+                                        ShowLoginWebView = false;
+                                        App.MainNavigator.ShowSelectPortal();
+                                    });
                                 }
 
-                                TinyPubSubLib.TinyPubSub.Publish("settings-updated");
-                                ShowLoginWebView = false;
-                            }
-                            else if (Settings.IsObterexUserClaim)
-                            {
-                                var portalCodeObjItem = new PortalCodeObjItem() { PortalCode = "COORMW-GENERAL" };
-                                Settings.UpdateFromPortal(portalCodeObjItem);
-                                Settings.SetColorsFromSettings(portalCodeObjItem);
-                                TinyPubSubLib.TinyPubSub.Publish("settings-updated");
-                                ShowLoginWebView = false;
+
                             }
                             else
                             {
-                                Device.BeginInvokeOnMainThread(() =>
-                                {
-                                    ShowLoginWebView = false;
-                                    App.MainNavigator.ShowSelectPortal();
-                                });
+                                // Signed-in users without sites see the no-access panel with their
+                                // email.
+                                UserEmail = Settings.Email;
+                                NoAccessIsVisible = true;
+                                ShowLoginWebView = false;
                             }
-
-
                         }
                         else
                         {
-                            // Signed-in users without sites see the no-access panel with their
-                            // email.
-                            UserEmail = Settings.Email;
-                            NoAccessIsVisible = true;
-                            ShowLoginWebView = false;
+                            Device.BeginInvokeOnMainThread(() =>
+                            {
+                                ShowLoginWebView = false;
+                                App.MainNavigator.ShowSelectPortal();
+                            });
                         }
                     }
-                    else
+                    catch (Exception e)
                     {
-                        Device.BeginInvokeOnMainThread(() =>
-                        {
-                            ShowLoginWebView = false;
-                            App.MainNavigator.ShowSelectPortal();
-                        });
+                        ShowLoginWebView = false;
+                        await ExceptionHelper.HandleAsync(e, "Unable to complete sign-in, please try again");
                     }
                 });
             }

@@ -28,8 +28,8 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
     {
 
         /// <summary>
-        /// Created in Appearing and hidden only in FilterResults, so the spinner stays up until a
-        /// filter pass runs with a non-empty list.
+        /// Created in Appearing and hidden in FilterResults, or when the user confirms that no
+        /// portals could be fetched.
         /// </summary>
         IProgressDialog loadingIndicator;
 
@@ -294,6 +294,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
                     catch (Exception)
                     {
                         // Unable to get location
+                        FilterResults();
                     }
                 });
             } catch (Exception ex)
@@ -338,10 +339,12 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
         /// </summary>
         public void FilterResults()
         {
-            // An empty or null list returns before Hide, so the loading indicator is not dismissed
-            // in that case.
+            // An empty or null list only hides the loading indicator.
             if (AvailablePortals == null || !AvailablePortals.Any())
+            {
+                loadingIndicator.Hide();
                 return;
+            }
 
             UpdateDistance(AvailablePortals);
             if (string.IsNullOrEmpty(_searchValue))
@@ -386,7 +389,11 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
             if (AvailablePortals == null)
             {
                 var res = await UserDialogs.Instance.ConfirmAsync("Could not fetch portals, you will need to sign-in again", "No portals found");
-                if (res) return;
+                if (res)
+                {
+                    loadingIndicator.Hide();
+                    return;
+                }
             }
 
             // The location lookup must follow the assignment of AvailablePortals, because

@@ -27,13 +27,25 @@ namespace DALNONO.Mobile.Views.Onboarding
             AnimateOneRight(right, 11000);
         }
 
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            // Stops both chains; OnAppearing starts them again.
+            left.CancelAnimations();
+            right.CancelAnimations();
+        }
+
         void AnimateOneRight(View view, uint time = 4000)
         {
             // Each finished slide chains the opposite one, so the header bar moves back and forth
-            // for as long as the page exists; the continuation may run off the UI thread.
+            // while the page is shown; a cancelled slide (true) ends the chain. The continuation may
+            // run off the UI thread.
             _ = view.TranslateTo(500, 0, time, Easing.CubicInOut).ContinueWith(arg =>
             {
-                AnimateOneLeft(view, time);
+                if (!arg.Result)
+                {
+                    AnimateOneLeft(view, time);
+                }
             });
         }
 
@@ -41,7 +53,10 @@ namespace DALNONO.Mobile.Views.Onboarding
         {
             _ = view.TranslateTo(0, 0, time, Easing.CubicInOut).ContinueWith(arg =>
             {
-                AnimateOneRight(view, time);
+                if (!arg.Result)
+                {
+                    AnimateOneRight(view, time);
+                }
             });
         }
 
