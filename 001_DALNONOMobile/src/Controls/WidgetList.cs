@@ -24,7 +24,7 @@ namespace DALNONO.Mobile.Controls
 
         public WidgetList(DALNONO.Mobile.StateStore.Store store)
         {
-            // The list starts transparent and fades in when cards are added.
+            // The list starts transparent and fades in when the store hands it cards or cards are added.
             Opacity = 0;
             moreButton = new Button() { Margin = new Thickness(16, 30, 16, 0), IsVisible = false, Text = "Load more..." };
             Padding = new Thickness(0, 0, 0, 30);
@@ -66,6 +66,10 @@ namespace DALNONO.Mobile.Controls
                         Children.Insert(childIndex, new WidgetPresenter() { Widget = storedWidget, IsVisible = false });
                     }
                     UpdateChildren();
+                    if (widgets.Any())
+                    {
+                        this.FadeTo(1, 300);
+                    }
                 });
             TinyPubSub.Subscribe("got_notification", OpenNotification);
         }
@@ -108,6 +112,7 @@ namespace DALNONO.Mobile.Controls
                         if (presenter != null)
                         {
                             Children.Remove(presenter);
+                            orderData.Remove(presenter.Widget.When);
                         }
                     }
                 }

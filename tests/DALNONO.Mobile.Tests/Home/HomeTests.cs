@@ -122,7 +122,18 @@ namespace DALNONO.Mobile.Tests.Home
         {
             var phone = AppSession.SignedIn(server);
             phone.WaitFor("Company results Q1");
-            AppSession.Admin(server, "news/COORMW-GENERAL", "{\"title\":\"Canteen closed Friday\",\"preamble\":\"Bring lunch.\",\"url\":\"https://serviceportal.example/news/9\",\"date\":\"2025-04-24T08:00:00\"}");
+
+            // The parcel's two cards leave Home when it is archived; the new article still goes above the letter's card.
+            phone.Tap("Deliveries");
+            phone.WaitFor("Parcel at Mail room");
+            phone.Tap("Archive");
+            phone.Tap("Home");
+            for (var end = DateTime.UtcNow.AddSeconds(15); phone.Screen.Contains("New parcel arrived"); Thread.Sleep(100))
+            {
+                Assert.True(DateTime.UtcNow < end, phone.Screen);
+            }
+
+            AppSession.Admin(server, "news/COORMW-GENERAL", "{\"title\":\"Canteen closed Friday\",\"preamble\":\"Bring lunch.\",\"url\":\"https://serviceportal.example/news/9\",\"date\":\"2025-04-21T20:00:00\"}");
 
             // The news are kept a week and refreshed in the background: the second resume shows what the first fetched.
             for (var i = 0; i < 2; i++)
@@ -138,6 +149,7 @@ namespace DALNONO.Mobile.Tests.Home
 
             var screen = phone.WaitFor("Canteen closed Friday");
             Assert.Single(screen.Split('\n'), l => l == "Company results Q1");
+            Assert.True(screen.IndexOf("Canteen closed Friday") < screen.IndexOf("New letter arrived"), screen);
         }
 
         [Fact]
