@@ -72,7 +72,7 @@ public static class ModuleMapper
             {
                 // Title is set by reflection so any view model with a writable Title property gets
                 // the module name.
-                PropertyInfo property = bindingContext.GetType()
+                PropertyInfo property = bindingContext?.GetType()
                     .GetProperty("Title");
                 if (property != null && property.CanWrite)
                 {

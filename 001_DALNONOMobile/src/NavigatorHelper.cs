@@ -51,9 +51,15 @@ namespace DALNONO.Mobile
             if (IsNavigating == false)
             {
                 IsNavigating = true;
-                await navigation.PushAsync(page);
-                // The flag stays set for 100 ms after the push; a push that throws leaves it set.
-                await Task.Delay(100).ContinueWith((arg) => { IsNavigating = false; });
+                try
+                {
+                    await navigation.PushAsync(page);
+                }
+                finally
+                {
+                    // The flag stays set for 100 ms after the push, also after a push that throws.
+                    await Task.Delay(100).ContinueWith((arg) => { IsNavigating = false; });
+                }
                 return page;
             }
 

@@ -138,9 +138,9 @@ namespace DALNONO.Mobile.ViewModels
         public override void FirstAppear()
         {
             base.FirstAppear();
-            // The load runs on a background task and LoadDataAsync is async void, so FirstAppear
-            // returns at once and errors in it are not observed here.
-            Task.Run(() =>
+            // The load runs on the main thread, as the bound properties it sets must, and
+            // LoadDataAsync is async void, so FirstAppear returns at once.
+            Device.BeginInvokeOnMainThread(() =>
             {
                 LoadDataAsync();
             });

@@ -25,19 +25,27 @@ namespace DALNONO.Mobile.ViewModels.Settings
             base.FirstAppear();
 
             // IsBusy is set to true from the worker thread and cleared on the main thread; if the
-            // service call throws, IsBusy stays true and Messages is never set.
+            // service call throws, IsBusy is cleared and the error is shown.
             System.Threading.Tasks.Task.Run(async () =>
             {
                 IsBusy = true;
-                var messages = await this.messageService.GetMessagesAsync(DateTime.Now.AddDays(-14));
-
-                Device.BeginInvokeOnMainThread(() =>
+                try
                 {
-                    // ToList makes a new list each load, so the reference check in the Messages
-                    // setter always raises a change.
-                    Messages = messages.ToList();
-                    IsBusy = false;
-                });
+                    var messages = await this.messageService.GetMessagesAsync(DateTime.Now.AddDays(-14));
+
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        // ToList makes a new list each load, so the reference check in the Messages
+                        // setter always raises a change.
+                        Messages = messages.ToList();
+                        IsBusy = false;
+                    });
+                }
+                catch (Exception e)
+                {
+                    Device.BeginInvokeOnMainThread(() => { IsBusy = false; });
+                    await ExceptionHelper.HandleAsync(e, "Unable to load messages");
+                }
             });      
    
     }

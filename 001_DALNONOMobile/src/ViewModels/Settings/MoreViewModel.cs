@@ -236,8 +236,8 @@ namespace DALNONO.Mobile.ViewModels.Settings
                         hasToAddUserData = addUserDataValue.ToString() == "1" ? true : false;
                     }
                     JToken url = obj.GetValue("url");
-                    // The external browser is switched on only when the url is null or empty.
-                    if (string.IsNullOrEmpty(url?.ToString()))
+                    // The external browser is switched on only when a url is given.
+                    if (!string.IsNullOrEmpty(url?.ToString()))
                     {
                         OpenExternalBrowser = true;
                         ExternalBrowserUrl = UriHelper.UrlWithApiKey(url?.ToString(), hasToAddUserData);
