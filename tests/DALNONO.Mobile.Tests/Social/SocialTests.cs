@@ -100,6 +100,12 @@ namespace DALNONO.Mobile.Tests.Social
 
             phone.Tap("Seen by");
             Assert.Contains("Maria Manager", phone.WaitFor("Pelle Peer"));
+
+            // A changed filter searches all recipients, not only the earlier matches.
+            phone.Type("Filter list of recipients", "Maria");
+            Until(() => !phone.Screen.Contains("Pelle Peer"), phone);
+            phone.Type("Filter list of recipients", "Pelle");
+            phone.WaitFor("Pelle Peer");
         }
 
         [Fact]
@@ -128,6 +134,7 @@ namespace DALNONO.Mobile.Tests.Social
         public void MyTeamGroupsTheTeamShowsBirthdaysCallsAndAddsAndRemovesAColleague()
         {
             var phone = AppSession.SignedIn(server);
+            phone.WaitFor("| My team");
             phone.Tap("My team");
             var screen = phone.WaitFor("Direct reports");
             Assert.True(screen.IndexOf("Manager\n- Maria Manager") >= 0 && screen.IndexOf("Colleagues\n- Sara Site") >= 0, screen);
@@ -153,6 +160,7 @@ namespace DALNONO.Mobile.Tests.Social
         public void ATeamRowOpensTheColleaguesProfileWithMail()
         {
             var phone = AppSession.SignedIn(server);
+            phone.WaitFor("| My team");
             phone.Tap("My team");
             phone.WaitFor("Sara Site");
             phone.Tap("Sara Site");

@@ -237,9 +237,9 @@ namespace DALNONO.Mobile.Views.Social{
         
         void FilterItems(string filter)
         {
-            // This filters the current ordered list, not the full set, so a narrower search after
-            // a wider one only searches the earlier matches.
-            var filterApplied = recipientObjectsOrderBy.Where(item => _filter(filter, item)).ToList();
+            // This filters the full set, not the earlier matches, so a changed or wider search
+            // finds everyone whose name matches.
+            var filterApplied = recipientObjects.Where(item => _filter(filter, item)).ToList();
             // Matches whose name starts with the filter's first letter sort ahead of the rest,
             // then by name; e.g. filter "ann" ranks "Anna" before "Joanne".
             recipientObjectsOrderBy = filterApplied.OrderByDescending(z => z.RecipientName.ToLower()[0] == filter.ToLower()[0]).ThenBy(i => i.RecipientName).ToList();
