@@ -116,6 +116,13 @@ namespace DALNONO.Mobile.Tests.Deliveries
             phone.WaitFor("No substitute set");
             phone.Tap("No substitute set");
             phone.WaitFor("Search user here...");
+
+            // A search still running when the text is cleared shows nothing.
+            phone.Type("Search user here...", "sa");
+            phone.Type("Search user here...", "");
+            Thread.Sleep(1500);
+            Assert.DoesNotContain("Sara Site", phone.Screen);
+
             phone.Type("Search user here...", "sa");
             Assert.DoesNotContain("Maria Manager", phone.WaitFor("Sara Site"));
             phone.Tap("Sara Site");

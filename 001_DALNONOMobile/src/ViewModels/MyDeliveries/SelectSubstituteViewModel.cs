@@ -62,11 +62,20 @@ namespace DALNONO.Mobile.ViewModels.MyDeliveries
             {
                 if (FilterText != null && FilterText.Length > 0)
                 {
-                    List<SubstituteUser> substituteUsers = await deliveryService.QuerySubstituteUsersAsync(_contractId, FilterText);
-
-                    if (substituteUsers != null)
+                    var filterText = FilterText;
+                    try
                     {
-                        AvailableServiceUsers = substituteUsers;
+                        List<SubstituteUser> substituteUsers = await deliveryService.QuerySubstituteUsersAsync(_contractId, filterText);
+
+                        // A query that finishes after the text has changed again is not shown.
+                        if (substituteUsers != null && filterText == FilterText)
+                        {
+                            AvailableServiceUsers = substituteUsers;
+                        }
+                    }
+                    catch (System.Exception e)
+                    {
+                        await ExceptionHelper.HandleAsync(e, "Could not search users");
                     }
                 }
                 else
