@@ -102,9 +102,9 @@ namespace DALNONO.Mobile.ViewModels.Social
                                 });
                         }
 
-                        // Users without a team list in the store still need one initial load,
-                        // because the team-list subscription would never fire for them.
-                        if (user.DashedTeamMembers == null)
+                        // Users without team members in the store still need one initial load,
+                        // because the team-list subscription would never load for them.
+                        if (user.DashedTeamMembers?.Any() != true)
                         {
                             StartLoading();
                         }
@@ -630,12 +630,16 @@ namespace DALNONO.Mobile.ViewModels.Social
                     }
                     catch (Exception e)
                     {
-                        // This catch block runs on the worker thread, not the main thread.
+                        // This catch block runs on the worker thread, so the screen is updated on
+                        // the main thread like the results above.
                         await ExceptionHelper.HandleAsync(e, "Could not load userdata");
-                        this.CurrentState = LayoutState.None;
-                        this.IsVisibleStateViewsContent = true;
-                        ShowUserBirthdayFromNotification?.Invoke();
-                        Acr.UserDialogs.UserDialogs.Instance.Alert("At this moment our servers don't respond please try after a while.", "Please try later.", "Ok");
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            this.CurrentState = LayoutState.None;
+                            this.IsVisibleStateViewsContent = true;
+                            ShowUserBirthdayFromNotification?.Invoke();
+                            Acr.UserDialogs.UserDialogs.Instance.Alert("At this moment our servers don't respond please try after a while.", "Please try later.", "Ok");
+                        });
                     }
                 });
             }

@@ -20,9 +20,9 @@ namespace DALNONO.Mobile.ViewModels.Social
         public UserProfileViewModel(StateStore.Store store) : base(null)
         {
        
-            // The loading dialog is created once here and disposed after the first load, so a
-            // second PopulateUserData call shows an already disposed dialog.
-            progressDialog = UserDialogs.Instance.Loading();
+            // The loading dialog is created hidden, once here, and disposed after the first load,
+            // so a second PopulateUserData call shows an already disposed dialog.
+            progressDialog = UserDialogs.Instance.Loading(show: false);
         }
 
         string userName;
@@ -170,9 +170,8 @@ namespace DALNONO.Mobile.ViewModels.Social
                 System.Threading.Tasks.Task.Run(async () =>
                 {
 
-                    // Set from the background thread, so its change notifications are raised off
-                    // the UI thread, unlike the fields set below.
-                    UserId = userId;
+                    // Set on the main thread like the fields below, so bound views are notified there.
+                    Device.BeginInvokeOnMainThread(() => UserId = userId);
 
                     userService = Resolver.Resolve<UserService>();
                     var user = await userService.GetUser(userId);
