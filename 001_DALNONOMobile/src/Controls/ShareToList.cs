@@ -220,7 +220,8 @@ namespace DALNONO.Mobile.Controls
 
 		private void AddDashed()
 		{
-			if (DashedUsers != null)
+			// A failed reach fetch leaves no list to add to.
+			if (DashedUsers != null && teamMemberIds != null)
 			{
 				foreach (var dashed in DashedUsers)
 				{
@@ -243,17 +244,19 @@ namespace DALNONO.Mobile.Controls
 					// So use 0 if we are meant to reach people's circles
 					if (ShareTo == 1)
 						shareType = 0;
-					teamMemberIds = await userService.GetReach(shareType, UserId);
-					// People from the dashed list join the team list for segments 0 and 1 only,
-					// never for 2.
-					if (ShareTo != 2)
-					{
-						AddDashed();
-					}
+					var reach = await userService.GetReach(shareType, UserId);
 					// Rows are views, so they must be rebuilt on the main thread; IsLoadingState
-					// can turn false before that rebuild has run.
+					// can turn false before that rebuild has run. The list is set and completed
+					// there too, so a rebuild from the share filter never reads it half-filled.
 					Device.BeginInvokeOnMainThread(() =>
 					{
+						teamMemberIds = reach;
+						// People from the dashed list join the team list for segments 0 and 1 only,
+						// never for 2.
+						if (ShareTo != 2)
+						{
+							AddDashed();
+						}
 						PopulateList();
 					});
 					IsLoadingState = false;

@@ -183,10 +183,9 @@ namespace DALNONO.Mobile.StateStore
             update.Created = DateTime.Now.ToTs();
             if (!string.IsNullOrEmpty(userId))
             {
-                // The author name is filled only once the username cache has been loaded.
-                if (appState.UserNames.Any())
+                // The author name is filled only when the loaded username cache holds the user.
+                if (appState.UserNames.TryGetValue(userId, out UserName user))
                 {
-                    UserName user = appState.UserNames[userId];
                     update.AuthorName = user.FirstName + " " + user.LastName;
                 }
             }
@@ -500,8 +499,8 @@ namespace DALNONO.Mobile.StateStore
 
         /// <summary>
         /// The wrapped fetch runs only for email-authenticated users on portals with deliveries.
-        /// Otherwise it silently does nothing. Success clears the shared error and failure stores
-        /// it.
+        /// Otherwise it silently does nothing. Each fetch clears the shared error first, and a
+        /// failure, caught here or inside the fetch, stores it.
         /// </summary>
         private async Task UpdateIfEmailAuthenticated(Func<Task> updateFunction)
         {
@@ -509,9 +508,9 @@ namespace DALNONO.Mobile.StateStore
             {
                 try
                 {
+                    appState.DeliveriesError = null;
                     // Update news data
                     await updateFunction.Invoke();
-                    appState.DeliveriesError = null;
                 }
                 catch (Exception e)
                 {
