@@ -54,6 +54,22 @@ namespace DALNONO.Mobile.Tests
         }
 
         /// <summary>
+        /// Runs action with the network down: backend addresses the app resolves meanwhile lead to a closed port.
+        /// </summary>
+        public static void Offline(ServerFixture server, Action action)
+        {
+            Environment.SetEnvironmentVariable("DALNONO_SERVER", "http://127.0.0.1:1");
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DALNONO_SERVER", server.Address);
+            }
+        }
+
+        /// <summary>
         /// Posts to the replacement server's admin route /_admin/{path}, with a JSON body if given.
         /// </summary>
         public static string Admin(ServerFixture server, string path, string json = null)

@@ -72,6 +72,24 @@ namespace DALNONO.Mobile.Tests.Parking
         }
 
         [Fact]
+        public void ARefreshWithoutNetworkShowsTheErrorAndTheNextUpdateStillRefreshes()
+        {
+            var phone = Parking();
+            phone.Tap("PARKING AND CHARGING");
+            phone.WaitFor("z16: KI08 1 free");
+            AppSession.Offline(server, () =>
+            {
+                phone.Tap("pull");
+                phone.WaitFor("Sorry, something went wrong");
+            });
+            phone.Tap("OK");
+
+            AppSession.Admin(server, "charger/24b424cd-20a9-4b20-9200-08a2b4ef51e8", "{\"status\":\"Available\"}");
+            phone.Tap("Update");
+            phone.WaitFor("KI08 2 free");
+        }
+
+        [Fact]
         public void ListsShowGaragesAndChargersGroupedWithTheirFreeCounts()
         {
             var phone = Parking();

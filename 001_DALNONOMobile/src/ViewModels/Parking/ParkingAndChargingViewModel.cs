@@ -186,7 +186,18 @@ namespace DALNONO.Mobile.ViewModels.Parking
         /// this.
         /// </summary>
         public ICommand RefreshStatus =>
-            new Command(async () => { await UpdateChargerStatus(); });
+            new Command(async () =>
+            {
+                try
+                {
+                    await UpdateChargerStatus();
+                }
+                catch (Exception ex)
+                {
+                    IsRefreshing = false;
+                    await ExceptionHelper.HandleAsync(ex, "Sorry, something went wrong");
+                }
+            });
 
         public ICommand ChangeViewCommand =>
             new Command<object>(e =>
@@ -203,7 +214,18 @@ namespace DALNONO.Mobile.ViewModels.Parking
             });
 
         public ICommand RefreshCommand =>
-            new Command<object>(async (_) => { await UpdateChargerStatus(isPullToRefresh: true); });
+            new Command<object>(async (_) =>
+            {
+                try
+                {
+                    await UpdateChargerStatus(isPullToRefresh: true);
+                }
+                catch (Exception ex)
+                {
+                    IsRefreshing = false;
+                    await ExceptionHelper.HandleAsync(ex, "Sorry, something went wrong");
+                }
+            });
 
         /// <summary>
         /// Any failure while loading is swallowed here, so the page stays on whatever was last
@@ -259,8 +281,7 @@ namespace DALNONO.Mobile.ViewModels.Parking
                 TriggerChanged(nameof(PinsiOS));
                 ListViewCommand = new ListParkingCommand(this, parkingspots, chargerStatus);
 
-                // Not reached if a fetch throws, which leaves IsRefreshing true; later non
-                // pull-to-refresh calls are then skipped.
+                // Not reached if a fetch throws; the refresh commands then reset IsRefreshing.
                 IsRefreshing = false;
             }
         }
