@@ -39,6 +39,16 @@ namespace DALNONO.Mobile.Tests.Rooms
         }
 
         [Fact]
+        public void ARoomListTheServerFailsToGiveShowsTheError()
+        {
+            var phone = Rooms();
+            // A room without its bookings list makes the server fail the list; the client retries that for about 20 s.
+            AppSession.Admin(server, "room/r1", "{\"Bookings\":null}");
+            phone.Tap("pull");
+            phone.WaitFor("Sorry, something went wrong", TimeSpan.FromSeconds(60));
+        }
+
+        [Fact]
         public void RoomInformationShowsDescriptionTemperatureAndBookings()
         {
             var phone = Rooms();

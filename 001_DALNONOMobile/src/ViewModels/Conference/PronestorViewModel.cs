@@ -182,7 +182,18 @@ namespace DALNONO.Mobile.ViewModels.Conference
                 // to the main thread.
                 Device.BeginInvokeOnMainThread(() => IsBusy = true);
 
-                var allRooms = await _pronestorService.GetRoomsAsync(Settings.CurrentPortalName.ToLower());
+                MeetingRooms allRooms;
+                try
+                {
+                    allRooms = await _pronestorService.GetRoomsAsync(Settings.CurrentPortalName.ToLower());
+                }
+                catch (Exception e)
+                {
+                    // A failed call ends the busy state and is shown; the list keeps what it had.
+                    Device.BeginInvokeOnMainThread(() => IsBusy = false);
+                    await ExceptionHelper.HandleAsync(e, "Sorry, something went wrong");
+                    return;
+                }
 
                 var _allRooms = allRooms;
 
