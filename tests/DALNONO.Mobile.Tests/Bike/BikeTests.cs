@@ -67,6 +67,30 @@ namespace DALNONO.Mobile.Tests.Bike
         }
 
         [Fact]
+        public void CancellingWithoutNetworkShowsTheErrorAndKeepsTheBooking()
+        {
+            var phone = Status();
+            Ready(phone);
+            var day = Book(phone, 2);
+
+            // The bike service's address is taken when its page first opens after a start.
+            phone.Quit();
+            phone = Phone.Start(typeof(MainActivity).Assembly);
+            phone.WaitFor("| Meeting rooms |");
+            RoomsTests.More(phone).WaitFor("Bike service");
+            AppSession.Offline(server, () =>
+            {
+                phone.Tap("Bike service");
+                phone.WaitFor("Cancel booking");
+                phone.Tap("Cancel booking");
+                phone.Tap("Yes");
+                phone.WaitFor("Error cancelling the booking");
+            });
+            phone.Tap("OK");
+            phone.WaitFor(day.ToString("d"));
+        }
+
+        [Fact]
         public void CancellingTooLateAlertsAndKeepsTheBookingWhileAnUnknownBookingIsForgotten()
         {
             var phone = Status();

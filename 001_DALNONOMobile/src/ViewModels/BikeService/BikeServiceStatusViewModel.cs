@@ -258,9 +258,16 @@ namespace ViewModels.BikeService
 						var bookedService = _bikeService.GetBookedService();
 						if (bookedService != null)
 						{
-							var result = await this._bikeService.CancelBookingAsync(bookedService.BookingId);
-							if (result == CancelSlotBookingResult.ToLateToCancel)
-								UserDialogs.Instance.Alert("It's to late to cancel the reservation");
+							try
+							{
+								var result = await this._bikeService.CancelBookingAsync(bookedService.BookingId);
+								if (result == CancelSlotBookingResult.ToLateToCancel)
+									UserDialogs.Instance.Alert("It's to late to cancel the reservation");
+							}
+							catch (System.Exception exception)
+							{
+								await ExceptionHelper.HandleAsync(exception, "Error cancelling the booking - BikeServiceStatusViewModel");
+							}
 						}
 						
 						// Published even when nothing was cancelled or it was too late, so the
