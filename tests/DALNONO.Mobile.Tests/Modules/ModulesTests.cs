@@ -90,6 +90,20 @@ namespace DALNONO.Mobile.Tests.Modules
         }
 
         [Fact]
+        public void AGuideOpenedWithoutNetworkSaysSomethingWentWrongAndStaysOnTheList()
+        {
+            var phone = Open("Knowledge");
+            phone.WaitFor("Room booking");
+            AppSession.Offline(server, () =>
+            {
+                phone.Tap("Room booking");
+                phone.WaitFor("Something went wrong, please try again");
+            });
+            phone.Tap("OK");
+            Assert.DoesNotContain("<web:", phone.WaitFor("Book a meeting room"));
+        }
+
+        [Fact]
         public void WeorderShowsATimeOfDayPromptAndOrderOpensThePortalsLink()
         {
             var phone = Open("Order");

@@ -85,9 +85,18 @@ namespace DALNONO.Mobile.ViewModels.Knowledge
                 return new Command(async arg => {
                     progressDialog.Show();
                     if (Device.RuntimePlatform == "Android") {
-                        var cookieData = await GetCookieValue(BackendAddress.Resolve("https://smartassistant.example/Home"));
-                        cookieService = Resolver.Resolve<ICookieService>();
-                        cookieService.AddCookie("", cookieData);
+                        try {
+                            var cookieData = await GetCookieValue(BackendAddress.Resolve("https://smartassistant.example/Home"));
+                            cookieService = Resolver.Resolve<ICookieService>();
+                            cookieService.AddCookie("", cookieData);
+                        }
+                        catch (Exception e)
+                        {
+                            progressDialog.Hide();
+                            ExceptionHelper.HandleSilent(e, "Knowledge item cookie error");
+                            await UserDialogs.Instance.AlertAsync("Something went wrong, please try again", "Oops!");
+                            return;
+                        }
                     }
                                         
                     var item = arg as ResultModel;
