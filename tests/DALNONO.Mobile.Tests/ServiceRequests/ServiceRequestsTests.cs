@@ -83,6 +83,23 @@ namespace DALNONO.Mobile.Tests.ServiceRequests
         }
 
         [Fact]
+        public void ARequestGoneFromTheServerShowsTheError()
+        {
+            var phone = FaultReport();
+            phone.WaitFor("SR-1001");
+            using (var http = new HttpClient())
+            {
+                http.GetStringAsync(server.Address + "/serviceportal.example/forms/fault/report?what=Heating").Wait();
+            }
+
+            phone.Tap("pull");
+            phone.WaitFor("SR-1003");
+            AppSession.Admin(server, "reset");
+            phone.Tap("SR-1003");
+            phone.WaitFor("Sorry, something went wrong");
+        }
+
+        [Fact]
         public void TheFaultFormOpensInTheAppKeepsAReportAndHandsMailAndPhoneLinksToTheSystem()
         {
             var phone = FaultReport();

@@ -29,8 +29,7 @@ namespace DALNONO.Mobile.ViewModels.ServiceRequest
         public ServiceRequestDetailViewModel(ServiceRequestsService serviceRequestsService)
         {
             this.serviceRequestsService = serviceRequestsService;
-            // Starts as Loading and turns to None only when the detail call succeeds; on failure
-            // it stays Loading.
+            // Starts as Loading and turns to None once the detail call has succeeded or failed.
             CurrentState = LayoutState.Loading;
         }
 
@@ -190,12 +189,14 @@ namespace DALNONO.Mobile.ViewModels.ServiceRequest
                     TriggerChanged("Items");
                 });
 
-                // Set from the worker thread. Any exception is swallowed and leaves the screen
-                // Loading and the work order row at "Loading ...".
-                this.CurrentState = LayoutState.None;
+                Device.BeginInvokeOnMainThread(() => this.CurrentState = LayoutState.None);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                // The screen leaves Loading and the error is shown; the work order row keeps
+                // "Loading ...".
+                Device.BeginInvokeOnMainThread(() => this.CurrentState = LayoutState.None);
+                await ExceptionHelper.HandleAsync(e, "Sorry, something went wrong");
             }
         }
 
