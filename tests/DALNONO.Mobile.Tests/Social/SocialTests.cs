@@ -180,6 +180,20 @@ namespace DALNONO.Mobile.Tests.Social
         }
 
         [Fact]
+        public void TheRecipientsHelpStaysOpenWhenItsHeaderIsTappedTwiceQuickly()
+        {
+            var phone = AppSession.SignedIn(server);
+            phone.WaitFor(Seeded);
+            phone.Tap("\uE150");
+            phone.Tap("Add people to share with");
+            phone.WaitFor("Your manager");
+            phone.Tap("Who will recieve my update?");
+            phone.Tap("Who will recieve my update?");
+            Thread.Sleep(1000);
+            Assert.Contains("Your manager", phone.Screen);
+        }
+
+        [Fact]
         public void ANewCommentKeepsEachEarlierCommentOnceAndAnUpdateDeletedElsewhereLeavesTheFeed()
         {
             var phone = AppSession.SignedIn(server);

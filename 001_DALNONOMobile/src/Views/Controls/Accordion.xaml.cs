@@ -156,12 +156,12 @@ namespace DALNONO.Mobile.Views.Controls
             var isOpen = (bool)newValue;
             if (!accordion.IsOpen)
             {
-                VisualStateManager.GoToState(accordion, nameof(Open));
+                VisualStateManager.GoToState(accordion, "Closed");
                 accordion.Close();
             }
             else
             {
-                VisualStateManager.GoToState(accordion, "Closed");
+                VisualStateManager.GoToState(accordion, nameof(Open));
                 accordion.Open();
             }
         }
@@ -186,12 +186,13 @@ namespace DALNONO.Mobile.Views.Controls
         private async void Close()
         {
             // The content is hidden only after both animations finish, so the slide and rotation
-            // stay visible while closing.
+            // stay visible while closing; not if the accordion was opened again meanwhile.
             await Task.WhenAll(
                 _accContent.TranslateTo(0, -30, AnimationDuration),
                 _indicatorContainer.RotateTo(-180, AnimationDuration)
             );
-            _accContent.IsVisible = false;
+            if (!IsOpen)
+                _accContent.IsVisible = false;
         }
 
         private async void Open()
