@@ -157,7 +157,7 @@ namespace DALNONO.Mobile.Views.FoodByObterex
 			}
 			this.ToolbarItems.Add(new ToolbarItem("Search", "menu_horizontal.png", async () =>
 			{
-				var result = await this.DisplayActionSheet("Language", "Cancel", null, ActiveLanguages.ToArray());
+				var result = await this.DisplayActionSheet("Language", "Cancel", null, ActiveLanguages?.ToArray() ?? new string[0]);
 				// DisplayActionSheet returns null when dismissed without a choice.
 				if (result == null || result == "Cancel")
 					return;

@@ -19,14 +19,15 @@ namespace DALNONO.Mobile.Views.Map
             BindingContext = vm;
             StartMarkerAnimation();
 
-            // The continuation runs only once the 250 ms fade has finished.
-            MenuGrid.FadeTo(0, 250).ContinueWith(arg =>
+            // The continuation runs only once the 250 ms fade has finished, and marshals its UI
+            // changes to the main thread.
+            MenuGrid.FadeTo(0, 250).ContinueWith(arg => Device.BeginInvokeOnMainThread(() =>
             {
                 vm.IsMenuVisible = false;
                 // Opacity is restored only after the menu is hidden, so the next time
                 // IsMenuVisible turns true the menu appears fully opaque rather than faded.
                 MenuGrid.Opacity = 1;
-            });
+            }));
         }
 
         private async void StartMarkerAnimation()
