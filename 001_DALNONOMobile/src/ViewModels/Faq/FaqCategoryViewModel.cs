@@ -185,9 +185,8 @@ namespace DALNONO.Mobile.ViewModels.Faq
     {
       get
       {
-        // Returns the open-arrow image while closed and the closed-arrow image while open, as
-        // written.
-        return IsOpen ? _closedArrow : _openArrow;
+        // The open (down) arrow while open, the closed (right) arrow while closed.
+        return IsOpen ? _openArrow : _closedArrow;
       }
     }
 
