@@ -81,18 +81,31 @@ namespace DALNONO.Mobile.Tests.Parking
 
             // The garage list is out of reach while the map opens (the chargers' address was taken on the first
             // visit): the charging areas show, and no garage pins.
-            Environment.SetEnvironmentVariable("DALNONO_SERVER", "http://127.0.0.1:9");
-            try
+            AppSession.Offline(server, () =>
             {
                 phone.Tap("PARKING AND CHARGING");
                 phone.WaitFor("areas:");
                 phone.Tap("Garage");
                 Assert.DoesNotContain("areas", phone.Screen);
-            }
-            finally
+            });
+        }
+
+        [Fact]
+        public void ARefreshWithoutNetworkShowsTheErrorAndTheNextUpdateStillRefreshes()
+        {
+            var phone = Parking();
+            phone.Tap("PARKING AND CHARGING");
+            phone.WaitFor("z16: KI08 1 free");
+            AppSession.Offline(server, () =>
             {
-                Environment.SetEnvironmentVariable("DALNONO_SERVER", server.Address);
-            }
+                phone.Tap("pull");
+                phone.WaitFor("Sorry, something went wrong");
+            });
+            phone.Tap("OK");
+
+            AppSession.Admin(server, "charger/24b424cd-20a9-4b20-9200-08a2b4ef51e8", "{\"status\":\"Available\"}");
+            phone.Tap("Update");
+            phone.WaitFor("KI08 2 free");
         }
 
         [Fact]
