@@ -141,6 +141,14 @@ namespace DALNONO.Mobile.Tests.Parking
             phone.Tap("Garage");
             Assert.DoesNotContain("areas", phone.WaitFor("z16: KI08 23 free, KI10 0 free>"));
             phone.WaitFor("[ Charging stations ]");
+
+            // A refresh without network shows the error instead of ending the app.
+            AppSession.Offline(server, () =>
+            {
+                phone.Tap("Update");
+                phone.WaitFor("Sorry, something went wrong");
+            });
+            phone.Tap("OK");
         }
 
         [Fact]

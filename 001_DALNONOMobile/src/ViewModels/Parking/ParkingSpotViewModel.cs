@@ -39,7 +39,17 @@ namespace DALNONO.Mobile.ViewModels.Parking
         /// A new Command is built on every read of this property.
         /// </summary>
         public ICommand RefreshStatus =>
-            new Command(async () => { await UpdateParkingspots(); });
+            new Command(async () =>
+            {
+                try
+                {
+                    await UpdateParkingspots();
+                }
+                catch (Exception ex)
+                {
+                    await ExceptionHelper.HandleAsync(ex, "Sorry, something went wrong");
+                }
+            });
 
         public ICommand ChangeViewCommand =>
             new Command(() => IsPolygon = !IsPolygon);
