@@ -186,18 +186,7 @@ namespace DALNONO.Mobile.ViewModels.Parking
         /// this.
         /// </summary>
         public ICommand RefreshStatus =>
-            new Command(async () =>
-            {
-                try
-                {
-                    await UpdateChargerStatus();
-                }
-                catch (Exception ex)
-                {
-                    IsRefreshing = false;
-                    await ExceptionHelper.HandleAsync(ex, "Sorry, something went wrong");
-                }
-            });
+            new Command(async () => { await RefreshAsync(); });
 
         public ICommand ChangeViewCommand =>
             new Command<object>(e =>
@@ -214,18 +203,23 @@ namespace DALNONO.Mobile.ViewModels.Parking
             });
 
         public ICommand RefreshCommand =>
-            new Command<object>(async (_) =>
+            new Command<object>(async (_) => { await RefreshAsync(isPullToRefresh: true); });
+
+        /// <summary>
+        /// The refresh commands' update: a failure resets IsRefreshing and is shown.
+        /// </summary>
+        private async Task RefreshAsync(bool isPullToRefresh = false)
+        {
+            try
             {
-                try
-                {
-                    await UpdateChargerStatus(isPullToRefresh: true);
-                }
-                catch (Exception ex)
-                {
-                    IsRefreshing = false;
-                    await ExceptionHelper.HandleAsync(ex, "Sorry, something went wrong");
-                }
-            });
+                await UpdateChargerStatus(isPullToRefresh: isPullToRefresh);
+            }
+            catch (Exception ex)
+            {
+                IsRefreshing = false;
+                await ExceptionHelper.HandleAsync(ex, "Sorry, something went wrong");
+            }
+        }
 
         /// <summary>
         /// Any failure while loading is swallowed here, so the page stays on whatever was last
