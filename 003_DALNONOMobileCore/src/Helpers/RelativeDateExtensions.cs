@@ -88,23 +88,23 @@ namespace DALNONO.Mobile.Core.Helpers
             var dateOfBirthDT = dateOfBirth.GetBirthdayDateDateTimeFormat();
             // Today's day and month placed on year 2012, a leap year, so that 29 February still
             // parses and both dates compare within a single year.
-            var dtSchedule = DateTime.ParseExact($"{dateNow:dd}/{dateNow:MM}/{2012}", "dd/MM/yyyy", CultureInfo.InvariantCulture);
+            var todayInFixedYear = DateTime.ParseExact($"{dateNow:dd}/{dateNow:MM}/{2012}", "dd/MM/yyyy", CultureInfo.InvariantCulture);
 
             if (dateOfBirthDT.HasValue == true)
             {
                 // The birthday is placed on the same fixed year, so only day and month are
                 // compared.
-                var schedule = DateTime.ParseExact($"{dateOfBirthDT?.ToString("dd")}/{dateOfBirthDT?.ToString("MM")}/{2012}", "dd/MM/yyyy", CultureInfo.InvariantCulture);
+                var birthdayInFixedYear = DateTime.ParseExact($"{dateOfBirthDT?.ToString("dd")}/{dateOfBirthDT?.ToString("MM")}/{2012}", "dd/MM/yyyy", CultureInfo.InvariantCulture);
                 if (dateOfBirthDT?.Month == dateNow.Month && dateOfBirthDT?.Day == dateNow.Day)
                 {
                     return $"Today, {dateOfBirthDT?.Day} {dateOfBirthDT?.ToString("MMMM", CultureInfo.InvariantCulture)} • {dateOfBirthDT?.CalculateAge(true)} years";
                 }
                 // Birthday in the last four days, e.g. 3 days before today gives "3 days ago, …".
                 // Near New Year this window does not reach back into December.
-                if (schedule.Date < dtSchedule.Date && schedule.Date >= dtSchedule.AddDays(-4).Date)
+                if (birthdayInFixedYear.Date < todayInFixedYear.Date && birthdayInFixedYear.Date >= todayInFixedYear.AddDays(-4).Date)
                 {
                     // The value shown is the whole number of days, 1 to 4.
-                    var days = (dtSchedule.Date - schedule.Date);
+                    var days = (todayInFixedYear.Date - birthdayInFixedYear.Date);
 
                     return $"{(days.Days == 1 ? "Yesterday," : days.Days + " days ago,")} {dateOfBirthDT?.Day} {dateOfBirthDT?.ToString("MMMM", CultureInfo.InvariantCulture)} • {dateOfBirthDT?.CalculateAge(true)} years";
                 }

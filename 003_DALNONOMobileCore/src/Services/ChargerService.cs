@@ -532,9 +532,8 @@ namespace DALNONO.Mobile.Core.Services
         /// </summary>
         public async Task<ChargerStatus> GetChargerStatus(string id)
         {
-            var str = await client.GetStringAsync(API_ENDPOINTURL + id);
-            var res = JsonConvert.DeserializeObject<ChargerStatus>(str);
-            return res;
+            var json = await client.GetStringAsync(API_ENDPOINTURL + id);
+            return JsonConvert.DeserializeObject<ChargerStatus>(json);
         }
 
         /// <summary>
@@ -556,8 +555,7 @@ namespace DALNONO.Mobile.Core.Services
         private SiteChargerStatus GetSite(string id)
         {
             // The id is not used; every site id gets the same built-in layout.
-            var res = JsonConvert.DeserializeObject<SiteChargerStatus>(jsonData);
-            return res;;
+            return JsonConvert.DeserializeObject<SiteChargerStatus>(jsonData);
         }
 
         /// <summary>
@@ -569,9 +567,8 @@ namespace DALNONO.Mobile.Core.Services
             try
             {
                 var url = API_ENDPOINTURL + "site/" + id;
-                var str = await client.GetStringAsync(url);
-                var res = JsonConvert.DeserializeObject<List<ChargerStatus>>(str);
-                return res;
+                var json = await client.GetStringAsync(url);
+                return JsonConvert.DeserializeObject<List<ChargerStatus>>(json);
             } catch (Exception)
             {
                 return new List<ChargerStatus>();

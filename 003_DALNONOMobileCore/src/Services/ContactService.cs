@@ -28,13 +28,11 @@ namespace DALNONO.Mobile.Core.Services
 
             // The fetch delegate runs only when the cache helper needs fresh data; the 1 is passed
             // as its cache lifetime argument.
-            var data = await cacheStorageHelper.CacheAndGetData(cacheKey, 1, async () =>
+            return await cacheStorageHelper.CacheAndGetData(cacheKey, 1, async () =>
             {
                 // Portal name is read at call time, so it matches the cache key built just above.
                 return await _APIGetwayRestService.GetAllContactsAsync(true, Core.ConstDefinitions.ConstDefinition.ServicePortalAPIKey, Settings.CurrentPortalName);
             });
-
-            return data;
         }
     }
 }

@@ -29,9 +29,7 @@ namespace DALNONO.Mobile.Core.Services
         /// </summary>
         public async Task<string> GetHtmlCode(string Url)
         {
-            var htmlCode = await client.GetStringAsync(Url);
-
-            return htmlCode;
+            return await client.GetStringAsync(Url);
         }
     }
 }

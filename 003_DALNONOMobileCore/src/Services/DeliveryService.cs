@@ -258,8 +258,7 @@ namespace DALNONO.Mobile.Core.Services
             // ArchiveVariables is reused here only to carry the id bound to $id.
             var query = DeliveryService.MakeMutation(removeSubMutation, "removeSub", new ArchiveVariables() { Id = contractId });
             // Returns null when the response has no data or the HTTP status is not a success.
-            var result = await GetType<ArchiveVariables>(query, "removeAssignee");
-            return result;
+            return await GetType<ArchiveVariables>(query, "removeAssignee");
         }
 
         public async Task<ArchiveVariables> SetSubstitute(long contractId, long id)
@@ -268,30 +267,26 @@ namespace DALNONO.Mobile.Core.Services
             // null when the response has no data or the HTTP status is not a success.
             var variables = new SubVariables() { ServiceUserId = contractId, SubstituteId = id };
             var query = DeliveryService.MakeMutation(addSubMutation, "addSub", variables);
-            var result = await GetType<ArchiveVariables>(query, "setAssignee");
-            return result;
+            return await GetType<ArchiveVariables>(query, "setAssignee");
         }
 
         public async Task<ArchiveVariables> ArchiveNotificationAsync(long id)
         {
             // Returns null when the response has no data or the HTTP status is not a success.
             var query = DeliveryService.MakeMutation(archiveMutation, "archive", new ArchiveVariables() { Id = id });
-            var result = await GetType<ArchiveVariables>(query, "archiveNotification");
-            return result;
+            return await GetType<ArchiveVariables>(query, "archiveNotification");
         }
 
         public async Task<NotificationResponse> SetNotificationsByEmailAsync(bool value)
         {
             var query = DeliveryService.MakeMutation(setEmailMutation, "setEmail", new NotificationVariables() { Value = value });
-            var response = await GetType<NotificationResponse>(query, "setEmailNotifications");
-            return response;
+            return await GetType<NotificationResponse>(query, "setEmailNotifications");
         }
 
         public async Task<NotificationResponse> SetNotificationsByAppAsync(bool value)
         {
             var query = DeliveryService.MakeMutation(setAppMutation, "setApp", new NotificationVariables() { Value = value });
-            var response = await GetType<NotificationResponse>(query, "setAppNotifications");
-            return response;
+            return await GetType<NotificationResponse>(query, "setAppNotifications");
         }
 
         /// <summary>
@@ -300,9 +295,7 @@ namespace DALNONO.Mobile.Core.Services
         public async Task<DeliveryNotifications> GetNotificationsAsync(Action<DeliveryNotifications> onUpdate)
         {
             var query = DeliveryService.MakeQuery(notificationQueryContent);
-            var result = await GetType<DeliveryNotifications>(query);
-
-            return result;
+            return await GetType<DeliveryNotifications>(query);
         }
 
         /// <summary>
@@ -311,8 +304,7 @@ namespace DALNONO.Mobile.Core.Services
         public async Task<ServiceUsersContainer> GetServiceUsersAsync(Action<ServiceUsersContainer> onUpdate)
         {
             var query = DeliveryService.MakeQuery(serviceUsersQueryContent);
-            var result = await GetType<ServiceUsersContainer>(query);
-            return result;
+            return await GetType<ServiceUsersContainer>(query);
         }
 
         /// <summary>
@@ -321,8 +313,7 @@ namespace DALNONO.Mobile.Core.Services
         public async Task<Deliveries> GetDeliveriesAsync(Action<Deliveries> onUpdate)
         {
             var query = DeliveryService.MakeQuery(consignmentQueryContent);
-            var result = await GetType<Deliveries>(query);
-            return result;
+            return await GetType<Deliveries>(query);
         }
 
         public async Task<List<SubstituteUser>> QuerySubstituteUsersAsync(long contractId, string filterText)

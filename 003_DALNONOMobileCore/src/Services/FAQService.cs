@@ -25,27 +25,21 @@ namespace DALNONO.Mobile.Core.Services
         public async Task<IEnumerable<FAQEntity>> GetFaqAsync()
         {
             // The cache key "faq" is shared, so every instance reads the same cached list.
-            var results = await cacheStorageHelper.CacheAndGetData(cacheKey, 7, async () =>
+            return await cacheStorageHelper.CacheAndGetData(cacheKey, 7, async () =>
                 await _restService.FAQ.FAQsAsync());
-
-            return results;
         }
 
         public async Task<IEnumerable<string>> GetCategoriesAsync()
         {
             var faq = await GetFaqAsync();
             // Categories keep the order of first appearance, with case-sensitive distinctness.
-            var categories = faq.Select(e => e.Category).Distinct();
-
-            return categories;
+            return faq.Select(e => e.Category).Distinct();
         }
 
         public async Task<List<FAQEntity>> GetQuestionsInCategory(string category)
         {
             var faq = await GetFaqAsync();
-            var qn = faq.Where(e => e.Category == category).ToList();
-
-            return qn;
+            return faq.Where(e => e.Category == category).ToList();
         }
 
         /// <summary>

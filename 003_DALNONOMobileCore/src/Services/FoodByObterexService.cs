@@ -26,10 +26,8 @@ namespace DALNONO.Mobile.Core.Services
             string cacheKey = TODAYS_LUNCH_KEY + hri + DateTime.Now.ToShortDateString();
 
             // useCache is ignored; the cache helper always decides.
-            var lunches = await cacheStorageHelper.CacheAndGetData<IList<LunchEntity>>(cacheKey, 7, async () =>
+            return await cacheStorageHelper.CacheAndGetData<IList<LunchEntity>>(cacheKey, 7, async () =>
                 await _restService.Lunch.TodaysLunchBySiteAsync(hri));
-
-            return lunches;
         }
     }
 }

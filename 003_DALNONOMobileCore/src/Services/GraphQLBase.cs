@@ -91,9 +91,9 @@ namespace DALNONO.Mobile.Core.Services
 
                         if (data != null)
                         {
-                            var deliveryReader = data.CreateReader();
+                            var dataReader = data.CreateReader();
 
-                            return serializer.Deserialize<T>(deliveryReader);
+                            return serializer.Deserialize<T>(dataReader);
                         }
                     }
                 }

@@ -41,8 +41,7 @@ namespace DALNONO.Mobile.Core.Services
         public async Task<List<AppMessage>> GetMessagesAsync(DateTime fromWhen)
         {
 
-            var messages = await GetMessagesAsync(Helpers.Settings.CurrentPortalName, fromWhen);
-            return messages;
+            return await GetMessagesAsync(Helpers.Settings.CurrentPortalName, fromWhen);
         }
 
         /// <summary>
@@ -55,14 +54,14 @@ namespace DALNONO.Mobile.Core.Services
         {
             // DateTime.Parse follows the current culture. Only messages strictly later than
             // fromWhen are kept, so a message exactly at the timestamp is not returned twice.
-            var rooms = new List<AppMessage>() {
+            var messages = new List<AppMessage>() {
                     new AppMessage(){Message="Test message 1, Find more information in notification center", Sent= DateTime.Parse("2018/08/26 14:00:00")},
                     new AppMessage(){Message="Test message 3, Find more information in notification center", Sent= DateTime.Parse("2018/08/27 08:00:00")},
                     new AppMessage(){Message="Test message 2", Sent= DateTime.Parse("2018/08/26 10:00:00")}
             }.Where(d => d.Sent > fromWhen)
                  .ToList();
 
-            return await Task.FromResult(rooms);
+            return await Task.FromResult(messages);
         }
 
     }

@@ -34,13 +34,12 @@ namespace DALNONO.Mobile.Core.Services
             // news.
             string cacheKey = NEWS_KEY + Core.Helpers.Settings.CurrentPortalName;
             // useCache is ignored. The request asks for 20 items starting at offset 0.
-            var news = await cacheStorageHelper.CacheAndGetData(cacheKey, 7,
+            return await cacheStorageHelper.CacheAndGetData(cacheKey, 7,
                 async () => await _APIGetwayRestService.GetAllNewsAsync(
                     true,
                     ConstDefinition.ServicePortalAPIKey,
                     Core.Helpers.Settings.CurrentPortalName, 20, 0
                     ));
-            return news;
         }
     }
 }

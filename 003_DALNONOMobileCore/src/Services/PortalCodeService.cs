@@ -45,9 +45,7 @@ namespace DALNONO.Mobile.Core.Services
         {
             var client = new HttpClient();
 
-            string ss = "Bearer " + token;
-
-            client.DefaultRequestHeaders.Add("Authorization", ss);
+            client.DefaultRequestHeaders.Add("Authorization", "Bearer " + token);
 
             String responseText = "Hello World";
 

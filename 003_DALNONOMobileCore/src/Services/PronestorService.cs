@@ -21,8 +21,8 @@ namespace DALNONO.Mobile.Core.Services
         public async Task<MeetingRooms> GetRoomsAsync(string site)
         {
             // The room lookup is keyed by the current portal name from Settings, lowercased.
-            var siteConfig = Settings.CurrentPortalName.ToLower();
-            return await _client.Meetingroom.GetRoomsAsync(siteConfig);
+            var siteCode = Settings.CurrentPortalName.ToLower();
+            return await _client.Meetingroom.GetRoomsAsync(siteCode);
         }
 
         public async Task<string> BookRoomAsync(BookingRequest bookingRequest)

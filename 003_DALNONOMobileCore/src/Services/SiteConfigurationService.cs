@@ -74,16 +74,14 @@ namespace DALNONO.Mobile.Core.Services
         /// </summary>
         private string ConvertToUnicode(string hexString)
         {
-            int byteSize = hexString.Length;
+            int hexLength = hexString.Length;
             // convert the string into bytes
-            byte[] allBytes = new byte[byteSize / 2];
-            for (int i = 0; i < byteSize; i += 2)
+            byte[] allBytes = new byte[hexLength / 2];
+            for (int i = 0; i < hexLength; i += 2)
                 allBytes[i / 2] = Convert.ToByte(hexString.Substring(i, 2), 16);
 
             // retrieve the string from the bytes
-            string unicodeString =
-                System.Text.Encoding.BigEndianUnicode.GetString(allBytes, 0, allBytes.Length);
-            return unicodeString;
+            return System.Text.Encoding.BigEndianUnicode.GetString(allBytes, 0, allBytes.Length);
         }
 
         public object GetMetadata()
@@ -108,7 +106,7 @@ namespace DALNONO.Mobile.Core.Services
                     {
                         if(iconItem.Value != null)
                         {
-                            string value = (string)iconItem.Value;                          
+                            string value = iconItem.Value;                          
                             if (!string.IsNullOrEmpty(value))
                             {
                                 _icon = ConvertToUnicode(value).ToString();

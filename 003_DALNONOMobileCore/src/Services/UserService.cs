@@ -202,12 +202,10 @@ namespace DALNONO.Mobile.Core.Services
         public async Task<Dictionary<string, UserName>> GetUserList()
         {
             string cacheKey = "allusernames";
-            var users = await cacheStorageHelper.CacheAndGetData(cacheKey, 7, async () =>
+            return await cacheStorageHelper.CacheAndGetData(cacheKey, 7, async () =>
             {
                 return await this.GetClient().GetObjectAsync<Dictionary<string, UserName>>(USER_SERVICE_URL + "/all");
             });
-            
-            return users;
         }
     }
 }

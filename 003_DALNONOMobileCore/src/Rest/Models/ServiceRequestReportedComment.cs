@@ -39,8 +39,7 @@ namespace DALNONO.Mobile.Core.Rest.Models
         {
             get
             {
-                string result = Regex.Replace(CommentedByName, @"(?i)(?:^|\s|-)+([^\s-])[^\s-]*(?:(?:\s+)(?:the\s+)?(?:jr|sr|II|2nd|III|3rd|IV|4th)\.?$)?", "$1").ToUpper();
-                return result;
+                return Regex.Replace(CommentedByName, @"(?i)(?:^|\s|-)+([^\s-])[^\s-]*(?:(?:\s+)(?:the\s+)?(?:jr|sr|II|2nd|III|3rd|IV|4th)\.?$)?", "$1").ToUpper();
             }
         }
 
