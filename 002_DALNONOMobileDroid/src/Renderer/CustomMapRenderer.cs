@@ -225,15 +225,14 @@ namespace DALNONO.Mobile.Droid.Renderer
       paintIcon.TextAlign = Paint.Align.Left;
       float height = -paintIcon.Ascent(); // ascent() is negative
       int width = (int)(paintIcon.MeasureText(firstLine) + 0.5f); // round
-      // Despite its name this is the width of the second line, used to size the bitmap
-      // horizontally.
-      int heightSecondLine = (int)(paintIcon.MeasureText(secondLine) + 0.5f); // round 
+      // The width of the second line, used to size the bitmap horizontally.
+      int widthSecondLine = (int)(paintIcon.MeasureText(secondLine) + 0.5f); // round 
 
       // One row's height is ascent plus descent, rounded; the bitmap holds two rows plus 8 pixels
       // of padding.
       int imageHeight = (int)(height + paintIcon.Descent() + 0.5f);
       
-      Bitmap image = Bitmap.CreateBitmap(Math.Max(width, heightSecondLine) + widthIcon+8, (int)(imageHeight*2) + 8, Bitmap.Config.Argb8888);
+      Bitmap image = Bitmap.CreateBitmap(Math.Max(width, widthSecondLine) + widthIcon+8, imageHeight*2 + 8, Bitmap.Config.Argb8888);
       
       Canvas canvas = new Canvas(image);
       canvas.DrawText(firstLine, 0.0f, height, paintIcon);

@@ -56,24 +56,24 @@ namespace DALNONO.Mobile.Droid.Renderer
           relativeLayout.AddView(videoView);
 
 
-          var p2 = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent,
+          var fillParams = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent,
             ViewGroup.LayoutParams.MatchParent);
-          p2.AddRule(LayoutRules.CenterInParent);
-          videoView.LayoutParameters = p2;
-          relativeLayout.LayoutParameters = p2;
+          fillParams.AddRule(LayoutRules.CenterInParent);
+          videoView.LayoutParameters = fillParams;
+          relativeLayout.LayoutParameters = fillParams;
 
 
-          var p = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent,
+          var buttonParams = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent,
             ViewGroup.LayoutParams.WrapContent);
 
           var fullscreenActiveImageview = new ImageButton(Context)
           {
-            LayoutParameters = p
+            LayoutParameters = buttonParams
           };
           fullscreenActiveImageview.SetBackgroundColor(Android.Graphics.Color.Transparent);
 
-          p.AddRule(LayoutRules.AlignParentRight);
-          p.AddRule(LayoutRules.AlignParentBottom);
+          buttonParams.AddRule(LayoutRules.AlignParentRight);
+          buttonParams.AddRule(LayoutRules.AlignParentBottom);
 
           fullscreenActiveImageview.Click += delegate
           {
@@ -91,8 +91,8 @@ namespace DALNONO.Mobile.Droid.Renderer
 
           var httpDataSourceFactory = new DefaultHttpDataSourceFactory(userAgent);
           defaultDataSourceFactory = new DefaultDataSourceFactory(this.Context, null, httpDataSourceFactory);
-          var bandwidthMeterA = new DefaultBandwidthMeter();
-          var videoTrackSelectionFactory = new AdaptiveTrackSelection.Factory(bandwidthMeterA);
+          var bandwidthMeter = new DefaultBandwidthMeter();
+          var videoTrackSelectionFactory = new AdaptiveTrackSelection.Factory(bandwidthMeter);
           var trackSelector = new DefaultTrackSelector(videoTrackSelectionFactory);
           _player = ExoPlayerFactory.NewSimpleInstance(Context, trackSelector);
           // Playback does not start on its own once a source is prepared.
@@ -170,8 +170,8 @@ namespace DALNONO.Mobile.Droid.Renderer
           var uri = uriSource.Uri;
           if (!string.IsNullOrWhiteSpace(uri))
           {
-            Android.Net.Uri parsedUri2 = Android.Net.Uri.Parse(uri);
-            var videoSource = new ExtractorMediaSource(parsedUri2, defaultDataSourceFactory,
+            Android.Net.Uri parsedUri = Android.Net.Uri.Parse(uri);
+            var videoSource = new ExtractorMediaSource(parsedUri, defaultDataSourceFactory,
               new DefaultExtractorsFactory(), null, null);
             // Resets position and state so a new source always starts from the beginning.
             _player.Prepare(videoSource, true, true);
