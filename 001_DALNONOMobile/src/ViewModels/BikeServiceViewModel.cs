@@ -16,17 +16,17 @@ namespace ViewModels
     {
         private TextService _textService;
 		
-		private string ws;
+		private string _information;
 		public string Information
 		{ 
-			get { return ws; }
+			get { return _information; }
 			set
 			{
-				if (string.Equals(ws, value, StringComparison.Ordinal))
+				if (string.Equals(_information, value, StringComparison.Ordinal))
 				{
 					return;
 				}
-				ws = value;
+				_information = value;
 				NotifyPropertyChanged();
 			}
 		}

@@ -158,10 +158,10 @@ namespace DALNONO.Mobile.ViewModels
 
             var urlString = urlToken.Value?.ToString();
 
-            var url2 = UriHelper.UrlWithApiKey(urlString, addUserToken?.Value?.Equals("1") ?? false);
+            var resolvedUrl = UriHelper.UrlWithApiKey(urlString, addUserToken?.Value?.Equals("1") ?? false);
             this.IsLoadedFromViewModel = true;
-            this.LastLoadedUrl = url2;
-            this.Url = url2;
+            this.LastLoadedUrl = resolvedUrl;
+            this.Url = resolvedUrl;
         }
     }
 }

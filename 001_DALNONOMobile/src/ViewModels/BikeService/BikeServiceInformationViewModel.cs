@@ -14,17 +14,17 @@ namespace ViewModels.BikeService
     {
         private TextService _textService;
 		
-		private HtmlWebViewSource su;
+		private HtmlWebViewSource _source;
 		public HtmlWebViewSource Source
 		{ 
-			get { return su; }
+			get { return _source; }
 			set
 			{
-				if (Equals(su, value))
+				if (Equals(_source, value))
 				{
 					return;
 				}
-				su = value;
+				_source = value;
 				NotifyPropertyChanged();
 			}
 		}

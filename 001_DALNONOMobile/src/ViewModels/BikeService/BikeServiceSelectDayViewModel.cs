@@ -23,77 +23,77 @@ namespace ViewModels.BikeService
     {
         private readonly DALNONO.Mobile.Core.Services.BikeService _bikeService;
 		
-		private IEnumerable<ServiceSlot> ti;
+		private IEnumerable<ServiceSlot> _serviceSlots;
 		public IEnumerable<ServiceSlot> ServiceSlots
 		{ 
-			get { return ti; }
+			get { return _serviceSlots; }
 			set
 			{
 				if (Equals(ServiceSlots, value))
 				{
 					return;
 				}
-				ti = value;
+				_serviceSlots = value;
 				NotifyPropertyChanged();
 			}
 		}
 
-		private List<SpecialDate> tj;
+		private List<SpecialDate> _specialDates;
 		public List<SpecialDate> SpecialDates
 		{ 
-			get { return tj; }
+			get { return _specialDates; }
 			set
 			{
 				if (Equals(SpecialDates, value))
 				{
 					return;
 				}
-				tj = value;
+				_specialDates = value;
 				NotifyPropertyChanged();
 			}
 		}
 
-		private List<string> tk;
+		private List<string> _availableDates;
 		public List<string> AvailableDates
 		{ 
-			get { return tk; }
+			get { return _availableDates; }
 			set
 			{
 				if (Equals(AvailableDates, value))
 				{
 					return;
 				}
-				tk = value;
+				_availableDates = value;
 				NotifyPropertyChanged();
 			}
 		}
 
-		private DateTime tl;
+		private DateTime _earliestAvailableDate;
 		public DateTime EarliestAvailableDate
 		{ 
-			get { return tl; }
+			get { return _earliestAvailableDate; }
 			set
 			{
-				if (Equals(tl, value))
+				if (Equals(_earliestAvailableDate, value))
 				{
 					return;
 				}
-				tl = value;
+				_earliestAvailableDate = value;
 				NotifyPropertyChanged();
 			}
 		}
 
-		private DateTime tm;
+		private DateTime _selectedDate;
 		public DateTime SelectedDate
 		{ 
-			get { return tm; }
+			get { return _selectedDate; }
 			set
 			{
-				if (Equals(tm, value))
+				if (Equals(_selectedDate, value))
 				{
 					return;
 				}
-				tm = value;
+				_selectedDate = value;
 				NotifyPropertyChanged();
 			}
 		}

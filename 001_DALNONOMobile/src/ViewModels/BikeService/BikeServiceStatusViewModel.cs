@@ -23,122 +23,122 @@ namespace ViewModels.BikeService
         private DALNONO.Mobile.Core.Services.BikeService _bikeService;
         private TextService _textService;
         
-		private DateTime uv;
+		private DateTime _bookedDate;
 		public DateTime BookedDate
 		{ 
-			get { return uv; }
+			get { return _bookedDate; }
 			set
 			{
 				if (Equals(BookedDate, value))
 				{
 					return;
 				}
-				uv = value;
+				_bookedDate = value;
 				NotifyPropertyChanged();
 			}
 		}
 		
-		private bool uw;
+		private bool _bookingVisible;
 		public bool BookingVisible
 		{ 
-			get { return uw; }
+			get { return _bookingVisible; }
 			set
 			{
-				if (uw == value)
+				if (_bookingVisible == value)
 				{
 					return;
 				}
-				uw = value;
+				_bookingVisible = value;
 				NotifyPropertyChanged();
 			}
 		}
 		
-		private bool ux;
+		private bool _bookingAvailable;
 		public bool BookingAvailable
 		{ 
-			get { return ux; }
+			get { return _bookingAvailable; }
 			set
 			{
-				if (ux == value)
+				if (_bookingAvailable == value)
 				{
 					return;
 				}
-				ux = value;
+				_bookingAvailable = value;
 				NotifyPropertyChanged();
 			}
 		}
 		
-		private bool uy;
+		private bool _settingsLinkVisible;
 		public bool SettingsLinkVisible
 		{ 
-			get { return uy; }
+			get { return _settingsLinkVisible; }
 			set
 			{
-				if (uy == value)
+				if (_settingsLinkVisible == value)
 				{
 					return;
 				}
-				uy = value;
+				_settingsLinkVisible = value;
 				NotifyPropertyChanged();
 			}
 		}
 		
-		private bool uz;
+		private bool _cancelVisible;
 		public bool CancelVisible
 		{ 
-			get { return uz; }
+			get { return _cancelVisible; }
 			set
 			{
-				if (uz == value)
+				if (_cancelVisible == value)
 				{
 					return;
 				}
-				uz = value;
+				_cancelVisible = value;
 				NotifyPropertyChanged();
 			}
 		}
 		
-		private bool va;
+		private bool _bikeImageVisible;
 		public bool BikeImageVisible
 		{ 
-			get { return va; }
+			get { return _bikeImageVisible; }
 			set
 			{
-				if (va == value)
+				if (_bikeImageVisible == value)
 				{
 					return;
 				}
-				va = value;
+				_bikeImageVisible = value;
 				NotifyPropertyChanged();
 			}
 		}
 		
-		private string vb;
+		private string _bikeServiceShortDescription;
 		public string BikeServiceShortDescription
 		{ 
-			get { return vb; }
+			get { return _bikeServiceShortDescription; }
 			set
 			{
-				if (string.Equals(vb, value, StringComparison.Ordinal))
+				if (string.Equals(_bikeServiceShortDescription, value, StringComparison.Ordinal))
 				{
 					return;
 				}
-				vb = value;
+				_bikeServiceShortDescription = value;
 				NotifyPropertyChanged();
 			}
 		}
 		
-		private BookedServiceInfo vc;
+		private BookedServiceInfo _ticket;
 		public BookedServiceInfo Ticket
 		{ 
-			get { return vc; }
+			get { return _ticket; }
 			set
 			{
-				if (Equals(vc, value))
+				if (Equals(_ticket, value))
 				{
 					return;
 				}
-				vc = value;
+				_ticket = value;
 				NotifyPropertyChanged();
 			}
 		}

@@ -308,13 +308,13 @@ namespace DALNONO.Mobile.ViewModels.Conference
                     var next = selectedRoom.Bookings.OrderBy(d => d.StartLocal).FirstOrDefault(d => d.StartLocal > _startTime);
                     if (next != null)
                     {
-                        var count = next.StartLocal.Value - DateTime.Now;
+                        var timeUntilNext = next.StartLocal.Value - DateTime.Now;
 
                         // A booking two hours or more away leaves the two-hour default cap in
                         // place.
-                        if (count.TotalMinutes < 120)
+                        if (timeUntilNext.TotalMinutes < 120)
                         {
-                            AvailableText = "Available for " + Math.Round(count.TotalMinutes) + " min";
+                            AvailableText = "Available for " + Math.Round(timeUntilNext.TotalMinutes) + " min";
                             _maxTime = next.StartLocal.Value;
                             if (this.EndTime > _maxTime)
                             {
@@ -437,8 +437,8 @@ namespace DALNONO.Mobile.ViewModels.Conference
         /// </summary>
         private DateTime RoundEndTime()
         {
-            var span1 = Math.Ceiling((double)(this.EndTime.Minute / 15f)) * 15 - this.EndTime.Minute;
-            var time = this.EndTime.AddMinutes(span1).AddSeconds(-this.EndTime.Second);
+            var minutesToAdd = Math.Ceiling(this.EndTime.Minute / 15f) * 15 - this.EndTime.Minute;
+            var time = this.EndTime.AddMinutes(minutesToAdd).AddSeconds(-this.EndTime.Second);
             if (_maxTime > time)
             {
                 return time;

@@ -195,8 +195,6 @@ namespace DALNONO.Mobile.ViewModels.Conference
                     return;
                 }
 
-                var _allRooms = allRooms;
-
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     // A fresh outer collection on each load, so groups from the previous load are
@@ -209,16 +207,16 @@ namespace DALNONO.Mobile.ViewModels.Conference
                     _notBookedButOccupied.Clear();
                     // With no data from the service, the list stays empty and NoRoomsAvailable
                     // keeps its previous value.
-                    if (_allRooms != null && _allRooms.Rooms != null)
+                    if (allRooms != null && allRooms.Rooms != null)
                     {
                         // When the portal does not allow booking from the app, only unoccupied
                         // rooms are listed, in one group.
-                        if (!_allRooms.CanBook.Value)
+                        if (!allRooms.CanBook.Value)
                         {
                             var hasRooms = false;
                             // Latest NextStartLocal first, then title, so rooms free the longest
                             // lead each group.
-                            foreach (var room in _allRooms.Rooms.OrderByDescending(d => d.NextStartLocal).ThenBy(d => d.Title))
+                            foreach (var room in allRooms.Rooms.OrderByDescending(d => d.NextStartLocal).ThenBy(d => d.Title))
                             {
                                 if (!room.IsOccupied.Value)
                                 {
@@ -236,7 +234,7 @@ namespace DALNONO.Mobile.ViewModels.Conference
                         }
 
                         // Bookable by app
-                        foreach (var room in _allRooms.Rooms.OrderByDescending(d => d.NextStartLocal).ThenBy(d => d.Title))
+                        foreach (var room in allRooms.Rooms.OrderByDescending(d => d.NextStartLocal).ThenBy(d => d.Title))
                         {
                             if (!room.Bookable.Value)
                             {

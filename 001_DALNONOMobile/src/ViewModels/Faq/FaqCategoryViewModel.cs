@@ -72,17 +72,17 @@ namespace DALNONO.Mobile.ViewModels.Faq
 
       using (Busy("Loading category"))
       {
-        List<FAQEntity> entity = await _faqService.GetQuestionsInCategory(category);
+        List<FAQEntity> entities = await _faqService.GetQuestionsInCategory(category);
 
         // A fresh collection is filled and assigned once, giving one Questions notification
         // instead of one per item.
-        ObservableCollection<FaqItemViewModel> q = new ObservableCollection<FaqItemViewModel>();
-        foreach (FAQEntity e in entity)
+        ObservableCollection<FaqItemViewModel> items = new ObservableCollection<FaqItemViewModel>();
+        foreach (FAQEntity entity in entities)
         {
-          q.Add(new FaqItemViewModel(e));
+          items.Add(new FaqItemViewModel(entity));
         }
 
-        Questions = q;
+        Questions = items;
         // Runs inside the Busy scope, after Questions is set; any loading indicator still up is
         // hidden even when the list is empty.
         UserDialogs.Instance.HideLoading();

@@ -75,12 +75,12 @@ namespace DALNONO.Mobile.ViewModels.Faq
         IEnumerable<string> cats = await _faqService.GetCategoriesAsync();
         List<CustomItemViewModel> newCats = new List<CustomItemViewModel>();
 
-        foreach (string c in cats)
+        foreach (string category in cats)
         {
           var vm = new CustomItemViewModel
           {
-            Title = c,
-            Id = c,
+            Title = category,
+            Id = category,
             OpenItem = OpenItem
           };
           newCats.Add(vm);

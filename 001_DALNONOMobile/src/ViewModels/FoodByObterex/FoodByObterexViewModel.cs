@@ -151,15 +151,15 @@ namespace DALNONO.Mobile.ViewModels.FoodByObterex
 
                     var list = data.ToList();
                     var langs = new List<string>();
-                    foreach (var r in list)
+                    foreach (var restaurant in list)
                     {
-                        foreach (var item in r.Menu)
+                        foreach (var item in restaurant.Menu)
                         {
                             item.SetActiveLanguage(language);
                             // The same list is passed for every item, so it gathers the languages
                             // across all restaurants.
                             item.PopulateLanguages(ref langs);
-                            if (r.Menu.Count > 1)
+                            if (restaurant.Menu.Count > 1)
                                 item.HasMultipleItems = true;
                             // Only the first line break splits the text: "Soup\nSalad\nBread"
                             // gives Food "Soup" and FoodSecond "Salad\nBread".

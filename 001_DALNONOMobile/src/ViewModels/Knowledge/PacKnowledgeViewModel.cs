@@ -119,7 +119,7 @@ namespace DALNONO.Mobile.ViewModels.Knowledge
                         };
                         await Navigation.PushAsync(contentPage);
 
-                        await Task.Delay(5000).ContinueWith(argr => {
+                        await Task.Delay(5000).ContinueWith(task => {
                             Device.BeginInvokeOnMainThread(() => {
                                 label.IsVisible = false;
                             });
@@ -224,8 +224,8 @@ namespace DALNONO.Mobile.ViewModels.Knowledge
 
             using (var handler = new HttpClientHandler() { CookieContainer = cookieContainer })
             using (var client = new HttpClient(handler)) {
-                var pageContents = "Bearer " + tpiBarerToken;
-                client.DefaultRequestHeaders.Add("Authorization", pageContents);
+                var authorizationValue = "Bearer " + tpiBarerToken;
+                client.DefaultRequestHeaders.Add("Authorization", authorizationValue);
                 var response = await client.GetAsync(websiteUri);
 
                 return cookieContainer.GetCookies(websiteUri).Cast<System.Net.Cookie>();

@@ -120,17 +120,14 @@ namespace DALNONO.Mobile.ViewModels.Map {
             }
             var lat = position.Latitude;
             var lng = position.Longitude;
-            var exampleGpsCoord = new Vec2(lat, lng);
-            var imageCoords = Pixel_from_gps(exampleGpsCoord, Single.Parse(width.ToString()), Single.Parse(height.ToString()));
+            var currentGpsCoord = new Vec2(lat, lng);
+            var imageCoords = Pixel_from_gps(currentGpsCoord, Single.Parse(width.ToString()), Single.Parse(height.ToString()));
             ValidGpsCoordsExist = VerifyGpsCoordIsInMap(imageCoords);
             if (!ValidGpsCoordsExist)
             {                
                 return;
             }            
-            var XPos = imageCoords.X;
-            var YPos = imageCoords.Y;
-       
-            Margins = new Thickness(XPos, YPos, 0, 0);
+            Margins = new Thickness(imageCoords.X, imageCoords.Y, 0, 0);
         }
 
         protected async Task<Location> GetGeoLocation()

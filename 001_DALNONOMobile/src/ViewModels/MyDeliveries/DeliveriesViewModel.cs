@@ -64,7 +64,7 @@ namespace DALNONO.Mobile.ViewModels.MyDeliveries
             FilterShowingData();
         });
 
-        void GetConsignmentsAsync()
+        void UpdateConsignments()
         {
             // The result arrives through the store subscription, not as a return value; that is
             // where IsRefreshing is cleared.
@@ -124,7 +124,7 @@ namespace DALNONO.Mobile.ViewModels.MyDeliveries
 
         public ICommand DoRefresh => new Command(() =>
         {
-            GetConsignmentsAsync();
+            UpdateConsignments();
         });
 
         public override void Appearing()
@@ -174,14 +174,14 @@ namespace DALNONO.Mobile.ViewModels.MyDeliveries
         #region Actions
         public ICommand OnItemSelected => new Command(selectedItem =>
         {
-            var ConsignmentPage = Resolver.Resolve<SingleDeliveryView>();
+            var consignmentPage = Resolver.Resolve<SingleDeliveryView>();
 
             Device.BeginInvokeOnMainThread(async () =>
             {
                 // The consignment is set after the push finishes, so the page's appearing logic
                 // runs before it has data.
-                await Navigation.PushAsync(ConsignmentPage);
-                ConsignmentPage.SetConsignment(selectedItem as ConsignmentBase);
+                await Navigation.PushAsync(consignmentPage);
+                consignmentPage.SetConsignment(selectedItem as ConsignmentBase);
             });
         });
 

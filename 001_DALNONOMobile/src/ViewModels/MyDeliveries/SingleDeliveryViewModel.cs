@@ -70,8 +70,8 @@ namespace DALNONO.Mobile.ViewModels.MyDeliveries
                 {
                     using (UserDialogs.Instance.Loading("Archiving notifications"))
                     {
-                        if (Data is ConsignmentsItem val) {
-                            if(await Resolver.Resolve<Actions>().ArchiveAllNotification(val.Notifications.Items)) {
+                        if (Data is ConsignmentsItem item) {
+                            if(await Resolver.Resolve<Actions>().ArchiveAllNotification(item.Notifications.Items)) {
                                 await Navigation.PopAsync();
                             } else {
                                 await UserDialogs.Instance.ConfirmAsync("Archive all notifactions failed, please try again later","Sorry","OK");

@@ -13,9 +13,9 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
         private string token;
         private HttpClient client;
 
-        public BearerMessageHandler(string v)
+        public BearerMessageHandler(string authorizationValue)
         {
-            token = v;
+            token = authorizationValue;
             client = new HttpClient();
         }
 

@@ -141,7 +141,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
                 return this._setBackNavigatioBar;
             }
             set {
-                if (object.Equals((object)this._setBackNavigatioBar, (object)value)) {
+                if (object.Equals(this._setBackNavigatioBar, value)) {
                     return;
                 }
                 this._setBackNavigatioBar = value;
@@ -161,7 +161,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
             set {
                 // Compares by reference, so assigning a new list always raises the change, even
                 // with the same items.
-                if (object.Equals((object)AvailablePortals, (object)value)) {
+                if (object.Equals(AvailablePortals, value)) {
                     return;
                 }
                 this._availablePortals = value;
@@ -174,7 +174,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
                 return this._filterdPortals;
             }
             set {
-                if (object.Equals((object)FilterdPortals, (object)value)) {
+                if (object.Equals(FilterdPortals, value)) {
                     return;
                 }
                 this._filterdPortals = value;
@@ -186,7 +186,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
                 return this._selectedPortal;
             }
             set {
-                if (object.Equals((object)SelectedPortal, (object)value)) {
+                if (object.Equals(SelectedPortal, value)) {
                     return;
                 }
                 this._selectedPortal = value;
@@ -199,7 +199,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
                 return this._lastLocation;
             }
             set {
-                if (object.Equals((object)LastLocation, (object)value)) {
+                if (object.Equals(LastLocation, value)) {
                     return;
                 }
                 this._lastLocation = value;
@@ -210,10 +210,10 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
         /// <summary>
         /// Starts with FromHomeView false, so the back icon is hidden until the caller sets it.
         /// </summary>
-        public SelectPortalViewModel(PortalCodeService portalCode, UserSettingsService userSettingsService): base(null)
+        public SelectPortalViewModel(PortalCodeService portalCodeService, UserSettingsService userSettingsService): base(null)
         {
             FromHomeView = false;
-            _portalCodeService = portalCode;
+            _portalCodeService = portalCodeService;
             _userSettingsService = userSettingsService;
         }
 
@@ -370,12 +370,12 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
                 var portals = (await _portalCodeService.GetAvailablePortalFromToken(Settings.AccessToken))?.OrderBy(x => x.Name).ToList();
                 // Email-authenticated users get this code moved to the top of the list; everything
                 // else stays in name order.
-                var gidx = portals?.FindIndex(x => x.PortalCode.Equals("COORMW-GENERAL")) ?? -1;
-                if (gidx != -1)
+                var generalIndex = portals?.FindIndex(x => x.PortalCode.Equals("COORMW-GENERAL")) ?? -1;
+                if (generalIndex != -1)
                 {
-                    var gItem = portals[gidx];
-                    portals.RemoveAt(gidx);
-                    portals.Insert(0, gItem);
+                    var generalPortal = portals[generalIndex];
+                    portals.RemoveAt(generalIndex);
+                    portals.Insert(0, generalPortal);
                 }
                 AvailablePortals = portals;
             }
@@ -388,8 +388,8 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
             // When the user dismisses without confirming, loading goes on with a null list.
             if (AvailablePortals == null)
             {
-                var res = await UserDialogs.Instance.ConfirmAsync("Could not fetch portals, you will need to sign-in again", "No portals found");
-                if (res)
+                var confirmed = await UserDialogs.Instance.ConfirmAsync("Could not fetch portals, you will need to sign-in again", "No portals found");
+                if (confirmed)
                 {
                     loadingIndicator.Hide();
                     return;

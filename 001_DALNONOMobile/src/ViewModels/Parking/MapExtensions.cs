@@ -74,16 +74,16 @@ namespace DALNONO.Mobile.ViewModels.Parking
         /// </summary>
         public static System.Collections.Generic.IEnumerable<ParkingSpot> MergeOnHouse(this  System.Collections.Generic.IEnumerable<ParkingSpot> parkingSpots)
         {
-            return parkingSpots.GroupBy(parkingSpot => parkingSpot.Name).Select(pSpot =>
+            return parkingSpots.GroupBy(parkingSpot => parkingSpot.Name).Select(spotsOfHouse =>
                         new ParkingSpot()
                         {
-                            Name = pSpot.Key,
-                            Longitude = pSpot.First().Longitude,
-                            Latitude = pSpot.First().Latitude,
-                            Capacity = pSpot.Sum(p => p.Capacity),
-                            Description = pSpot.First().Description,
-                            Indoor = pSpot.First().Indoor,
-                            Value = pSpot.Sum(p => p.Value)
+                            Name = spotsOfHouse.Key,
+                            Longitude = spotsOfHouse.First().Longitude,
+                            Latitude = spotsOfHouse.First().Latitude,
+                            Capacity = spotsOfHouse.Sum(p => p.Capacity),
+                            Description = spotsOfHouse.First().Description,
+                            Indoor = spotsOfHouse.First().Indoor,
+                            Value = spotsOfHouse.Sum(p => p.Value)
                         });
         }
     }

@@ -265,8 +265,8 @@ namespace DALNONO.Mobile.ViewModels.Parking
         /// </summary>
         async Task OpenOnIos(string key, string backup, string alternative)
         {
-            var canOpenSwapp = Resolver.Resolve<IIPhoneFeatureService>();
-            if (canOpenSwapp.CanOpenUrl(backup))
+            var phoneFeatureService = Resolver.Resolve<IIPhoneFeatureService>();
+            if (phoneFeatureService.CanOpenUrl(backup))
             {
                 await Launcher.OpenAsync(new Uri(backup));
             }

@@ -37,7 +37,7 @@ namespace DALNONO.Mobile.ViewModels.Settings
                 FirstItems = list.Take(System.Math.Min(FIRST_SECTION_NOI, list.Count)).ToList();
 
                 // Drawing the cells programtically to avoid animation when loading from cache
-                FirstHeight = 3 * ROW_HEIGHT; // = 3 * TableView.Rowheight.
+                FirstHeight = FIRST_SECTION_NOI * ROW_HEIGHT; // = 3 * TableView.Rowheight.
 
                 if (list.Count > FIRST_SECTION_NOI)
                 {

@@ -45,10 +45,10 @@ namespace DALNONO.Mobile.ViewModels.Settings
 
             // Runs on every state change, and each run replaces the push group in
             // NotificationTestNews with one holding the current values.
-            store.Subscribe(state => state, obj => 
+            store.Subscribe(state => state, appState => 
             {
-                userSettings = obj.UserSettings;
-                DALNONO.Mobile.Core.Social.Models.User user = obj.FirebaseUser;
+                userSettings = appState.UserSettings;
+                DALNONO.Mobile.Core.Social.Models.User user = appState.FirebaseUser;
 
                 List<UserNotificationSetting> items = new List<UserNotificationSetting>();
 
@@ -104,7 +104,7 @@ namespace DALNONO.Mobile.ViewModels.Settings
             if (smartFlowNotificationSetting != null)
             {
 
-                UserNotificationSetting testnews = new UserNotificationSetting
+                UserNotificationSetting letterAndParcelsSetting = new UserNotificationSetting
                 {
                     Title = "Letter & parcels",
                     Description = "When you receive a new letter or parcel",
@@ -113,11 +113,11 @@ namespace DALNONO.Mobile.ViewModels.Settings
 
                 // Follows the push group in the same list, replacing the e-mail group of an earlier
                 // store update.
-                NotificationTestNews = NotificationTestNews.Where(g => g.Name != "E-mail notifications").Append(new UserNotificationSettingGroup("E-mail notifications", new List<UserNotificationSetting> { testnews })).ToList();
+                NotificationTestNews = NotificationTestNews.Where(g => g.Name != "E-mail notifications").Append(new UserNotificationSettingGroup("E-mail notifications", new List<UserNotificationSetting> { letterAndParcelsSetting })).ToList();
 
                 // Any property change on this row triggers a server update, including changes to
                 // Title or Description; the title picks which field is written.
-                testnews.PropertyChanged += async (object sender, PropertyChangedEventArgs e) =>
+                letterAndParcelsSetting.PropertyChanged += async (object sender, PropertyChangedEventArgs e) =>
                 {
                     using (var dlg = UserDialogs.Instance.Loading("Updating settings"))
                     {

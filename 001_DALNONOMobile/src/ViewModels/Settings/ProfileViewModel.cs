@@ -425,9 +425,9 @@ namespace DALNONO.Mobile.ViewModels.Settings
         /// async void: the caller cannot await it, and an exception here is not passed back to the
         /// command.
         /// </summary>
-        private async void SetSubstitute(SubstituteUser e, long contractId)
+        private async void SetSubstitute(SubstituteUser substitute, long contractId)
         {
-            await this.actions.SetSubstitute(contractId, e);
+            await this.actions.SetSubstitute(contractId, substitute);
         }
 
         private async System.Threading.Tasks.Task RemoveSubstitute(long contractId)

@@ -20,10 +20,10 @@ namespace DALNONO.Mobile.ViewModels.Social
         {
             // Runs whenever the store's UserNames changes; an empty update is ignored and the
             // current Users are kept.
-            store.Subscribe(state => state.UserNames, (obj) => {
-                if (obj.Any())
+            store.Subscribe(state => state.UserNames, (userNames) => {
+                if (userNames.Any())
                 {
-                    Users = obj;
+                    Users = userNames;
                     // Narrows the list that was just assigned, so the filter only works on fresh
                     // store data.
                     UserFilter();

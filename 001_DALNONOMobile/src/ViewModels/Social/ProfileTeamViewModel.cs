@@ -514,11 +514,11 @@ namespace DALNONO.Mobile.ViewModels.Social
             {
                 return new Command<object>(arg =>
                 {
-                    var item = Resolver.Resolve<AddToTeamView>();
-                    if (item != null)
+                    var view = Resolver.Resolve<AddToTeamView>();
+                    if (view != null)
                     {
-                        item.SetUserIdAndShereTo(this.UserId, this.Children);
-                        Navigation.PushAsync(item);
+                        view.SetUserIdAndShereTo(this.UserId, this.Children);
+                        Navigation.PushAsync(view);
                     }
                 });
             }
@@ -652,18 +652,18 @@ namespace DALNONO.Mobile.ViewModels.Social
             if (this.Children?.Any() == true && !this.UserBirthdayListViewIsIsVisible)
             {
                 this.UserBirthdayGroups = new List<UserBirthdayGroup>();
-                var userBirthdayGroup = new List<UserBirthdayGroup>();
+                var sortedGroups = new List<UserBirthdayGroup>();
                 var usersBirthdayListByGroup = this.GetUserBirthdayListByGroup(this.Children);
 
-                foreach (var userBirthdayGroups in usersBirthdayListByGroup)
+                foreach (var birthdayGroup in usersBirthdayListByGroup)
                 {
                     // Within each group, people are sorted by day of the month. People with no
                     // date of birth have a null key and sort first.
-                    userBirthdayGroup.Add(new UserBirthdayGroup(userBirthdayGroups.Name, userBirthdayGroups.OrderBy(
+                    sortedGroups.Add(new UserBirthdayGroup(birthdayGroup.Name, birthdayGroup.OrderBy(
                         p => p.DateOfBirthDateTimeFormat?.Day).ToList()));
                 }
 
-                this.UserBirthdayGroups = userBirthdayGroup; 
+                this.UserBirthdayGroups = sortedGroups; 
                 TrackingHelper.TrackViewEvent(nameof(this.ShowUserBirthdayList));
             }
 
@@ -735,7 +735,7 @@ namespace DALNONO.Mobile.ViewModels.Social
                 var userListBirthdayNextYear = new List<IdStoreUser>();
                 // The label for months that wrap into next year, for example "of 2026" when the
                 // current year is 2025.
-                var zeroClock = "of " + dateTimeToday.AddYears(1).ToString("yyyy");
+                var nextYearLabel = "of " + dateTimeToday.AddYears(1).ToString("yyyy");
                 // Converts i to a zero-based month index. In the March example, i=3 gives 2
                 // (March), i=12 gives 11 (December), i=13 gives 0 (January) and i=14 gives 1
                 // (February).
@@ -773,7 +773,7 @@ namespace DALNONO.Mobile.ViewModels.Social
                 {
                     // Only months with i>12 get the year suffix. Months that are still in the
                     // current year have a trailing space after the name.
-                    UserBirthdayGroupAdd.Add(new UserBirthdayGroup(monthNames[month] + " " + ((i > 12) ? zeroClock : string.Empty), userListBirthdayNextYear));
+                    UserBirthdayGroupAdd.Add(new UserBirthdayGroup(monthNames[month] + " " + ((i > 12) ? nextYearLabel : string.Empty), userListBirthdayNextYear));
                 }
             }
         }
