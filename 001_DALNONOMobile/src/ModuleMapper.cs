@@ -90,12 +90,12 @@ public static class ModuleMapper
             {
                 var useData = obj.GetValue("adduserdata");
 
-                bool noUserData = false;
+                bool addUserData = false;
                 if (useData != null)
                 {
                     // A value of exactly "1" is passed to UrlWithApiKey as the flag; any other
                     // value or a missing key gives false.
-                    noUserData = useData.ToString() == "1";
+                    addUserData = useData.ToString() == "1";
                 }
 
                 var url = obj.GetValue("url");
@@ -103,26 +103,26 @@ public static class ModuleMapper
                 {
                     // The open is not awaited; the page built above is discarded and null
                     // returned.
-                    Browser.OpenAsync(url?.ToString().UrlWithApiKey(noUserData),
+                    Browser.OpenAsync(url?.ToString().UrlWithApiKey(addUserData),
                         BrowserLaunchMode.SystemPreferred);
                     return null;
                 }
             }
         }
-        else if (metadata is List<ModuleMetadata> ll)
+        else if (metadata is List<ModuleMetadata> metadataList)
         {
             // The list form uses the key "openUrlInExternalBrowser", not the JObject key.
-            var openPageOrUrlInExternalBrowser = ll?
+            var openPageOrUrlInExternalBrowser = metadataList?
                 .FirstOrDefault(d => d.Type == "openUrlInExternalBrowser")?.Value;
 
             if (!string.IsNullOrEmpty(openPageOrUrlInExternalBrowser) && openPageOrUrlInExternalBrowser.ToString()
                     .Equals("true", StringComparison.InvariantCultureIgnoreCase))
             {
-                var useData = ll?
+                var useData = metadataList?
                     .FirstOrDefault(d => d.Type == "adduserdata");
 
 
-                var url = ll?
+                var url = metadataList?
                     .FirstOrDefault(d => d.Type == "url");
 
                 // A present url entry opens the browser even if its value is null.

@@ -52,13 +52,13 @@ namespace DALNONO.Mobile.Commands
                 foreach(var name in chargerStatus.Sections.Select(s=>s.SectionName).Distinct().OrderBy(p=>p))
                 {
                     var group = new ViewModels.Parking.ParkingSpotGroup() { Name = name };
-                    foreach (var chargerSpot in chargerStatus.Sections.Where(s => s.SectionName == name))
+                    foreach (var section in chargerStatus.Sections.Where(s => s.SectionName == name))
                     {
                         // Each section with this name adds one row: Capacity is its charger count
                         // and Value the unavailable ones, e.g. 6 chargers with 2 unavailable gives
                         // Capacity 6, Value 2.
-                        var chargers = chargerSpot.Chargers.Count();
-                        var taken = chargerSpot.Chargers.Where(charger => !charger.IsAvailable).Count();
+                        var chargers = section.Chargers.Count();
+                        var taken = section.Chargers.Where(charger => !charger.IsAvailable).Count();
 
                         group.Add(new ParkingSpot() { Description = $"Chargers", Capacity = chargers, Value = taken });
                     }

@@ -20,10 +20,10 @@ namespace DALNONO.Mobile.Commands
         {
             try
             {
-                var pcVm = parameter as CustomItemViewModel;
-                if (pcVm != null)
+                var itemVm = parameter as CustomItemViewModel;
+                if (itemVm != null)
                 {
-                    var path = pcVm.Parameter as string;
+                    var path = itemVm.Parameter as string;
                     if (path != null && !string.IsNullOrEmpty(path))
                     {
                         viewModel.IsBusy = true;

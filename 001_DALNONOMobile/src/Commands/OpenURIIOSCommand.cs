@@ -21,10 +21,10 @@ namespace DALNONO.Mobile.Commands
         {
             try
             {            
-                var pcVm = parameter as CustomItemViewModel;
-                if (pcVm != null)
+                var itemVm = parameter as CustomItemViewModel;
+                if (itemVm != null)
                 {
-                    var path = pcVm.Parameter as string;
+                    var path = itemVm.Parameter as string;
                     // Empty paths are skipped; a string that is not a valid absolute URI makes new
                     // Uri throw, which the catch handles silently.
                     if (path != null && !string.IsNullOrEmpty(path))

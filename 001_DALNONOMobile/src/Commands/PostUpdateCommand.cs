@@ -19,9 +19,9 @@ namespace DALNONO.Mobile.Commands
         private readonly UpdatesClient updatesClient;
         private readonly AppState appState;
 
-        public PostUpdateCommand(CreateAndEditUpdateViewModel videModel, UpdatesClient updatesClient, AppState appState)
+        public PostUpdateCommand(CreateAndEditUpdateViewModel viewModel, UpdatesClient updatesClient, AppState appState)
         {
-            viewModel = videModel;
+            this.viewModel = viewModel;
             this.updatesClient = updatesClient;
             this.appState = appState;
         }
@@ -73,8 +73,7 @@ namespace DALNONO.Mobile.Commands
                 // Haptic feedback and closing the modal run on the main thread.
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    var er = Resolver.Resolve<IHapticFeedback>();
-                    er.TichVebration();
+                    Resolver.Resolve<IHapticFeedback>().TichVebration();
                     await viewModel.Navigation.PopModalAsync();
                 });
                 TrackingHelper.TrackActionEvent("Published update", null);

@@ -44,16 +44,16 @@ namespace DALNONO.Mobile.Controls
                     // Waits half a second before shaking.
                     await Task.Delay(500);
 
-                    uint timeout = 50;
+                    uint swingDuration = 50;
 
                     // Each swing takes 50 ms and the offset shrinks 15, 10, 5 per side, about 300
                     // ms of motion.
-                    await button.TranslateTo(-15, 0, timeout);
-                    await button.TranslateTo(15, 0, timeout);
-                    await button.TranslateTo(-10, 0, timeout);
-                    await button.TranslateTo(10, 0, timeout);
-                    await button.TranslateTo(-5, 0, timeout);
-                    await button.TranslateTo(5, 0, timeout);
+                    await button.TranslateTo(-15, 0, swingDuration);
+                    await button.TranslateTo(15, 0, swingDuration);
+                    await button.TranslateTo(-10, 0, swingDuration);
+                    await button.TranslateTo(10, 0, swingDuration);
+                    await button.TranslateTo(-5, 0, swingDuration);
+                    await button.TranslateTo(5, 0, swingDuration);
 
                     // Puts the button back at its resting position after the last swing.
                     button.TranslationX = 0;

@@ -18,7 +18,7 @@ namespace DALNONO.Mobile.Controls
                 return;
             }
 
-            var items = ((ContentPage)item.Parent).ToolbarItems;
+            var items = item.Parent.ToolbarItems;
             if ((bool)newValue && !items.Contains(item))
             {
                 items.Add(item);

@@ -23,7 +23,6 @@ namespace DALNONO.Mobile.Controls
 					 var self = bindable as ShareToList;
 					 if (self != null && newValue is int)
 					 {
-						 var value = (int)newValue;
 						 // Every ShareTo change fetches the reach again, because segment 2 leaves
 						 // out dashed users and segment 1 loads circles.
 						 self.FetchTeam();
@@ -372,7 +371,7 @@ namespace DALNONO.Mobile.Controls
 			// just themselves.
 			if (ShareTo == 1 && !isDashed)
 			{
-				var subNr = new Label
+				var circleCountLabel = new Label
 				{
 					Text = "Loading...",
 					VerticalOptions = LayoutOptions.Center
@@ -392,7 +391,7 @@ namespace DALNONO.Mobile.Controls
 					{
 						// A failed or null load shows "0" and leaves the reach as the person
 						// alone.
-						subNr.Text = circleIds?.Count.ToString() ?? "0";
+						circleCountLabel.Text = circleIds?.Count.ToString() ?? "0";
 					});
 					// Runs again off the main thread once each circle loads, so the totals change
 					// as circles arrive.

@@ -174,8 +174,7 @@ namespace DALNONO.Mobile.Controls
             TinyPubSub.Subscribe<LoginResult>(this, AUTH_COMPLETED, HandleCompletion);
             try
             {
-                var authorizes = await authenticator.GetLoginUrls();
-                AuthorizeStates = authorizes;
+                AuthorizeStates = await authenticator.GetLoginUrls();
                 var authorize = AuthorizeStates.FirstOrDefault();
                 // Cleared before the first session starts so that a restart does not carry over
                 // earlier results.
@@ -246,7 +245,7 @@ namespace DALNONO.Mobile.Controls
             }
         }
 
-        public void Logout(Action<bool> p)
+        public void Logout(Action<bool> onLoggedOut)
         {
             // Sign-out mode must be set before the logout URL loads, so that navigation is matched
             // against the callback scheme.

@@ -20,7 +20,7 @@ namespace DALNONO.Mobile.Controls
         public WidgetList() : this(Resolver.Resolve<Store>()) { }
 
         bool hasScrolled = false;
-        bool hasHidden;
+        bool notificationScheduled;
 
         public WidgetList(DALNONO.Mobile.StateStore.Store store)
         {
@@ -135,9 +135,9 @@ namespace DALNONO.Mobile.Controls
 
                 // The pending notification is opened once per list, after the first temporary
                 // update card, with a short delay after it is added.
-                if (hasTemp && !hasHidden)
+                if (hasTemp && !notificationScheduled)
                 {
-                    hasHidden = true;
+                    notificationScheduled = true;
                     Task.Delay(250).ContinueWith(arg =>
                     {
                         this.FadeTo(1, 300);
@@ -159,18 +159,18 @@ namespace DALNONO.Mobile.Controls
                 {
                     // Only the first ShowingWidgets children are shown. With 6 showing and 9
                     // cards, cards 0 to 5 are visible and the button appears.
-                    var correct = i < ShowingWidgets;
-                    Children[i].IsVisible = correct;
+                    var isShown = i < ShowingWidgets;
+                    Children[i].IsVisible = isShown;
 
-                    if (Children[i] is IHasAppearing w)
+                    if (Children[i] is IHasAppearing appearingChild)
                     {
-                        if (correct)
+                        if (isShown)
                         {
-                            w.OnAppear();
+                            appearingChild.OnAppear();
                         }
                         else
                         {
-                            w.OnDisapear();
+                            appearingChild.OnDisapear();
                         }
                     }
                 }
@@ -185,9 +185,9 @@ namespace DALNONO.Mobile.Controls
 
                 // On Android the view is put back at the top only until the user has scrolled
                 // once.
-                if (!hasScrolled && Parent is ScrollView s && Device.RuntimePlatform == "Android")
+                if (!hasScrolled && Parent is ScrollView scrollView && Device.RuntimePlatform == "Android")
                 {
-                    s.ScrollToAsync(0, 0, false); //fix a prior scroll on Android
+                    scrollView.ScrollToAsync(0, 0, false); //fix a prior scroll on Android
                 }
             }
             catch (Exception e)

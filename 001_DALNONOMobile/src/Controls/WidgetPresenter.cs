@@ -24,19 +24,19 @@ namespace DALNONO.Mobile.Controls
 
         public static readonly BindableProperty WidgetProperty = BindableProperty.Create("Widget", typeof(IWidget), typeof(WidgetPresenter), null, propertyChanged: WidgetBindingPropertyChangedDelegate);
 
-        private Func<View> dgh;
+        private Func<View> viewToShow;
         private bool hasAppeared;
 
         public Func<View> ViewToShow
         {
-            get => dgh;
+            get => viewToShow;
             set
             {
                 if (Equals(ViewToShow, value))
                 {
                     return;
                 }
-                dgh = value;
+                viewToShow = value;
                 OnPropertyChanged();
             }
         }
@@ -60,7 +60,7 @@ namespace DALNONO.Mobile.Controls
         {
             // Values are compared by reference, so the same widget set twice is ignored.
             if (oldValue == newValue) { return; }
-            if (bindable is WidgetPresenter native)
+            if (bindable is WidgetPresenter presenter)
             {
                 if (newValue is IWidget widgetProvider)
                 {
@@ -68,24 +68,24 @@ namespace DALNONO.Mobile.Controls
                     // WidgetControl is read lazily when the content is shown.
                     if (widgetProvider is View view)
                     {
-                        native.ViewToShow = () => view;
+                        presenter.ViewToShow = () => view;
                     }
                     else
                     {
-                        native.ViewToShow = () => widgetProvider.WidgetControl;
+                        presenter.ViewToShow = () => widgetProvider.WidgetControl;
                     }
                     // Content is built right away only if the presenter is already visible.
                     // Otherwise it waits for OnAppear.
-                    if (native.hasAppeared)
+                    if (presenter.hasAppeared)
                     {
                         //We have appeared. Show ourselves..
-                        native.ShowContent();
+                        presenter.ShowContent();
                     }
                 }
                 else
                 {
                     // Setting a null widget clears the shown content.
-                    native.Content = null;
+                    presenter.Content = null;
                 }
             }
         }
@@ -98,9 +98,9 @@ namespace DALNONO.Mobile.Controls
             {
                 hasAppeared = true;
                 Content = ViewToShow();
-                if (Content is IHasAppearing a)
+                if (Content is IHasAppearing appearing)
                 {
-                    a.OnAppear();
+                    appearing.OnAppear();
                 }
             });
         }
@@ -124,9 +124,9 @@ namespace DALNONO.Mobile.Controls
         public void OnDisapear()
         {
             hasAppeared = false;
-            if (Content is IHasAppearing a)
+            if (Content is IHasAppearing appearing)
             {
-                a.OnDisapear();
+                appearing.OnDisapear();
             }
         }
     }

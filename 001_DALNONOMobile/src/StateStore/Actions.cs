@@ -204,8 +204,7 @@ namespace DALNONO.Mobile.StateStore
         {
             if (appState.UserNames.Count == 0)
             {
-                var uNames = await userService.GetUserList();
-                appState.UserNames = uNames;
+                appState.UserNames = await userService.GetUserList();
             }
         }
 
@@ -338,8 +337,7 @@ namespace DALNONO.Mobile.StateStore
 
         public void StoreShareToFilter(int shareTo, List<string> disabledUserList)
         {
-            var userId = appState.FirebaseUserId;
-            firebaseHelper.StoreShareToFilter(userId, shareTo, disabledUserList);
+            firebaseHelper.StoreShareToFilter(appState.FirebaseUserId, shareTo, disabledUserList);
         }
 
         /// <summary>
@@ -487,11 +485,11 @@ namespace DALNONO.Mobile.StateStore
                 Task.Run(async () =>
                 {
                     LoadingDeliveries = true;
-                    var t = TimerHandler.StartTimer("Update deliveries");
+                    var timer = TimerHandler.StartTimer("Update deliveries");
                     await UpdateConsignments();
                     await UpdateNotifications();
                     await UpdateServiceUsers();
-                    t.Stop();
+                    timer.Stop();
                     LoadingDeliveries = false;
                 });
             }
@@ -611,8 +609,7 @@ namespace DALNONO.Mobile.StateStore
         {
             if (data is bool)
             {
-                bool d = (bool)data;
-                return d;
+                return (bool)data;
             }
             return false;
         }
@@ -726,11 +723,11 @@ namespace DALNONO.Mobile.StateStore
             {
                 try
                 {
-                    var t = TimerHandler.StartTimer("Register push");
+                    var timer = TimerHandler.StartTimer("Register push");
                     await new PushHubHandler(ConstDefinition.BackendUri.OriginalString).RegisterForPushAsync(
                         deviceToken, Device.RuntimePlatform == Device.iOS ? "Apns" : "Fcm",
                         Settings.CurrentPortalName, Settings.MWAccessToken);
-                    t.Stop();
+                    timer.Stop();
                 }
                 catch (Exception e)
                 {
@@ -764,9 +761,9 @@ namespace DALNONO.Mobile.StateStore
 
             var storeData = siteConfig.Modules;
 
-            var declarationMetaData = storeData.OfType<IModuleType>().ToList()
+            var faultReportModule = storeData.OfType<IModuleType>().ToList()
                 .FirstOrDefault(x => x.Type.Equals("fault-report", StringComparison.InvariantCultureIgnoreCase));
-            Settings.ServiceRequestIsErrands = declarationMetaData != null && declarationMetaData.ToFaultReportMetaData().isErrands;
+            Settings.ServiceRequestIsErrands = faultReportModule != null && faultReportModule.ToFaultReportMetaData().isErrands;
 
             var weorderModule = storeData.OfType<IModuleType>().ToList()
                 .FirstOrDefault(x => x.Type.Equals("weorder", StringComparison.InvariantCultureIgnoreCase));
@@ -880,9 +877,9 @@ namespace DALNONO.Mobile.StateStore
             AddItem(modules, "settings", "Settings", false);
         }
 
-        public async Task SetSubstitute(long contractId, SubstituteUser e)
+        public async Task SetSubstitute(long contractId, SubstituteUser substitute)
         {
-            await deliveryService.SetSubstitute(contractId, e.Id);
+            await deliveryService.SetSubstitute(contractId, substitute.Id);
             await UpdateServiceUsers();
         }
 

@@ -63,7 +63,7 @@ namespace DALNONO.Mobile.StateStore
      
         void RegisterPushToken(string deviceToken);
         void RemoveComment(string updateId, string commentId);
-        Task SetSubstitute(long contractId, SubstituteUser e);
+        Task SetSubstitute(long contractId, SubstituteUser substitute);
         void UpdateNewsItems();
         Task RemoveSubstitute(long contractId);
         void StoreShareToFilter(int shareTo, List<string> disabledUserList);

@@ -114,55 +114,55 @@ namespace DALNONO.Mobile.Views
             }
         }
 
-        public void HandleNavigation(object s2, WebNavigatingEventArgs e2) {
+        public void HandleNavigation(object sender, WebNavigatingEventArgs e) {
             var vm = BindingContext as PageWebViewModel;
             // This check comes before the view model null check, so documents, mail and phone
             // links open in the device's own apps even without a PageWebViewModel.
-            if (e2.Url.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase) || e2.Url.StartsWith("mailto:", StringComparison.OrdinalIgnoreCase) || e2.Url.StartsWith("tel:", StringComparison.OrdinalIgnoreCase)) {
-                e2.Cancel = true;
+            if (e.Url.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase) || e.Url.StartsWith("mailto:", StringComparison.OrdinalIgnoreCase) || e.Url.StartsWith("tel:", StringComparison.OrdinalIgnoreCase)) {
+                e.Cancel = true;
                 // Documents get the URL from UriHelper.UrlWithApiKey, while mail and phone links
                 // are rebuilt from the raw URL just below. A URL that fails to parse makes the Uri
                 // constructor throw inside the event handler.
-                var urlToOpen = new Uri(UriHelper.UrlWithApiKey(e2.Url));
-                if (e2.Url.StartsWith("mailto:", StringComparison.OrdinalIgnoreCase) || e2.Url.StartsWith("tel:", StringComparison.OrdinalIgnoreCase))
-                    urlToOpen = new Uri(e2.Url);
+                var urlToOpen = new Uri(UriHelper.UrlWithApiKey(e.Url));
+                if (e.Url.StartsWith("mailto:", StringComparison.OrdinalIgnoreCase) || e.Url.StartsWith("tel:", StringComparison.OrdinalIgnoreCase))
+                    urlToOpen = new Uri(e.Url);
 
                 Device.BeginInvokeOnMainThread(() => { Launcher.TryOpenAsync(urlToOpen); });
                 return;
             }
 
             if (vm == null) return;
-            if (SkipUrl(e2)) {
-                e2.Cancel = true;
+            if (SkipUrl(e)) {
+                e.Cancel = true;
                 return;
             }
 
             // Only NewPage navigations leave the web view; back, forward and reload navigations
             // stay inside it. Clearing IsLoadedFromViewModel stops later Navigated events from
             // handing the title back to the loaded page.
-            if (LoadInSameWindow(e2.Url) || e2.NavigationEvent != WebNavigationEvent.NewPage) { 
+            if (LoadInSameWindow(e.Url) || e.NavigationEvent != WebNavigationEvent.NewPage) { 
                 vm.IsLoadedFromViewModel = false;
             } else {
-                e2.Cancel = true;
-                if (IsInternalUrl(e2.Url)) {
+                e.Cancel = true;
+                if (IsInternalUrl(e.Url)) {
                     Device.BeginInvokeOnMainThread(async () => {
-                            await UriHelper.OpenUrl(vm, e2.Url);
+                            await UriHelper.OpenUrl(vm, e.Url);
                         });    
                 } else {
-                    Launcher.TryOpenAsync(new Uri(e2.Url));
+                    Launcher.TryOpenAsync(new Uri(e.Url));
                 }
 
             
             }
 
-            if (!e2.Cancel) {
+            if (!e.Cancel) {
                 Device.BeginInvokeOnMainThread(() => {
                         HideLoading();
                     });
             }
 
-            if (!string.IsNullOrEmpty(e2.Url)) {
-                vm.LastLoadedUrl = e2.Url;
+            if (!string.IsNullOrEmpty(e.Url)) {
+                vm.LastLoadedUrl = e.Url;
             }
         }
 
@@ -190,12 +190,12 @@ namespace DALNONO.Mobile.Views
             // This handler is added again on every call, so calling LoadHtml n times opens each
             // document, mail or phone link n times. It uses Launcher.OpenAsync, which throws when
             // nothing can handle the link, where HandleNavigation uses TryOpenAsync.
-            webView.Navigating += (s2, e2) => {
-                if (e2.Url.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase) || e2.Url.StartsWith("mailto:", StringComparison.OrdinalIgnoreCase) || e2.Url.StartsWith("tel:", StringComparison.OrdinalIgnoreCase)) {
-                    e2.Cancel = true;
-                    var urlToOpen = new Uri(UriHelper.UrlWithApiKey(e2.Url));
-                    if (e2.Url.StartsWith("mailto:", StringComparison.OrdinalIgnoreCase) || e2.Url.StartsWith("tel:", StringComparison.OrdinalIgnoreCase))
-                        urlToOpen = new Uri(e2.Url);
+            webView.Navigating += (sender, e) => {
+                if (e.Url.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase) || e.Url.StartsWith("mailto:", StringComparison.OrdinalIgnoreCase) || e.Url.StartsWith("tel:", StringComparison.OrdinalIgnoreCase)) {
+                    e.Cancel = true;
+                    var urlToOpen = new Uri(UriHelper.UrlWithApiKey(e.Url));
+                    if (e.Url.StartsWith("mailto:", StringComparison.OrdinalIgnoreCase) || e.Url.StartsWith("tel:", StringComparison.OrdinalIgnoreCase))
+                        urlToOpen = new Uri(e.Url);
 
                     Device.BeginInvokeOnMainThread(() => { Launcher.OpenAsync(urlToOpen); });
                     return;
@@ -280,15 +280,15 @@ namespace DALNONO.Mobile.Views
             };
             webView.PropertyChanged += (sender, e) => {
                 if (e.PropertyName == "PageTitle") {
-                    var vv = sender as DALNONO.Mobile.Controls.ExtendedWebView;
-                    if (vv != null) {
+                    var extendedWebView = sender as DALNONO.Mobile.Controls.ExtendedWebView;
+                    if (extendedWebView != null) {
                         Device.BeginInvokeOnMainThread(() => {
                                 // The response title is used when the flag allows it or when no
                                 // title is set yet. Titles containing ".png" are ignored, such as
                                 // an image's file name shown as its title.
                                 if (SetTitleFromResponse || string.IsNullOrEmpty(vm.Title)) {
-                                    if (!vv.PageTitle.Contains(".png"))
-                                        vm.Title = vv.PageTitle;
+                                    if (!extendedWebView.PageTitle.Contains(".png"))
+                                        vm.Title = extendedWebView.PageTitle;
                                 }
                             });
                     }

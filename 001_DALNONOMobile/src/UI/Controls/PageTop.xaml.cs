@@ -152,16 +152,15 @@ namespace DALNONO.Mobile.UI.Controls
         public PageTop()
         {
             InitializeComponent();
-            // The recognizer belongs to the label that shows the text action. Apart from the
-            // variable's name, it has nothing to do with the close button.
-            TapGestureRecognizer iconCloseTap = new TapGestureRecognizer();
-            iconCloseTap.Tapped += (s, e) =>
+            // The recognizer belongs to the label that shows the text action.
+            TapGestureRecognizer textBtnTap = new TapGestureRecognizer();
+            textBtnTap.Tapped += (s, e) =>
             {
                 // The command is read at tap time and run with a null parameter, so a later
                 // rebinding of TextBtnCommand applies with no need to touch the recognizer.
                 TextBtnCommand?.Execute(null);
             };
-            textBtn.GestureRecognizers.Add(iconCloseTap);
+            textBtn.GestureRecognizers.Add(textBtnTap);
         }
 
         public string Header

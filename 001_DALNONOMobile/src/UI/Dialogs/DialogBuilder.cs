@@ -9,8 +9,7 @@ namespace DALNONO.Mobile.UI.Dialogs
         {
             // The fourth argument (false) keeps the dialog hidden on creation, so callers must
             // Show it themselves; MaskType.Black dims the screen behind it.
-            var dialog = UserDialogs.Instance.Loading("Loading", null, null, false, MaskType.Black);
-            return dialog;
+            return UserDialogs.Instance.Loading("Loading", null, null, false, MaskType.Black);
         }
     }
 }

@@ -45,13 +45,13 @@ namespace DALNONO.Mobile.Views.Contact
 			var resources = new ResourceDictionary();
 
 			var hourTemplate = new DataTemplate();
-			var hourLoader = new gh { root = this };
+			var hourLoader = new HourTemplateLoader { root = this };
 			hourLoader.parentValues = new object[] { hourTemplate, resources, this };
 			((IDataTemplate)hourTemplate).LoadTemplate = hourLoader.LoadDataTemplate;
 			resources.Add("HourTemplate", hourTemplate);
 
 			var contactPersonTemplate = new DataTemplate();
-			var contactPersonLoader = new gi { root = this };
+			var contactPersonLoader = new ContactPersonTemplateLoader { root = this };
 			contactPersonLoader.parentValues = new object[] { contactPersonTemplate, resources, this };
 			((IDataTemplate)contactPersonTemplate).LoadTemplate = contactPersonLoader.LoadDataTemplate;
 			resources.Add("ContactPersonItem", contactPersonTemplate);
@@ -92,7 +92,7 @@ namespace DALNONO.Mobile.Views.Contact
 			Content = new ScrollView { Content = stack };
 		}
 
-		private sealed partial class gh
+		private sealed partial class HourTemplateLoader
 		{
 			internal object[] parentValues;
 			internal ContactView root;
@@ -104,7 +104,7 @@ namespace DALNONO.Mobile.Views.Contact
 		/// One contact person: round picture, name and title, then phone and mail rows whose taps
 		/// run the page's DoCall and DoMail.
 		/// </summary>
-		private sealed class gi
+		private sealed class ContactPersonTemplateLoader
 		{
 			internal object[] parentValues;
 			internal ContactView root;

@@ -30,17 +30,17 @@ namespace DALNONO.Mobile.Views.Controls
         {
             if (e is TappedEventArgs args)
             {
-                var options = await Application.Current.MainPage.DisplayActionSheet(
+                var choice = await Application.Current.MainPage.DisplayActionSheet(
                     null,
                     "Cancel",
                     null,
                     "Delete comment");
 
-                if (!string.IsNullOrEmpty(options))
+                if (!string.IsNullOrEmpty(choice))
                 {
                     // The compared text must match the button label passed above; choosing Cancel
                     // falls through without action.
-                    if (options.Equals("Delete comment") && args.Parameter != null)
+                    if (choice.Equals("Delete comment") && args.Parameter != null)
                     {
                         // CommentId is the id last passed to FetchComments; the parameter is the
                         // tapped comment's Id.
@@ -72,8 +72,8 @@ namespace DALNONO.Mobile.Views.Controls
             {
                 CommentId = id;
 
-                var store = Resolver.Resolve<StateStore.Actions>();
-                var data = store.FetchUpdate(id);
+                var actions = Resolver.Resolve<StateStore.Actions>();
+                var data = actions.FetchUpdate(id);
 
                 if (data.CommentRelations != null)
                 {
@@ -84,7 +84,7 @@ namespace DALNONO.Mobile.Views.Controls
                         .ToDictionary(pair => pair.Key, pair => pair.Value);
                 }
 
-                store.FetchComments(data);
+                actions.FetchComments(data);
 
                 // Assigned on the main thread because it drives the bound layout.
                 Device.BeginInvokeOnMainThread(() => BindingContext = data?.Comments);
@@ -108,9 +108,9 @@ namespace DALNONO.Mobile.Views.Controls
             if (bindable is CommentList commentList)
             {
                 // A null id leaves the current list unchanged.
-                if (newValue is string token)
+                if (newValue is string id)
                 {
-                    commentList.FetchComments(token);
+                    commentList.FetchComments(id);
                 }
             }
         }

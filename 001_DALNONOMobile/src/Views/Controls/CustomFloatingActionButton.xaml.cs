@@ -13,7 +13,7 @@ namespace DALNONO.Mobile.Views.Controls
         {
             // Toggles only FirstBtn's visibility; its opacity and position still follow the
             // open/close animations, so a hidden row stays out even when the menu opens.
-            if (bindable as CustomFloatingActionButton is CustomFloatingActionButton btn && newValue is bool show)
+            if (bindable is CustomFloatingActionButton btn && newValue is bool show)
             {
                 btn.FirstBtn.IsVisible = show;
             }
@@ -39,8 +39,8 @@ namespace DALNONO.Mobile.Views.Controls
                 }
             };
 
-            var btnTab = new TapGestureRecognizer();
-            btnTab.Tapped += (s, e) =>
+            var fillOutFormTab = new TapGestureRecognizer();
+            fillOutFormTab.Tapped += (s, e) =>
             {
                 if (FillOutFormCommand != null && FillOutFormCommand.CanExecute(null))
                 {
@@ -49,8 +49,8 @@ namespace DALNONO.Mobile.Views.Controls
                 }
             };
 
-            var buttonTab = new TapGestureRecognizer();
-            buttonTab.Tapped += (s, e) =>
+            var callUsTab = new TapGestureRecognizer();
+            callUsTab.Tapped += (s, e) =>
             {
                 if (CallUsCommand != null && CallUsCommand.CanExecute(null))
                 {
@@ -92,8 +92,8 @@ namespace DALNONO.Mobile.Views.Controls
 
             AddIconGlobal.GestureRecognizers.Add(addIconTab);
             FirstBtn.GestureRecognizers.Add(scanQRTab);
-            SecondBtn.GestureRecognizers.Add(btnTab);
-            ThreadBtn.GestureRecognizers.Add(buttonTab);
+            SecondBtn.GestureRecognizers.Add(fillOutFormTab);
+            ThreadBtn.GestureRecognizers.Add(callUsTab);
             BackgroundOpacity.GestureRecognizers.Add(buttonCloseTab);
         }
 

@@ -26,8 +26,7 @@ namespace DALNONO.Mobile.Views.Controls
         /// </summary>
         private void OnTaped(object sender, EventArgs e)
         {
-            var parameter = this.SelectCommandParameter;
-            SelectCommand?.Execute(parameter);
+            SelectCommand?.Execute(SelectCommandParameter);
         }
 
         public static readonly BindableProperty ShareToProperty =

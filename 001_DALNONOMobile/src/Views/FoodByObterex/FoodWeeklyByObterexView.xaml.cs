@@ -293,7 +293,7 @@ namespace DALNONO.Mobile.Views.FoodByObterex
 					// DayOfWeek has Sunday as 0 and Monday as 1, so Monday maps to tab 0 and
 					// Saturday to tab 5. Sunday maps to 0 here and is replaced by tab 6 below.
 					int todayIndex = Math.Max(now - 1, 0) >= Children.Count ? 0: Math.Max(now - 1, 0);
-					Page lastPage = now == (int)DayOfWeek.Sunday ? Children[6] : Children[todayIndex];
+					Page todayPage = now == (int)DayOfWeek.Sunday ? Children[6] : Children[todayIndex];
 				
 					//weird ios bug
 					if (todayIndex == 0 && Device.RuntimePlatform == Device.iOS)
@@ -302,7 +302,7 @@ namespace DALNONO.Mobile.Views.FoodByObterex
 						// change. On Sunday the jump to tab 4 happens as well.
 						CurrentPage = Children[4];
 					}
-					CurrentPage = lastPage;
+					CurrentPage = todayPage;
 					progressDialog.Hide();
 				});
 				

@@ -23,10 +23,10 @@ namespace DALNONO.Mobile.Views.Onboarding
             {
                 var list = await Resolver.Resolve<PortalCodeService>().GetAvailablePortalCodeList(Settings.CurrentCode);
                 // Exact, case-sensitive match on PortalCode; with no match nothing is saved.
-                var s = list.FirstOrDefault(d => d.PortalCode == Settings.CurrentPortalName);
-                if (s != null)
+                var currentPortal = list.FirstOrDefault(d => d.PortalCode == Settings.CurrentPortalName);
+                if (currentPortal != null)
                 {
-                    SelectPortalViewModel.SaveSettingsFromSelection(s);
+                    SelectPortalViewModel.SaveSettingsFromSelection(currentPortal);
                 }
             });
         }

@@ -23,16 +23,16 @@ namespace DALNONO.Mobile.Views.Social
             myEditor.TextChanged += EditorMy_TextChanged;
             viewModel.ShakingElement = async () =>
             {
-                uint timeout = 50;
+                uint stepDuration = 50;
 
                 // Each step waits for the previous one, so the swing narrows 15, 10, 5 units
                 // either side over six 50 ms moves, about 300 ms in total.
-                await selectRecipiantsElement.TranslateTo(-15, 0, timeout);
-                await selectRecipiantsElement.TranslateTo(15, 0, timeout);
-                await selectRecipiantsElement.TranslateTo(-10, 0, timeout);
-                await selectRecipiantsElement.TranslateTo(10, 0, timeout);
-                await selectRecipiantsElement.TranslateTo(-5, 0, timeout);
-                await selectRecipiantsElement.TranslateTo(5, 0, timeout);
+                await selectRecipiantsElement.TranslateTo(-15, 0, stepDuration);
+                await selectRecipiantsElement.TranslateTo(15, 0, stepDuration);
+                await selectRecipiantsElement.TranslateTo(-10, 0, stepDuration);
+                await selectRecipiantsElement.TranslateTo(10, 0, stepDuration);
+                await selectRecipiantsElement.TranslateTo(-5, 0, stepDuration);
+                await selectRecipiantsElement.TranslateTo(5, 0, stepDuration);
 
                 // The last move ends at +5, so the element is put back at its resting position
                 // here.
@@ -61,19 +61,19 @@ namespace DALNONO.Mobile.Views.Social
 
         private void EditorMy_Focused(object sender, FocusEventArgs e)
         {
-            var page = this.On<iOS>().SafeAreaInsets();
+            var insets = this.On<iOS>().SafeAreaInsets();
             // The keyboard covers the bottom edge while the editor has focus, so the bottom inset
             // is dropped.
-            page.Bottom = 0;
-            this.Padding = page;
+            insets.Bottom = 0;
+            this.Padding = insets;
         }
 
         private void EditorMy_Unfocused(object sender, FocusEventArgs e)
         {
-            var page = this.On<iOS>().SafeAreaInsets();
+            var insets = this.On<iOS>().SafeAreaInsets();
             // Once the keyboard closes, a bottom padding of 32 is restored.
-            page.Bottom = 32;
-            this.Padding = page;
+            insets.Bottom = 32;
+            this.Padding = insets;
         }
     }
 }

@@ -28,7 +28,7 @@ namespace DALNONO.Mobile.Views.Social
             }
         }
 
-        public LikesViewModel() : base((IDialogBuilder)null)
+        public LikesViewModel() : base(null)
         {
             // The loader opens as soon as the view model is built, before OnAppear fetches. It
             // stays up until one of the delayed callbacks disposes it.

@@ -31,17 +31,17 @@ namespace DALNONO.Mobile.Views.Social{
         public void OnAppearing()
         {
             _filter = ItemMatches;
-            store.Subscribe(state => state.UserNames, async obj =>
+            store.Subscribe(state => state.UserNames, async userNames =>
             {
                  recipients = await Resolver.Resolve<Actions>().FetchRecipientsForUpdates(SelectedUpdateId);
                  recipientObjects = new List<RecipientObject>();
                  foreach (var item in recipients)
                  {
                      // Recipients with no entry in the user-name map are left out of the list.
-                     if(obj != null && obj.ContainsKey(item))
+                     if(userNames != null && userNames.ContainsKey(item))
                      recipientObjects.Add(new RecipientObject
                      {
-                         Id = item,RecipientTitle ="\n"+obj[item].Title, RecipientName = obj[item].Name,
+                         Id = item,RecipientTitle ="\n"+userNames[item].Title, RecipientName = userNames[item].Name,
                          RecipientImage = "https://images.example//" + item
                      });
                  }
@@ -53,7 +53,7 @@ namespace DALNONO.Mobile.Views.Social{
 
             });
 
-            Task.Delay(500).ContinueWith(arg0 =>
+            Task.Delay(500).ContinueWith(task =>
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {

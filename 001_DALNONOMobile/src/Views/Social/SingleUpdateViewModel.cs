@@ -16,7 +16,7 @@ namespace DALNONO.Mobile.Views.Social
         /// <summary>
         /// The base class gets no dialog builder here.
         /// </summary>
-        public SingleUpdateViewModel() : base((IDialogBuilder)null)
+        public SingleUpdateViewModel() : base(null)
         {
         }
 
