@@ -328,8 +328,8 @@ public class NavigationHelper
     {
         // Both onboarding and logout messages run Logout on the main thread.
         TinyPubSub.Subscribe(this, "show-onboarding", () => { Device.BeginInvokeOnMainThread(Logout); });
-        TinyPubSub.Subscribe(this, "logout", () => { Device.BeginInvokeOnMainThread(Logout); });
-        TinyPubSub.Subscribe(this, "settings-updated", () => { Device.BeginInvokeOnMainThread(ShowMainApplication); });
+        TinyPubSub.Subscribe(this, Topics.LOGOUT, () => { Device.BeginInvokeOnMainThread(Logout); });
+        TinyPubSub.Subscribe(this, Topics.SETTINGS_UPDATED, () => { Device.BeginInvokeOnMainThread(ShowMainApplication); });
         TinyPubSub.Subscribe(this, Topics.SHOW_WELCOME, () => { Device.BeginInvokeOnMainThread(ShowWelcome); });
     }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using DALNONO.Mobile.Core.Helpers;
+using DALNONO.Mobile.Helpers;
 using IdentityModel.OidcClient;
 using TinyPubSubLib;
 using Xamarin.Essentials;
@@ -186,7 +187,7 @@ namespace DALNONO.Mobile.Controls
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     ExceptionHelper.HandleSilent(ex, "Start task exception login");
-                    TinyPubSub.Publish("settings-updated");
+                    TinyPubSub.Publish(Topics.SETTINGS_UPDATED);
                 });
             }
         }

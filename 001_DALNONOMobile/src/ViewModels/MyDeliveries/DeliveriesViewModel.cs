@@ -1,6 +1,7 @@
 using Acr.UserDialogs;
 using DALNONO.Mobile.Core.Helpers;
 using DALNONO.Mobile.Core.MyDeliveries;
+using DALNONO.Mobile.Helpers;
 using DALNONO.Mobile.StateStore;
 using DALNONO.Mobile.Views.MyDeliveries;
 using System;
@@ -141,7 +142,7 @@ namespace DALNONO.Mobile.ViewModels.MyDeliveries
         {
             // The event name has to be chosen before the reset, since ResetUserSettings may clear
             // the auth flag.
-            var logoutEvent = Settings.IsEmailAuthenticated ? "logout" : "show-onboarding";
+            var logoutEvent = Settings.IsEmailAuthenticated ? Topics.LOGOUT : "show-onboarding";
             Settings.ResetUserSettings();
             TinyPubSubLib.TinyPubSub.Publish(logoutEvent);
         });

@@ -9,6 +9,7 @@ using DALNONO.Mobile.Core;
 using DALNONO.Mobile.Core.ConstDefinitions;
 using DALNONO.Mobile.Core.Helpers;
 using DALNONO.Mobile.Core.Services;
+using DALNONO.Mobile.Helpers;
 using DALNONO.Mobile.UI.Dialogs;
 using Newtonsoft.Json;
 using TinyPubSubLib;
@@ -128,7 +129,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
                      new Command(() =>
                      {
                          // Logging out is left to whoever subscribes to the "logout" topic.
-                         TinyPubSub.Publish("logout");
+                         TinyPubSub.Publish(Topics.LOGOUT);
 
                      });
 

@@ -5,6 +5,7 @@ using DALNONO.Mobile.Core;
 using DALNONO.Mobile.Core.Helpers;
 using DALNONO.Mobile.Core.Rest.Models;
 using DALNONO.Mobile.Core.Services;
+using DALNONO.Mobile.Helpers;
 using DALNONO.Mobile.Interfaces;
 using DALNONO.Mobile.StateStore;
 using IdentityModel.OidcClient;
@@ -176,7 +177,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
             StartAdLogout?.Invoke();
             Settings.ResetUserSettings();
             Resolver.Resolve<Actions>().SignOut();
-            TinyPubSubLib.TinyPubSub.Publish("logout");
+            TinyPubSubLib.TinyPubSub.Publish(Topics.LOGOUT);
             NoPortalVisible = false;
             NoAccessIsVisible = false;
         });
@@ -291,7 +292,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
                                         Settings.SetColorsFromSettings(portalCodeObjItem);
                                     }
 
-                                    TinyPubSubLib.TinyPubSub.Publish("settings-updated");
+                                    TinyPubSubLib.TinyPubSub.Publish(Topics.SETTINGS_UPDATED);
                                     ShowLoginWebView = false;
                                 }
                                 else if (Settings.IsObterexUserClaim)
@@ -299,7 +300,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
                                     var portalCodeObjItem = new PortalCodeObjItem() { PortalCode = "COORMW-GENERAL" };
                                     Settings.UpdateFromPortal(portalCodeObjItem);
                                     Settings.SetColorsFromSettings(portalCodeObjItem);
-                                    TinyPubSubLib.TinyPubSub.Publish("settings-updated");
+                                    TinyPubSubLib.TinyPubSub.Publish(Topics.SETTINGS_UPDATED);
                                     ShowLoginWebView = false;
                                 }
                                 else
@@ -385,7 +386,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
                 {
                     SelectPortalViewModel.SaveSettingsFromSelection(availablePortalCodeList.FirstOrDefault());
                     // Returning users go back to the app; first-time users get the welcome flow.
-                    TinyPubSubLib.TinyPubSub.Publish(Settings.OnboardingComplete ? "settings-updated" : "show-welcome");
+                    TinyPubSubLib.TinyPubSub.Publish(Settings.OnboardingComplete ? Topics.SETTINGS_UPDATED : Topics.SHOW_WELCOME);
                 }
                 else
                 {

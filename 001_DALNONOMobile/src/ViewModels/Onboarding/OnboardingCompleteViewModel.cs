@@ -3,6 +3,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using DALNONO.Mobile.Core.Helpers;
+using DALNONO.Mobile.Helpers;
 using Xamarin.Forms;
 
 namespace DALNONO.Mobile.ViewModels.Onboarding
@@ -92,7 +93,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
 			if(!Settings.FirsLunchSecondTime)
 			{
 				Settings.FirsLunchSecondTime = true;
-				TinyPubSubLib.TinyPubSub.Publish("settings-updated");
+				TinyPubSubLib.TinyPubSub.Publish(Topics.SETTINGS_UPDATED);
 			}
 			else
 			{

@@ -477,7 +477,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
                             }
                         }
                         // Published on every selection, whether or not the server save succeeded.
-                        TinyPubSub.Publish("settings-updated");
+                        TinyPubSub.Publish(Topics.SETTINGS_UPDATED);
 
                         // During onboarding no navigation happens here; subscribers to the
                         // published event take over.

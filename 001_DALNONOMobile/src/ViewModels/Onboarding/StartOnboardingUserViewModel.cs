@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Input;
 using DALNONO.Mobile.Core.Helpers;
+using DALNONO.Mobile.Helpers;
 using DALNONO.Mobile.Interfaces;
 using DALNONO.Mobile.UI.Dialogs;
 using DALNONO.Mobile.Views.Onboarding;
@@ -23,7 +24,7 @@ namespace DALNONO.Mobile.ViewModels.Onboarding
             if (!Settings.FirsLunchSecondTime)
             {
                 Settings.FirsLunchSecondTime = true;
-                TinyPubSub.Publish("settings-updated");
+                TinyPubSub.Publish(Topics.SETTINGS_UPDATED);
             }
         });
 
