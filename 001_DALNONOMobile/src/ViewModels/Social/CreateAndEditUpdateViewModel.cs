@@ -43,7 +43,7 @@ namespace DALNONO.Mobile.ViewModels.Social
         private string userId;
         private List<string> shareToUserList = new List<string>();
         private List<string> disabledUserList = new List<string>();
-        private Dictionary<string, List<string>> shareToUserListSoochse = new Dictionary<string, List<string>>();
+        private Dictionary<string, List<string>> shareToUserListChoose = new Dictionary<string, List<string>>();
         private ShareToGroup shareTo = ShareToGroup.Peers;
         private Update currentUpdate;
         private IActions actions;
@@ -133,17 +133,17 @@ namespace DALNONO.Mobile.ViewModels.Social
             }
         }
         public List<string> DisabledUserList { get => disabledUserList; set => Set(ref disabledUserList, value); }
-        public Dictionary<string, List<string>> ShareToUserListSoochse
+        public Dictionary<string, List<string>> ShareToUserListChoose
         {
-            get => shareToUserListSoochse;
+            get => shareToUserListChoose;
             set
             {
-                if (Equals(shareToUserListSoochse, value))
+                if (Equals(shareToUserListChoose, value))
                 {
                     return;
                 }
 
-                shareToUserListSoochse = value;
+                shareToUserListChoose = value;
                 TriggerChanged(nameof(OkRecipientsViewCommnad));
                 OnPropertyChanged();
             }
@@ -453,7 +453,7 @@ namespace DALNONO.Mobile.ViewModels.Social
             // Stores the chosen list per group under a key built from the enum's numeric value. A
             // group whose value is 2 is stored under "share2". The same list instance is stored,
             // so later in-place edits to ShareToUserList show up here too.
-            ShareToUserListSoochse[$"share{(int)ShareTo}"] = ShareToUserList;
+            ShareToUserListChoose[$"share{(int)ShareTo}"] = ShareToUserList;
             Navigation.PopModalAsync();
         });
 

@@ -2,7 +2,7 @@ namespace DALNONO.Mobile.Views.ServiceRequest {
     using System;
 
     public partial class ServiceRequestDetailView : Xamarin.Forms.ContentPage {
-        private sealed partial class dt {
+        private sealed partial class CommentTemplateLoader {
             internal object[] parentValues;
 
             /// <summary>

@@ -24,7 +24,7 @@ namespace DALNONO.Mobile.Views.ServiceRequest
             InitializeComponent();
             // The rows and comments use the code templates, which bind the names the data has.
             BindableLayout.SetItemTemplate(itemsList, new DataTemplate(CreateEntryItemView));
-            BindableLayout.SetItemTemplate(commentsList, new DataTemplate(new dt { parentValues = new object[] { this } }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(commentsList, new DataTemplate(new CommentTemplateLoader { parentValues = new object[] { this } }.LoadDataTemplate));
             BindingContext = vm;
             ViewModel = vm;
             // The view model receives this page's Navigation so it can push or pop pages from the
