@@ -86,7 +86,7 @@ namespace DALNONO.Mobile.Views.Social
                             // Dispose is marshalled to the main thread because ContinueWith runs
                             // on a pool thread.
                             Task.Delay(200).ContinueWith(arg => {
-                                Device.BeginInvokeOnMainThread(new Action(() => progress.Dispose()));
+                                Device.BeginInvokeOnMainThread(() => progress.Dispose());
                             });
                         }
 
@@ -95,12 +95,12 @@ namespace DALNONO.Mobile.Views.Social
                         // the loader and shows the empty-state label, so a late first callback
                         // with likes cancels the empty state.
                         Task.Delay(3000).ContinueWith(arg => {
-                            Device.BeginInvokeOnMainThread(new Action(() => {
+                            Device.BeginInvokeOnMainThread(() => {
                                 if (Likes == null || Likes.Count == 0) {
                                     progress.Dispose();
                                     NoLikesLabelIsVisible = true;
                                 }
-                            }));
+                            });
                         });
                     }
                 )
