@@ -44,7 +44,7 @@ namespace DALNONO.Mobile.ViewModels.Settings
             _userSettingsService = userSettingsService;
 
             // Runs on every state change, and each run replaces the push group in
-            // NotificationTestNews with one holding the current values.
+            // NotificationSettingGroups with one holding the current values.
             store.Subscribe(state => state, appState => 
             {
                 userSettings = appState.UserSettings;
@@ -89,7 +89,7 @@ namespace DALNONO.Mobile.ViewModels.Settings
 
                 UserNotificationSettingGroup appUserNotifcationSettings = new UserNotificationSettingGroup("Push notifications", items);
 
-                NotificationTestNews = NotificationTestNews.Where(g => g.Name != appUserNotifcationSettings.Name).Prepend(appUserNotifcationSettings).ToList();
+                NotificationSettingGroups = NotificationSettingGroups.Where(g => g.Name != appUserNotifcationSettings.Name).Prepend(appUserNotifcationSettings).ToList();
             });
 
             store.Subscribe(state => state.SmartFlowNotificationSetting, (obj) => 
@@ -113,7 +113,7 @@ namespace DALNONO.Mobile.ViewModels.Settings
 
                 // Follows the push group in the same list, replacing the e-mail group of an earlier
                 // store update.
-                NotificationTestNews = NotificationTestNews.Where(g => g.Name != "E-mail notifications").Append(new UserNotificationSettingGroup("E-mail notifications", new List<UserNotificationSetting> { letterAndParcelsSetting })).ToList();
+                NotificationSettingGroups = NotificationSettingGroups.Where(g => g.Name != "E-mail notifications").Append(new UserNotificationSettingGroup("E-mail notifications", new List<UserNotificationSetting> { letterAndParcelsSetting })).ToList();
 
                 // Any property change on this row triggers a server update, including changes to
                 // Title or Description; the title picks which field is written.
@@ -182,15 +182,15 @@ namespace DALNONO.Mobile.ViewModels.Settings
             }
         });
 
-        private List<UserNotificationSettingGroup> notificationTestNews = new List<UserNotificationSettingGroup>();
-        public List<UserNotificationSettingGroup> NotificationTestNews
+        private List<UserNotificationSettingGroup> notificationSettingGroups = new List<UserNotificationSettingGroup>();
+        public List<UserNotificationSettingGroup> NotificationSettingGroups
         {
-            get => notificationTestNews;
+            get => notificationSettingGroups;
             private set
             {
-                if (Equals(NotificationTestNews, value))
+                if (Equals(NotificationSettingGroups, value))
                     return;
-                notificationTestNews = value;
+                notificationSettingGroups = value;
                 OnPropertyChanged();
             }
         }
