@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using DALNONO.Mobile.Core.Services;
 using DALNONO.Mobile.StateStore;
-using DALNONO.Mobile.UI.Dialogs;
 using DALNONO.Mobile.ViewModels;
 using Xamarin.Forms;
 

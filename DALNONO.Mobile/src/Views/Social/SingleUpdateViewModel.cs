@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using DALNONO.Mobile.StateStore;
-using DALNONO.Mobile.UI.Dialogs;
 using DALNONO.Mobile.ViewModels;
 using Xamarin.Forms;
 
